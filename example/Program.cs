@@ -1,0 +1,7 @@
+// The host's part: starts the game's scenes on the stand-ins and plays a short session.
+public static class Program
+{
+    public static void Main(string[] args)
+    {
+    }
+}
