@@ -3,5 +3,13 @@ public static class Program
 {
     public static void Main(string[] args)
     {
+        if (args.Length > 0 && args[0] == "village")
+        {
+            Village.Run();
+        }
+        else
+        {
+            Workshop.Run();
+        }
     }
 }
