@@ -2192,6 +2192,7 @@ public class _Toy_Editing_Controller : MonoBehaviour
 
     public void Add_Texture()
     {
+        DialogExplorer.SetActive(true);
         DialogExplorer.GetComponent<_FileDialogExplorer_>()._Z_OPEN_DIALOG_QUICK(false);
 
        

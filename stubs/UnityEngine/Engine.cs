@@ -49,15 +49,15 @@ namespace UnityEngine
 
         static void Frame()
         {
-            List<MonoBehaviour> live = Live();
-            foreach (MonoBehaviour b in live.Where(b => !b.started))
+            foreach (MonoBehaviour b in Live().Where(b => !b.started))
             {
+                if (!Alive(b)) continue;
                 b.started = true;
                 SendMessage(b, "Start");
             }
-            foreach (MonoBehaviour b in Live()) SendMessage(b, "FixedUpdate");
+            Send(Live(), "FixedUpdate");
             foreach (Rigidbody body in objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<Rigidbody>().ToList()) body.Simulate();
-            foreach (MonoBehaviour b in Live().Where(b => b.started)) SendMessage(b, "Update");
+            Send(Live().Where(b => b.started).ToList(), "Update");
             foreach (Coroutine co in coroutines.ToList())
             {
                 if (co.done || co.lastFrame == frameCount || co.waiting is WaitForEndOfFrame) continue;
@@ -65,13 +65,21 @@ namespace UnityEngine
                 Advance(co);
             }
             GUI.labels.Clear();
-            foreach (MonoBehaviour b in Live()) SendMessage(b, "OnGUI");
+            Send(Live(), "OnGUI");
             foreach (Coroutine co in coroutines.Where(c => !c.done && c.waiting is WaitForEndOfFrame).ToList()) Advance(co);
             foreach (Object o in toDestroy.ToList()) Remove(o);
             toDestroy.Clear();
             coroutines.RemoveAll(c => c.done || !c.owner || !c.owner.gameObject.activeInHierarchy);
             Input.EndFrame();
             frameCount++;
+        }
+
+        static bool Alive(MonoBehaviour b) => b.enabled && !b.destroyed && b.gameObject.activeInHierarchy;
+
+        // A script that an earlier one disabled this frame gets no message.
+        static void Send(List<MonoBehaviour> scripts, string message)
+        {
+            foreach (MonoBehaviour b in scripts.Where(Alive)) SendMessage(b, message);
         }
 
         static List<MonoBehaviour> Live() => objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<MonoBehaviour>().Where(b => b.enabled && !b.destroyed).ToList();

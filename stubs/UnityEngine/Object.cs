@@ -51,7 +51,6 @@ namespace UnityEngine
     {
         internal readonly List<Component> components = new List<Component>();
         internal bool activeSelfFlag = true;
-        internal bool awoken;
         public string tag = "Untagged";
         public int layer;
         public Transform transform { get; }
@@ -85,6 +84,9 @@ namespace UnityEngine
         {
             var c = (Component)Activator.CreateInstance(type);
             c.gameObjectRef = this;
+            // As Unity's serializer, a script's public field of a serializable class is never null.
+            foreach (FieldInfo f in type.GetFields().Where(f => f.FieldType.IsClass && f.FieldType.IsSerializable && !f.FieldType.IsArray && f.FieldType != typeof(string) && f.GetValue(c) == null))
+                f.SetValue(c, Activator.CreateInstance(f.FieldType));
             components.Add(c);
             if (activeInHierarchy) Engine.Awake(c);
             return c;
