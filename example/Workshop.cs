@@ -77,6 +77,13 @@ public static class Workshop
         {
             Vector3 place = at + new Vector3(-0.7f + 0.45f * i, 0.075f, 0);
             GameObject item = New(items[i], palette.transform, place, Vector3.one);
+            if (tag == "Obj")
+            {
+                // A part item is an instance of its prefab: the editor reads ImSail on it, and places a sail's own clone
+                Object_Identity identity = item.AddComponent<Object_Identity>();
+                identity.MyOriginalName = items[i];
+                identity.ImSail = items[i] == "SHIP_Sail";
+            }
             Box("Model", item.transform, place, new Vector3(0.3f, 0.1f, 0.3f), tag);
         }
         return palette;
@@ -143,6 +150,11 @@ public static class Workshop
         editorCamera.MainPlayer = Player;
         GameObject glovePosition = New("GlovePosition", camera.transform, new Vector3(0.3f, 1.5f, 1.8f), Vector3.one);
         GameObject holder = New("Holder", camera.transform, new Vector3(0, 2, 2.5f), Vector3.one);
+        // Loose bodies at eye height by the player's start (left and right of it): a gift to pick up, an anvil too heavy
+        Box("Gift", null, new Vector3(-3, 2, 0), new Vector3(0.5f, 0.5f, 0.5f)).AddComponent<Rigidbody>().useGravity = false;
+        var anvil = Box("Anvil", null, new Vector3(3, 2, 0), new Vector3(0.6f, 0.6f, 0.6f)).AddComponent<Rigidbody>();
+        anvil.mass = 30;
+        anvil.useGravity = false;
 
         // The tables, each with its station, stand and palettes
         string[] tables = { "Table", "Table2", "Table3" };
@@ -344,6 +356,13 @@ public static class Workshop
 
         string file = Path.Combine(dataPath, "Data", "Creations", "Rudolph.santoy");
         Console.WriteLine(File.Exists(file) ? "Saved " + file + ":" + Environment.NewLine + File.ReadAllText(file) : "No toy was saved.");
+        // The creations panel (G): the toy's Spawn button puts it back in front of the camera
+        Play.Press(KeyCode.G);
+        Transform content = Player.GetComponent<Player_Controller>()._MyCreations.transform.Find("Contentas").GetComponent<ScrollRect>().content;
+        content.Cast<Transform>().FirstOrDefault(b => b.Find("Name").GetComponent<Text>().text == "Rudolph")?.Find("Spawn").GetComponent<Button>().onClick.Invoke();
+        Play.Frames(1);
+        var toy = (_Functions_Engine)UnityEngine.Object.FindObjectsOfType(typeof(_Functions_Engine)).FirstOrDefault();
+        Console.WriteLine(toy ? "Spawned " + toy.name + ": " + toy.transform.childCount + " parts, " + toy.FunctionType + " at speed " + toy.Speed : "No toy was spawned.");
         foreach (string line in Debug.log.Where(l => !l.StartsWith("Log: ")))
         {
             Console.WriteLine(line);

@@ -1762,10 +1762,6 @@ public class _Toy_Editing_Controller : MonoBehaviour
                                             }
                                         }
                                     }
-                                    if (_hit.transform.parent != null && _hit.transform.parent.GetComponent<Object_Identity>())
-                                    {
-                                        _hit.transform.parent.GetComponent<Object_Identity>()._SHARE_MyMaterial();
-                                    }
 
                                 }
                                 else
@@ -1779,6 +1775,10 @@ public class _Toy_Editing_Controller : MonoBehaviour
                                     {
                                         _hit.transform.gameObject.GetComponent<Renderer>().material.mainTexture = _PAINT_ImgViewer.sprite.texture;
                                     }
+                                }
+                                if (_hit.transform.parent != null && _hit.transform.parent.GetComponent<Object_Identity>())
+                                {
+                                    _hit.transform.parent.GetComponent<Object_Identity>()._SHARE_MyMaterial();
                                 }
                             }
                             else if (_hit.collider.name == "CBucket")

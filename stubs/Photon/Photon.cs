@@ -5,7 +5,7 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 
-public enum PhotonTargets { All, Others }
+public enum PhotonTargets { All }
 
 [System.AttributeUsage(System.AttributeTargets.Method)]
 public class PunRPC : System.Attribute { }
@@ -30,10 +30,9 @@ public class PhotonView : UnityEngine.MonoBehaviour
 
     public static PhotonView Find(int viewID) => (PhotonView)FindObjectsOfType(typeof(PhotonView)).FirstOrDefault(v => ((PhotonView)v).viewID == viewID);
 
-    // Offline, every target but the others is this client.
+    // Offline, all the targets are this client.
     public void RPC(string methodName, PhotonTargets target, params object[] parameters)
     {
-        if (target == PhotonTargets.Others) return;
         foreach (UnityEngine.MonoBehaviour script in gameObject.GetComponents<UnityEngine.MonoBehaviour>()) Engine.SendMessage(script, methodName, parameters);
     }
 }
@@ -60,11 +59,17 @@ public static class PhotonNetwork
     {
         player.name = playerName;
         var made = (GameObject)Object.Instantiate(Resources.Load(prefabName), position, rotation);
-        PhotonView view = made.GetComponent<PhotonView>() ?? made.AddComponent<PhotonView>();
-        view.viewID = player.ID * 1000 + ++lastViewID;
-        view.ownerId = player.ID;
+        if (made.GetComponent<PhotonView>() == null) made.AddComponent<PhotonView>();
+        // As PUN: each PhotonView of the instance, the root's and its children's, gets a new id.
+        foreach (PhotonView view in Views(made.transform))
+        {
+            view.viewID = player.ID * 1000 + ++lastViewID;
+            view.ownerId = player.ID;
+        }
         return made;
     }
+
+    static IEnumerable<PhotonView> Views(Transform t) => t.gameObject.GetComponents<PhotonView>().Concat(t.children.SelectMany(Views));
 
     public static void Destroy(GameObject target) => Object.Destroy(target);
     public static void Destroy(PhotonView target) => Object.Destroy(target.gameObject);

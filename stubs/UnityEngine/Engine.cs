@@ -189,7 +189,7 @@ namespace UnityEngine
 
         static GameObject CloneTree(GameObject source, Dictionary<Object, Object> map)
         {
-            var copy = new GameObject(source.name) { tag = source.tag, layer = source.layer, activeSelfFlag = false };
+            var copy = new GameObject(source.name, source.transform is RectTransform ? new[] { typeof(RectTransform) } : new Type[0]) { tag = source.tag, layer = source.layer, activeSelfFlag = false };
             copy.activeSelfFlag = source.activeSelfFlag;
             map[source] = copy;
             map[source.transform] = copy.transform;

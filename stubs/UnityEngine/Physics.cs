@@ -104,7 +104,7 @@ namespace UnityEngine
         }
     }
 
-    public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
+    public enum ForceMode { Force, Acceleration, VelocityChange }
 
     public class Rigidbody : Component
     {
@@ -119,7 +119,6 @@ namespace UnityEngine
         {
             if (mode == ForceMode.Force) velocity += force / mass * Time.deltaTime;
             else if (mode == ForceMode.Acceleration) velocity += force * Time.deltaTime;
-            else if (mode == ForceMode.Impulse) velocity += force / mass;
             else velocity += force;
         }
 

@@ -104,8 +104,6 @@ namespace UnityEngine
         public Material material = new Material();
     }
 
-    public class MeshRenderer : Renderer { }
-
     public class AnimationClip : Object { }
 
     public class Animation : Behaviour

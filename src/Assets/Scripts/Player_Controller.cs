@@ -824,9 +824,9 @@ public class Player_Controller : MonoBehaviour {
 		if(!menu_enabled && EventSystem.current.currentSelectedGameObject == null && EnableDisable_Utilities == false){
 			LookX += Input.GetAxis("Mouse Y") * Player_RotationSpeed;
 			LookY += Input.GetAxis("Mouse X") * Player_RotationSpeed;
+			LookX = Mathf.Clamp(LookX, -90, 80);
 			Quaternion _getY = Quaternion.AngleAxis(LookX, -Vector3.right);
 			Quaternion _getX = Quaternion.AngleAxis(LookY, Vector3.up);
-			LookX = Mathf.Clamp(LookX, -90, 80);
 			myCam.transform.localRotation = myrot * _getY;
 			transform.localRotation = myrot * _getX;
 		}

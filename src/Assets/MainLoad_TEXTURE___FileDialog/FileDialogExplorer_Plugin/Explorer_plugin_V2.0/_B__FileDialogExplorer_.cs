@@ -425,7 +425,7 @@ public class _FileDialogExplorer_ : MonoBehaviour
         {
             DirectoryInfo DI_A = new DirectoryInfo(IO_DirectoriesFiles_In_Specific_Folder[Index]);
 
-            if (Path.GetExtension(DI_A.Name) == ".jpg" || Path.GetExtension(DI_A.Name) == ".png" || Path.GetExtension(DI_A.Name) == ".bmp" || Path.GetExtension(DI_A.Name) == ".tag")
+            if (Path.GetExtension(DI_A.Name) == ".jpg" || Path.GetExtension(DI_A.Name) == ".png" || Path.GetExtension(DI_A.Name) == ".bmp" || Path.GetExtension(DI_A.Name) == ".tga")
             {
 
 
