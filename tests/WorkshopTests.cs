@@ -4,7 +4,7 @@ using Xunit;
 
 public class WorkshopTests
 {
-    public static void Start()
+    internal static void Start()
     {
         Workshop.Build(Directory.CreateTempSubdirectory().FullName);
         Play.Frames(2);

@@ -15,7 +15,7 @@ namespace UnityEngine
         internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
         internal static readonly List<Object> toDestroy = new List<Object>();
         static readonly Dictionary<(Type, string, int), MethodInfo> methods = new Dictionary<(Type, string, int), MethodInfo>();
-        public static int frameCount { get; private set; }
+        internal static int frameCount { get; private set; }
 
         // Clears the scene and every static state, as loading a new scene and restarting the player would.
         public static void Reset()
