@@ -201,7 +201,6 @@ public class FileDialogTests
         Write(data + "/gift.png");
         Workshop.Build(data);
         Play.Frames(2);
-        Write(data + "/Data/Textures/old.png");
         Workshop.BuildPlane();
         Workshop.EnterTable(1);
         TextureButton(b => b.transform.Find("TXT")?.GetComponent<Text>().text == "+").onClick.Invoke();

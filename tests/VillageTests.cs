@@ -17,15 +17,16 @@ public class VillageTests
     public void Joining_finds_the_UI_says_hello_lists_the_players_and_shows_offline_mode()
     {
         Player_Controller player = Village.Build().GetComponent<Player_Controller>();
+        PhotonNetwork.playerName = "Rudolph"; // named after the spawn: the chat and the list agree
         Play.Frames(2);
         Assert.Same(UI("InfoObject").GetComponent<Text>(), player.UI_ObjectInfo);
         Assert.False(UI("TASKS").activeSelf);
         Assert.False(UI("Credits").activeSelf);
-        Assert.Contains("Player <color=cyan>Santa</color> has been connected!", Village.Chat);
+        Assert.Contains("Player <color=cyan>Rudolph</color> has been connected!", Village.Chat);
         Assert.Contains("Offline Mode", GUI.labels);
         Play.Press(KeyCode.Escape);
         Assert.True(UI("P_MENU").activeSelf);
-        Assert.Equal("Connected Players [1] \nSanta" + Environment.NewLine, UI("P_MENU/Panel/Players").GetComponent<Text>().text);
+        Assert.Equal("Connected Players [1] \nRudolph" + Environment.NewLine, UI("P_MENU/Panel/Players").GetComponent<Text>().text);
         UI("P_MENU/Panel/Resume").GetComponent<Button>().onClick.Invoke();
         Assert.False(UI("P_MENU").activeSelf);
     }
@@ -114,11 +115,13 @@ public class VillageTests
 
         Village.Utility(4);
         GameObject first = GameObject.FindWithTag("_Ship");
+        first.transform.position += Vector3.right * 20; // it sailed away
         Village.Utility(4);
         Play.Frames(1);
         Transform ship = GameObject.FindWithTag("_Ship").transform;
         Assert.False(first);
         Near(GameObject.Find("ENVIRO_SPAWN_Ship").transform.position + Vector3.up * 40, ship.position);
+        Near(ship.position, player.transform.position, 0.5f);
         Play.Click(2);
         Assert.Same(ship, player.transform.parent);
         Vector3 start = ship.position;
@@ -127,6 +130,9 @@ public class VillageTests
         Assert.True(ship.position.z > start.z + 1, "the ship sailed");
         Assert.True(ship.rotation.y > 0, "the ship turned");
         Near(ship.position, player.transform.position, 0.5f);
+        Assert.Equal("Ship Wheel, press <color=red>Middle Mouse</color> to release", player.GetComponent<Player_Controller>().UI_ObjectInfo.text);
+        Play.Click(2);
+        Assert.Null(player.transform.parent);
     }
 
     [Fact]
@@ -229,6 +235,7 @@ public class VillageTests
             Assert.False(PhotonNetwork.connected);
             Assert.Equal(button == "Disconnect", Application.levelsLoaded.SequenceEqual(new[] { 0 }));
             Assert.Equal(button == "QuitToDeskop", Application.quit);
+            Assert.DoesNotContain(Debug.log, entry => entry.StartsWith("Exception") || entry.StartsWith("Error"));
         }
     }
 

@@ -2210,7 +2210,6 @@ public class _Toy_Editing_Controller : MonoBehaviour
         try
         {
             if (Directory.Exists(Application.dataPath + "/Data" + GetComponent<Save_Load_System>()._FOLDER_Textures))
-                if (Directory.GetFiles(Application.dataPath + "/Data" + GetComponent<Save_Load_System>()._FOLDER_Textures).Length > 0)
                 {
                     int Num = Directory.GetFiles(Application.dataPath + "/Data" + GetComponent<Save_Load_System>()._FOLDER_Textures).Length;
 

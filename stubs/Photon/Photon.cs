@@ -40,9 +40,9 @@ public class PhotonView : UnityEngine.MonoBehaviour
 public static class PhotonNetwork
 {
     public static bool offlineMode;
-    public static string playerName = "";
+    public static string playerName { get => player.name; set => player.name = value; }
     static int lastViewID;
-    internal static readonly PhotonPlayer player = new PhotonPlayer { ID = 1 };
+    internal static readonly PhotonPlayer player = new PhotonPlayer { ID = 1, name = "" };
 
     public static bool connected => offlineMode;
     public static Room room => connected ? new Room() : null;
@@ -57,7 +57,6 @@ public static class PhotonNetwork
 
     public static GameObject Instantiate(string prefabName, Vector3 position, Quaternion rotation, int group)
     {
-        player.name = playerName;
         var made = (GameObject)Object.Instantiate(Resources.Load(prefabName), position, rotation);
         if (made.GetComponent<PhotonView>() == null) made.AddComponent<PhotonView>();
         // As PUN: each PhotonView of the instance, the root's and its children's, gets a new id.

@@ -49,6 +49,7 @@ namespace UnityEngine
 
         static void Frame()
         {
+            DestroyPending(); // what the host destroyed between frames, as a click's destroys are in Unity
             foreach (MonoBehaviour b in Live().Where(b => !b.started))
             {
                 if (!Alive(b)) continue;
@@ -67,11 +68,16 @@ namespace UnityEngine
             GUI.labels.Clear();
             Send(Live(), "OnGUI");
             foreach (Coroutine co in coroutines.Where(c => !c.done && c.waiting is WaitForEndOfFrame).ToList()) Advance(co);
-            foreach (Object o in toDestroy.ToList()) Remove(o);
-            toDestroy.Clear();
+            DestroyPending();
             coroutines.RemoveAll(c => c.done || !c.owner || !c.owner.gameObject.activeInHierarchy);
             Input.EndFrame();
             frameCount++;
+        }
+
+        static void DestroyPending()
+        {
+            foreach (Object o in toDestroy.ToList()) Remove(o);
+            toDestroy.Clear();
         }
 
         static bool Alive(MonoBehaviour b) => b.enabled && !b.destroyed && b.gameObject.activeInHierarchy;

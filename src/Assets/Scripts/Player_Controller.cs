@@ -167,7 +167,7 @@ public class Player_Controller : MonoBehaviour {
 				PhotonNetwork.Destroy (GameObject.FindWithTag ("_Ship").gameObject);
 				GameObject _ITEM_DROP = PhotonNetwork.Instantiate (ItemName, GameObject.Find ("ENVIRO_SPAWN_Ship").transform.position + Vector3.up * 40, Quaternion.identity, 0);
 				_ITEM_DROP.tag = "_Ship";
-				transform.position = GameObject.FindWithTag ("_Ship").transform.position;
+				transform.position = _ITEM_DROP.transform.position;
 			}
 		}
 		if (ItemName == "MyFriend") {
@@ -959,7 +959,7 @@ public class Player_Controller : MonoBehaviour {
 					UI_ObjectInfo.enabled = true;
 					UI_ObjectInfo.text = "Ship Wheel, press <color=red>Middle Mouse</color> to release";
 				}
-				if(Input.GetMouseButtonDown(2)){
+				if(Input.GetMouseButtonDown(2) && transform.parent == null){
 					_MY_SHIPTOControl = _Mysee.transform.gameObject.transform.root.gameObject;
 				}
 			}else{
