@@ -130,7 +130,7 @@ public class EditorTests
         list.GetChild(1).GetComponent<Button>().onClick.Invoke();
         ClickOn(part.transform.GetChild(0));
         foreach (Material m in new[] { part, twin }.Select(p => p.transform.GetChild(0).GetComponent<Renderer>().material))
-            True(m.color == Color.green && m.mainTexture.name == "Stripes.jpg");
+            True((m.color.r, m.color.g, m.color.b) == (0, 1, 0) && m.mainTexture.name == "Stripes.jpg");
         Click(1);
         False(Ed._SELECTED_Object || Ed.BRUSH_.gameObject.activeSelf);
         list.GetChild(2).GetComponent<Button>().onClick.Invoke();

@@ -58,7 +58,10 @@ public class FileDialogTests
         Assert.False(loading.gameObject.activeSelf);
         Assert.Equal(new[] { "Data", "Sub" }, new[] { Page.GetChild(0).name, Page.GetChild(1).name }.OrderBy(n => n));
         foreach (var (name, colour) in new[] { ("Sub", Color.white), ("a.png", Color.green), ("b.exe", Color.cyan), ("c.txt", Color.grey), ("d.dat", Color.yellow) })
-            Assert.True(Item(name).GetComponent<Image>().color == colour, name);
+        {
+            Color shown = Item(name).GetComponent<Image>().color;
+            Assert.True((shown.r, shown.g, shown.b) == (colour.r, colour.g, colour.b), name);
+        }
     }
 
     [Fact]

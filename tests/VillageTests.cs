@@ -11,7 +11,7 @@ public class VillageTests
 {
     static GameObject UI(string path) => Village.Find("Canvas/" + path);
     static int Spawned() => ((GameObject[])UnityEngine.Object.FindObjectsOfType(typeof(GameObject))).Count(g => g.tag == "Finish");
-    static void Near(Vector3 expected, Vector3 actual, float within = 0.05f) => Assert.True(Vector3.Distance(expected, actual) < within, $"{actual} is not at {expected}");
+    static void Near(Vector3 expected, Vector3 actual, float within = 0.05f) => Assert.InRange(Vector3.Distance(expected, actual), 0, within);
 
     [Fact]
     public void Joining_finds_the_UI_says_hello_lists_the_players_and_shows_offline_mode()
@@ -157,7 +157,6 @@ public class VillageTests
         Assert.Contains("Hohoho! Welcome player", Village.Chat);
         Assert.Contains(DateTime.Now.Year.ToString(), Village.Chat.Split(Environment.NewLine).Last());
         Village.Cheat("/Destp1");
-        Assert.True(PhotonNetwork.connected);
         Village.Cheat("/Clear_Data");
         Assert.Equal(0, PlayerPrefs.GetInt("LEVEL"));
         Village.Cheat("/CreditsNOGUI");

@@ -23,7 +23,7 @@ namespace UnityEngine.UI
 
     public class Image : Graphic
     {
-        public enum Type { Simple, Sliced }
+        public enum Type { Sliced }
         public Sprite sprite;
         public Type type;
     }

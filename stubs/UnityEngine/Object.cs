@@ -19,15 +19,12 @@ namespace UnityEngine
         public static implicit operator bool(Object o) => !ReferenceEquals(o, null) && !o.destroyed;
         public static bool operator ==(Object a, Object b) => ReferenceEquals(a, b) || (!a && !b);
         public static bool operator !=(Object a, Object b) => !(a == b);
-        public override bool Equals(object o) => o is Object other ? this == other : o == null && !this;
-        public override int GetHashCode() => base.GetHashCode();
 
         public static void Destroy(Object obj)
         {
             if (obj) Engine.toDestroy.Add(obj);
         }
 
-        public static Object Instantiate(Object original) => Engine.Clone(original, null, null, null);
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Engine.Clone(original, null, position, rotation);
         public static Object Instantiate(Object original, Transform parent) => Engine.Clone(original, parent, null, null);
         public static T Instantiate<T>(T original) where T : Object => (T)Engine.Clone(original, null, null, null);
@@ -44,7 +41,6 @@ namespace UnityEngine
             return (Object[])result;
         }
 
-        public override string ToString() => name;
     }
 
     public class GameObject : Object
@@ -110,7 +106,6 @@ namespace UnityEngine
         public override string name { get => gameObjectRef.name; set => gameObjectRef.name = value; }
         public string tag { get => gameObjectRef.tag; set => gameObjectRef.tag = value; }
         public T GetComponent<T>() => gameObjectRef.GetComponent<T>();
-        public Component GetComponent(Type type) => gameObjectRef.GetComponent(type);
     }
 
     public class Behaviour : Component

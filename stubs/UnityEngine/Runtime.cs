@@ -8,7 +8,7 @@ namespace UnityEngine
 {
     public enum KeyCode
     {
-        None, Backspace, Tab, Return, Escape, Space, Delete,
+        Backspace, Tab, Return, Escape, Space, Delete,
         Alpha0, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha7, Alpha8, Alpha9,
         E, G, L, M, P, R, T, X, LeftShift, LeftControl,
         Mouse0, Mouse1, Mouse2
