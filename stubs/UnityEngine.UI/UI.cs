@@ -79,11 +79,10 @@ namespace UnityEngine.EventSystems
     {
         public static EventSystem current;
         public GameObject currentSelectedGameObject { get; private set; }
-        // The host's part: whether the mouse is over a UI element.
-        public bool pointerOverUI;
 
         public EventSystem() { current = this; }
         public void SetSelectedGameObject(GameObject selected) => currentSelectedGameObject = selected;
-        public bool IsPointerOverGameObject() => pointerOverUI;
+        // No UI is drawn here, so the mouse is never over it.
+        public bool IsPointerOverGameObject() => false;
     }
 }
