@@ -113,6 +113,13 @@ public class EditorTests
         Frames(1);
         True(part.transform.root.name == "Recycled Toy :(" && part.transform.root.GetComponent<Rigidbody>());
         False(Ed.IN_EDITOR_ || Ed.Currently_Editing);
+
+        // Continue takes every part to the paint table, however many
+        part = Part("PLANE_Wing", true);
+        Click();
+        for (int i = 0; i < 70; i++) Object.Instantiate(part, part.transform.parent);
+        ClickOn(Ed._Continue__1.transform);
+        Equal(72, Ed._MySelectedRoot.transform.childCount);
     }
 
     [Fact]
@@ -160,6 +167,9 @@ public class EditorTests
         True(place.childCount == 0 && !toy.GetComponent<_Functions_Engine>());
 
         ClickOn(palette.transform.Find("ControllerHelicopter"));
+        speed.text = "";
+        Frames(1);
+        DoesNotContain(Debug.log, l => l.StartsWith("Exception"));
         speed.text = "20";
         ClickOn(Ed._Continue__3.transform);
         Frames(160);
@@ -191,8 +201,10 @@ public class EditorTests
     public void Editor_camera()
     {
         WorkshopTests.Start();
-        EnterTable(0);
         var cam = Ed.GetComponent<C>();
+        // Smooth movement starts its helper where the camera starts: 25 back from the centre
+        True((cam.myfixer.transform.position - cam._CenterObject.position - Vector3.back * 25).magnitude < 0.01f);
+        EnterTable(0);
         Transform helper = cam.myfixer.transform, centre = cam._CenterObject, camera = cam.transform;
         float D() => Vector3.Distance(helper.position, centre.position);
         float x = helper.position.x;

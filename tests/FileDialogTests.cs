@@ -102,21 +102,37 @@ public class FileDialogTests
         path.text = Path.Combine(data, "Missing");
         dialog._A_DIALOG_OpenTypedLocation();
         Assert.StartsWith("Error: File Dialog ERROR", Debug.log.Last());
+
+        // Nothing loaded: after closing with the history cleared, a typed location opens as the first page
+        dialog._Z_CLOSE_DIALOG(true);
+        dialog._Z_OPEN_DIALOG_QUICK(false);
+        Directory.CreateSymbolicLink(Path.Combine(sub, "Locked"), "/proc/1/map_files");
+        path.text = sub;
+        dialog._A_DIALOG_OpenTypedLocation();
+        Play.Frames(3);
+        Assert.Equal(("Page: " + sub, "----"), (Page.name, backInfo.text));
+
+        // A folder that can't be read opens nothing and leaves the history as it was
+        Assert.Throws<System.UnauthorizedAccessException>(() => dialog._A_DIALOG_OpenClickedButton(Item("Locked")));
+        dialog._A_DIALOG_OpenClickedButton(Item("Inner"));
+        dialog._A_DIALOG_OpenTypedLocation();
+        Assert.StartsWith("Warning: File Dialog WARNING", Debug.log.Last());
     }
 
     [Fact]
     public void Drives_open_close_and_move_with_the_mouse()
     {
-        Open(true, 10, "a.png");
+        Open(true, 1, "a.png", "b.png", "Data/Textures/t.png");
         var drives = Workshop.Get<Dropdown>(root, "Drivers");
         string textures = data + "/Data/Textures/";
         Assert.Contains(drives.options, o => o.text == Directory.GetLogicalDrives()[0]);
         Assert.Equal(textures, drives.options.Last().text);
         Transform viewport = Page.parent;
-        drives.captionText.text = textures;
+        drives.captionText.text = textures; // while the first folder is still being listed
         dialog.OnDriverValueChanged();
         Play.Frames(2);
         Assert.Equal("Page: " + textures, Page.name);
+        Assert.NotNull(Page.Find("t.png"));
 
         dialog._Z_CLOSE_DIALOG(false);
         Assert.False(root.activeSelf);

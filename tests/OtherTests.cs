@@ -31,7 +31,7 @@ public class OtherTests
     }
 
     [Fact]
-    public void Save_Load_System_makes_the_data_folders_when_one_is_missing()
+    public void Save_Load_System_makes_the_data_folders_when_one_is_missing_and_keeps_the_saved_toys()
     {
         Engine.Reset();
         Application.dataPath = Directory.CreateTempSubdirectory().FullName;
@@ -40,6 +40,6 @@ public class OtherTests
         new GameObject("Camera").AddComponent<Save_Load_System>();
         Engine.Step();
         Assert.True(Directory.Exists(Application.dataPath + "/Data/Textures"));
-        Assert.Empty(Directory.GetFiles(Application.dataPath + "/Data/Creations"));
+        Assert.True(File.Exists(Application.dataPath + "/Data/Creations/old.santoy"));
     }
 }

@@ -544,7 +544,7 @@ public class _Toy_Editing_Controller : MonoBehaviour
 
             _Cache.transform.parent = _Edit_Paint__Pos.transform;
 
-            foreach (Transform tr1 in _MySelectedRoot.transform)
+            foreach (Transform tr1 in _MySelectedRoot.transform.Cast<Transform>().ToArray())
             {
                 tr1.transform.parent = _Cache.transform;
             }
@@ -1257,7 +1257,7 @@ public class _Toy_Editing_Controller : MonoBehaviour
                                         if (Input.GetKey(KeyCode.LeftShift) && Input.GetMouseButtonDown(0) || Input.GetKey(KeyCode.LeftControl) && Input.GetKey(KeyCode.LeftShift) && Input.GetMouseButtonDown(0))
                                         {
                                             Process_CLICK_Audio(_Button_DROP);
-                                            if (Symmetry_OnOff)
+                                            if (Symmetry_OnOff && mySymmetryObject != null)
                                             {
                                                 GameObject gm = Instantiate(_SELECTED_Object.gameObject, _hit.point, _SELECTED_Object.transform.rotation) as GameObject;
 
@@ -2073,7 +2073,7 @@ public class _Toy_Editing_Controller : MonoBehaviour
                         if (_SELECTED_Object.name.Substring(0, 10) == "Controller")
                         {
                             //Get the speed...
-                            _MySelectedRoot.GetComponent<_Functions_Engine>().Speed = float.Parse(_FunctionsPackPalette.transform.FindChild("FUNCTION").transform.GetChild(0).transform.GetChild(1).GetComponent<UnityEngine.UI.InputField>().text);
+                            float.TryParse(_FunctionsPackPalette.transform.FindChild("FUNCTION").transform.GetChild(0).transform.GetChild(1).GetComponent<UnityEngine.UI.InputField>().text, out _MySelectedRoot.GetComponent<_Functions_Engine>().Speed);
                             if (_hit.collider.gameObject.name == _SELECTED_Object.name && _hit.transform.gameObject.transform.parent != null && _hit.transform.gameObject.transform.parent.name == "Place")
                             {
                                 //Select The Controller & look for "Cancel" up...
@@ -2306,7 +2306,7 @@ public class _Toy_Editing_Controller : MonoBehaviour
                     _Text3.GetComponent<UnityEngine.UI.Text>().color = Color.black;
 
                     _myContenet.transform.localScale = new Vector3(1, 1, 1);
-                    _myContenet.transform.rotation = new Quaternion(0, 0, 0, 0);
+                    _myContenet.transform.rotation = Quaternion.identity;
                     _myContenet.transform.localPosition = new Vector3(0, 0, 0);
                 }
         }

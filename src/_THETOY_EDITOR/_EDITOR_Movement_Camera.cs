@@ -64,7 +64,7 @@ public class _EDITOR_Movement_Camera : MonoBehaviour
         if (_SmoothMovement)
         {
             GameObject SmoothHelpGameObject = new GameObject("SmoothHelpGameObject");
-            SmoothHelpGameObject.transform.position = MainPlayer.transform.position;
+            SmoothHelpGameObject.transform.position = transform.position;
             SmoothHelpGameObject.AddComponent<CharacterController>();
             SmoothHelpGameObject.GetComponent<CharacterController>().height = 0;
             SmoothHelpGameObject.GetComponent<CharacterController>().radius = 0.3f;

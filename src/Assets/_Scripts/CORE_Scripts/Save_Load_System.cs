@@ -55,11 +55,6 @@ public class Save_Load_System : Photon.MonoBehaviour
     {
         try
         {
-            if(Directory.Exists(MainPath_))
-            {
-                Directory.Delete(MainPath_, true);
-            }
-
             Directory.CreateDirectory(MainPath_);
             Directory.CreateDirectory(MainPath_ + _FOLDER_Creations);
             Directory.CreateDirectory(MainPath_ + _FOLDER_Textures);
@@ -83,6 +78,7 @@ public class Save_Load_System : Photon.MonoBehaviour
 
         yield return new WaitForEndOfFrame();
 
+        Destroy(ScreenShot);
         ScreenShot = new Texture2D(Screen.width, Screen.height, TextureFormat.RGB24, true);
         ScreenShot.ReadPixels(new Rect(0, 0, Screen.width, Screen.height), 0, 0);
         ScreenShot.Apply();
@@ -93,6 +89,7 @@ public class Save_Load_System : Photon.MonoBehaviour
             yield return new WaitForSeconds(0.2f);
             File.Create(Path).Dispose();
             File.WriteAllBytes(Path, ScreenShot.EncodeToJPG());
+            Destroy(ScreenShot);
 
 
             foreach (GameObject oneGM in ObjectsToHide)
@@ -108,6 +105,7 @@ public class Save_Load_System : Photon.MonoBehaviour
         {
             File.Create(Path).Dispose();
             File.WriteAllBytes(Path, ScreenShot.EncodeToJPG());
+            Destroy(ScreenShot);
 
 
             foreach (GameObject oneGM in ObjectsToHide)
@@ -140,8 +138,8 @@ public class Save_Load_System : Photon.MonoBehaviour
             }
 
             string _LoadPath = MainPath_ + _FOLDER_Creations + _Name + _FILE_Extension;
-            FileStream _FileStream = new FileStream(_LoadPath, FileMode.Truncate);
-            StreamWriter _StreamWritter = new StreamWriter(_FileStream);
+            using FileStream _FileStream = new FileStream(_LoadPath, FileMode.Truncate);
+            using StreamWriter _StreamWritter = new StreamWriter(_FileStream);
 
 
             _StreamWritter.WriteLine(_Type);
@@ -644,7 +642,7 @@ public class Save_Load_System : Photon.MonoBehaviour
 
                                 newChild.transform.localPosition = _Last.transform.localPosition;
                                 newChild.transform.localRotation = _Last.transform.localRotation;
-                                newChild.transform.localScale = _Last.transform.lossyScale;
+                                newChild.transform.localScale = _Last.transform.localScale;
                                 PhotonNetwork.Destroy(_Last);
                             }
 

@@ -55,8 +55,9 @@ public class _FileDialogExplorer_ : MonoBehaviour
                         Camera.main.GetComponent<_Toy_Editing_Controller>().Get_Textures();
                     }
                 }
-                catch (IOException)
+                catch (IOException E)
                 {
+                    Debug.LogError("File Dialog ERROR: " + E.Message);
                     _Z_CLOSE_DIALOG(false);
                     return;
                 }
@@ -103,6 +104,7 @@ public class _FileDialogExplorer_ : MonoBehaviour
         if (_OpenStarterPath_ == true)
         {
             IO_DirectoriesFiles_In_Specific_Folder.Clear();
+            Index = 0;
             IO_Loaded_LocationsAndPages_Count = 0;
             IO_LoadedLocations.Clear();
 
@@ -126,6 +128,7 @@ public class _FileDialogExplorer_ : MonoBehaviour
         if (_OpenStarterPath_ == true)
         {
             IO_DirectoriesFiles_In_Specific_Folder.Clear();
+            Index = 0;
             IO_Loaded_LocationsAndPages_Count = 0;
             IO_LoadedLocations.Clear();
 
@@ -155,7 +158,6 @@ public class _FileDialogExplorer_ : MonoBehaviour
         if (Directory.Exists(Starter_Path))
         {
             MainCurrentLoadedPath = Starter_Path;
-            IO_LoadedLocations.Add(MainCurrentLoadedPath);
             foreach (string D in Directory.GetDirectories(MainCurrentLoadedPath))
             {
 
@@ -166,6 +168,7 @@ public class _FileDialogExplorer_ : MonoBehaviour
 
                 IO_DirectoriesFiles_In_Specific_Folder.Add(F);
             }
+            IO_LoadedLocations.Add(MainCurrentLoadedPath);
             GameObject GO_0 = Instantiate(PREFAB_Pages.gameObject);
             GO_0.transform.SetParent(_FileDialogExplorer_ROOT_GM.transform.GetChild(0).transform.GetChild(0).transform);
 
@@ -483,8 +486,6 @@ public class _FileDialogExplorer_ : MonoBehaviour
 
                 MainCurrentLoadedPath = SelfButton.transform.FindChild("Path").GetComponent<Text>().text;
 
-                IO_LoadedLocations.Add(MainCurrentLoadedPath);
-
                 foreach (string D in Directory.GetDirectories(MainCurrentLoadedPath))
                 {
 
@@ -495,6 +496,7 @@ public class _FileDialogExplorer_ : MonoBehaviour
 
                     IO_DirectoriesFiles_In_Specific_Folder.Add(F);
                 }
+                IO_LoadedLocations.Add(MainCurrentLoadedPath);
                 GameObject GO_0 = Instantiate(PREFAB_Pages.gameObject);
                 GO_0.transform.SetParent(_FileDialogExplorer_ROOT_GM.transform.GetChild(0).transform.GetChild(0).transform);
                 _FileDialogExplorer_ROOT_GM.transform.GetChild(0).GetComponent<ScrollRect>().content = GO_0.GetComponent<RectTransform>();
@@ -571,8 +573,6 @@ public class _FileDialogExplorer_ : MonoBehaviour
                 {
                     MainCurrentLoadedPath = CurrentPath.text;
 
-                    IO_LoadedLocations.Add(MainCurrentLoadedPath);
-
                     foreach (string D in Directory.GetDirectories(MainCurrentLoadedPath))
                     {
 
@@ -583,6 +583,7 @@ public class _FileDialogExplorer_ : MonoBehaviour
 
                         IO_DirectoriesFiles_In_Specific_Folder.Add(F);
                     }
+                    IO_LoadedLocations.Add(MainCurrentLoadedPath);
                     GameObject GO_0 = Instantiate(PREFAB_Pages.gameObject);
                     GO_0.transform.SetParent(_FileDialogExplorer_ROOT_GM.transform.GetChild(0).transform.GetChild(0).transform);
                     _FileDialogExplorer_ROOT_GM.transform.GetChild(0).GetComponent<ScrollRect>().content = GO_0.GetComponent<RectTransform>();
@@ -614,12 +615,10 @@ public class _FileDialogExplorer_ : MonoBehaviour
             }
             else
             {
-                if (CurrentPath.text != IO_LoadedLocations[0])
+                if (IO_LoadedLocations.Count == 0)
                 {
 
                     MainCurrentLoadedPath = CurrentPath.text;
-
-                    IO_LoadedLocations.Add(MainCurrentLoadedPath);
 
                     foreach (string D in Directory.GetDirectories(MainCurrentLoadedPath))
                     {
@@ -631,6 +630,7 @@ public class _FileDialogExplorer_ : MonoBehaviour
 
                         IO_DirectoriesFiles_In_Specific_Folder.Add(F);
                     }
+                    IO_LoadedLocations.Add(MainCurrentLoadedPath);
                     GameObject GO_0 = Instantiate(PREFAB_Pages.gameObject);
                     GO_0.transform.SetParent(_FileDialogExplorer_ROOT_GM.transform.GetChild(0).transform.GetChild(0).transform);
                     _FileDialogExplorer_ROOT_GM.transform.GetChild(0).GetComponent<ScrollRect>().content = GO_0.GetComponent<RectTransform>();
@@ -639,7 +639,10 @@ public class _FileDialogExplorer_ : MonoBehaviour
                     GO_0.GetComponent<RectTransform>().position = Vector3.zero;
                     GO_0.GetComponent<RectTransform>().localPosition = Vector3.zero;
                     GO_0.name = "Page: " + MainCurrentLoadedPath;
-                    IO_LoadedPages[IO_Loaded_LocationsAndPages_Count - 1].SetActive(false);
+                    if (IO_Loaded_LocationsAndPages_Count > 0)
+                    {
+                        IO_LoadedPages[IO_Loaded_LocationsAndPages_Count - 1].SetActive(false);
+                    }
                     IO_LoadedPages.Add(GO_0.gameObject);
 
                     GO_0.SetActive(true);
