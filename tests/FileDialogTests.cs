@@ -76,20 +76,21 @@ public class FileDialogTests
     [Fact]
     public void Opens_folders_goes_back_and_opens_typed_locations()
     {
-        Open(true, 10, "Sub/Inner/");
+        Open(true, 1, "Sub/Inner/", "Sub/x.png", "a.png", "b.png", "c.png");
         string sub = Path.Combine(data, "Sub");
         var path = Workshop.Get<InputField>(root, "InputField_ExplorePath");
         var backInfo = Workshop.Get<Text>(root, "Button_Back/BackInfo/State");
         Transform first = Page;
-        dialog._A_DIALOG_OpenClickedButton(Item("Sub"));
-        Play.Frames(3);
-        Assert.NotNull(Page.Find("Inner"));
+        dialog._A_DIALOG_OpenClickedButton(Item("Sub")); // before the files are listed
+        Play.Frames(1);
+        Assert.Equal(new[] { "Inner" }, Page.Cast<Transform>().Select(t => t.name));
         Assert.False(first.gameObject.activeSelf);
         Assert.Equal((sub, data), (path.text, backInfo.text));
 
-        Workshop.Get<Button>(root, "Button_Back").onClick.Invoke();
-        Play.Frames(1);
+        Workshop.Get<Button>(root, "Button_Back").onClick.Invoke(); // before x.png is listed
+        Play.Frames(2);
         Assert.Same(first, Page);
+        Assert.Null(Page.Find("x.png"));
         Assert.True(first.gameObject.activeSelf);
         Assert.Equal(1, first.parent.childCount);
         Assert.Equal((data, "----"), (path.text, backInfo.text));
@@ -109,7 +110,7 @@ public class FileDialogTests
         Directory.CreateSymbolicLink(Path.Combine(sub, "Locked"), "/proc/1/map_files");
         path.text = sub;
         dialog._A_DIALOG_OpenTypedLocation();
-        Play.Frames(3);
+        Play.Frames(4);
         Assert.Equal(("Page: " + sub, "----"), (Page.name, backInfo.text));
 
         // A folder that can't be read opens nothing and leaves the history as it was

@@ -485,6 +485,8 @@ public class _FileDialogExplorer_ : MonoBehaviour
             {
 
                 MainCurrentLoadedPath = SelfButton.transform.FindChild("Path").GetComponent<Text>().text;
+                IO_DirectoriesFiles_In_Specific_Folder.Clear();
+                Index = 0;
 
                 foreach (string D in Directory.GetDirectories(MainCurrentLoadedPath))
                 {
@@ -539,6 +541,7 @@ public class _FileDialogExplorer_ : MonoBehaviour
         {
 
             IO_Loaded_LocationsAndPages_Count = IO_Loaded_LocationsAndPages_Count - 1;
+            IO_DirectoriesFiles_In_Specific_Folder.Clear();
             Destroy(IO_LoadedPages[IO_Loaded_LocationsAndPages_Count].gameObject);
             IO_LoadedPages.RemoveAt(IO_Loaded_LocationsAndPages_Count);
             IO_LoadedLocations.RemoveAt(IO_Loaded_LocationsAndPages_Count);
@@ -572,6 +575,8 @@ public class _FileDialogExplorer_ : MonoBehaviour
                 if (CurrentPath.text != IO_LoadedLocations[IO_Loaded_LocationsAndPages_Count - 1])
                 {
                     MainCurrentLoadedPath = CurrentPath.text;
+                    IO_DirectoriesFiles_In_Specific_Folder.Clear();
+                    Index = 0;
 
                     foreach (string D in Directory.GetDirectories(MainCurrentLoadedPath))
                     {
@@ -619,6 +624,8 @@ public class _FileDialogExplorer_ : MonoBehaviour
                 {
 
                     MainCurrentLoadedPath = CurrentPath.text;
+                    IO_DirectoriesFiles_In_Specific_Folder.Clear();
+                    Index = 0;
 
                     foreach (string D in Directory.GetDirectories(MainCurrentLoadedPath))
                     {
