@@ -750,7 +750,6 @@ public class Save_Load_System : Photon.MonoBehaviour
                     }
                 }
 
-                //STEP5:
                 if (counter > 2 && PhotonNetwork.connected && PlayerPrefs.GetString("TASK_1") != "Completed")
                 {
                     transform.parent.GetComponent<Player_Controller>()._TASK_Completed_Void(1, "TASK_1");
@@ -813,7 +812,6 @@ public class Save_Load_System : Photon.MonoBehaviour
                     }
                 }
 
-                //STEP5:
                 if (counter > 2 && PhotonNetwork.connected && PlayerPrefs.GetString("TASK_1") != "Completed")
                 {
                     transform.parent.GetComponent<Player_Controller>()._TASK_Completed_Void(1, "TASK_1");
