@@ -544,29 +544,29 @@ public class _Toy_Editing_Controller : MonoBehaviour
 
             _Cache.transform.parent = _Edit_Paint__Pos.transform;
 
-            foreach (Transform tr1 in _MySelectedRoot.transform.Cast<Transform>().ToArray())
+            foreach (Transform part in _MySelectedRoot.transform.Cast<Transform>().ToArray())
             {
-                tr1.transform.parent = _Cache.transform;
+                part.transform.parent = _Cache.transform;
             }
-            foreach (Transform tr1 in _MySelectedRoot.transform)
+            foreach (Transform part in _MySelectedRoot.transform)
             {
-                tr1.transform.parent = _Cache.transform;
+                part.transform.parent = _Cache.transform;
             }
-            foreach (Transform tr1 in _MySelectedRoot.transform)
+            foreach (Transform part in _MySelectedRoot.transform)
             {
-                tr1.transform.parent = _Cache.transform;
+                part.transform.parent = _Cache.transform;
             }
-            foreach (Transform tr1 in _MySelectedRoot.transform)
+            foreach (Transform part in _MySelectedRoot.transform)
             {
-                tr1.transform.parent = _Cache.transform;
+                part.transform.parent = _Cache.transform;
             }
-            foreach (Transform tr1 in _MySelectedRoot.transform)
+            foreach (Transform part in _MySelectedRoot.transform)
             {
-                tr1.transform.parent = _Cache.transform;
+                part.transform.parent = _Cache.transform;
             }
-            foreach (Transform tr1 in _MySelectedRoot.transform)
+            foreach (Transform part in _MySelectedRoot.transform)
             {
-                tr1.transform.parent = _Cache.transform;
+                part.transform.parent = _Cache.transform;
             }
 
             Destroy(_MySelectedRoot);
@@ -2172,13 +2172,13 @@ public class _Toy_Editing_Controller : MonoBehaviour
         }
     }
 
-    public void Select_Material(Texture2D self)
+    public void Select_Material(Texture2D texture)
     {
-        if (self != null)
+        if (texture != null)
         {
-            Selected_Texture = self;
-            Sprite sprite = Sprite.Create(self, new Rect(0, 0, self.width, self.height), Vector2.zero);
-            sprite.name = self.name;
+            Selected_Texture = texture;
+            Sprite sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), Vector2.zero);
+            sprite.name = texture.name;
 
             _PAINT_ImgViewer.sprite = sprite;
             _SELECTED_Object = GameObject.Find("CBucket").gameObject;
@@ -2218,32 +2218,32 @@ public class _Toy_Editing_Controller : MonoBehaviour
                         Destroy(_PAINT_TextureContent.transform.GetChild(0).gameObject);
                     }
 
-                    GameObject _myContenet = Instantiate(_PAINT_ContentInstance, _PAINT_TextureContent.transform) as GameObject;
-                    _PAINT_TextureContent.transform.parent.GetComponent<UnityEngine.UI.ScrollRect>().content = _myContenet.GetComponent<RectTransform>();
-                    GameObject _AddTextureButton = Instantiate(_PAINT_ButtonInstance, _myContenet.transform) as GameObject;
-                    _AddTextureButton.GetComponent<UnityEngine.UI.Image>().type = UnityEngine.UI.Image.Type.Sliced;
+                    GameObject _myContent = Instantiate(_PAINT_ContentInstance, _PAINT_TextureContent.transform) as GameObject;
+                    _PAINT_TextureContent.transform.parent.GetComponent<UnityEngine.UI.ScrollRect>().content = _myContent.GetComponent<RectTransform>();
+                    GameObject _NoTextureButton = Instantiate(_PAINT_ButtonInstance, _myContent.transform) as GameObject;
+                    _NoTextureButton.GetComponent<UnityEngine.UI.Image>().type = UnityEngine.UI.Image.Type.Sliced;
 
-                    _AddTextureButton.GetComponent<UnityEngine.UI.Button>().onClick.AddListener(
+                    _NoTextureButton.GetComponent<UnityEngine.UI.Button>().onClick.AddListener(
                         () =>
                         {
                             Select_Material(null);
                         });
 
-                    GameObject _Text = new GameObject("TXT");
-                    _Text.AddComponent<UnityEngine.UI.Text>().text = "No Texture";
-                    _Text.GetComponent<UnityEngine.UI.Text>().fontSize = 15;
-                    _Text.GetComponent<UnityEngine.UI.Text>().font = Resources.GetBuiltinResource(typeof(Font), "Arial.ttf") as Font;
-                    _Text.GetComponent<UnityEngine.UI.Text>().alignment = TextAnchor.MiddleCenter;
-                    _Text.transform.parent = _AddTextureButton.transform;
-                    _Text.transform.localPosition = Vector3.zero;
-                    _Text.transform.rotation = Quaternion.identity;
-                    _Text.GetComponent<UnityEngine.UI.Text>().color = Color.black;
+                    GameObject _NoTextureText = new GameObject("TXT");
+                    _NoTextureText.AddComponent<UnityEngine.UI.Text>().text = "No Texture";
+                    _NoTextureText.GetComponent<UnityEngine.UI.Text>().fontSize = 15;
+                    _NoTextureText.GetComponent<UnityEngine.UI.Text>().font = Resources.GetBuiltinResource(typeof(Font), "Arial.ttf") as Font;
+                    _NoTextureText.GetComponent<UnityEngine.UI.Text>().alignment = TextAnchor.MiddleCenter;
+                    _NoTextureText.transform.parent = _NoTextureButton.transform;
+                    _NoTextureText.transform.localPosition = Vector3.zero;
+                    _NoTextureText.transform.rotation = Quaternion.identity;
+                    _NoTextureText.GetComponent<UnityEngine.UI.Text>().color = Color.black;
 
                     for (int i = 0; i < Num; i++)
                     {
                         if (Path.GetExtension(Path.GetFileName(Directory.GetFiles(Application.dataPath + "/Data" + GetComponent<Save_Load_System>()._FOLDER_Textures)[i])) == ".jpg" || Path.GetExtension(Path.GetFileName(Directory.GetFiles(Application.dataPath + "/Data" + GetComponent<Save_Load_System>()._FOLDER_Textures)[i])) == ".bmp" || Path.GetExtension(Path.GetFileName(Directory.GetFiles(Application.dataPath + "/Data" + GetComponent<Save_Load_System>()._FOLDER_Textures)[i])) == ".png")
                         {
-                            GameObject newgm = Instantiate(_PAINT_ButtonInstance, _myContenet.transform) as GameObject;
+                            GameObject _TextureButton = Instantiate(_PAINT_ButtonInstance, _myContent.transform) as GameObject;
 
                             byte[] bytes = System.IO.File.ReadAllBytes(Directory.GetFiles(Application.dataPath + "/Data" + GetComponent<Save_Load_System>()._FOLDER_Textures)[i]);
                             Texture2D tex = new Texture2D(100, 100);
@@ -2253,61 +2253,61 @@ public class _Toy_Editing_Controller : MonoBehaviour
                             sprite.name = tex.name;
 
                            
-                            newgm.GetComponent<UnityEngine.UI.Image>().sprite = sprite;
+                            _TextureButton.GetComponent<UnityEngine.UI.Image>().sprite = sprite;
 
-                            newgm.GetComponent<UnityEngine.UI.Button>().onClick.AddListener(
+                            _TextureButton.GetComponent<UnityEngine.UI.Button>().onClick.AddListener(
                                 () =>
                                 {
-                                    Select_Material(newgm.GetComponent<UnityEngine.UI.Image>().sprite.texture);
+                                    Select_Material(_TextureButton.GetComponent<UnityEngine.UI.Image>().sprite.texture);
                                 });
 
                         }
                     }
 
-                    GameObject _newinstance = Instantiate(_PAINT_ButtonInstance, _myContenet.transform) as GameObject;
-                    _newinstance.GetComponent<UnityEngine.UI.Image>().type = UnityEngine.UI.Image.Type.Sliced;
+                    GameObject _AddTextureButton = Instantiate(_PAINT_ButtonInstance, _myContent.transform) as GameObject;
+                    _AddTextureButton.GetComponent<UnityEngine.UI.Image>().type = UnityEngine.UI.Image.Type.Sliced;
 
-                    _newinstance.GetComponent<UnityEngine.UI.Button>().onClick.AddListener(
+                    _AddTextureButton.GetComponent<UnityEngine.UI.Button>().onClick.AddListener(
                                () =>
                                {
                                    Add_Texture();
                                });
 
-                    GameObject _Text2 = new GameObject("TXT");
-                    _Text2.AddComponent<UnityEngine.UI.Text>().text = "+";
-                    _Text2.GetComponent<UnityEngine.UI.Text>().fontSize = 30;
-                    _Text2.GetComponent<UnityEngine.UI.Text>().font = Resources.GetBuiltinResource(typeof(Font), "Arial.ttf") as Font;
-                    _Text2.GetComponent<UnityEngine.UI.Text>().alignment = TextAnchor.MiddleCenter;
-                    _Text2.GetComponent<UnityEngine.UI.Text>().resizeTextForBestFit = true;
-                    _Text2.transform.parent = _newinstance.transform;
-                    _Text2.transform.localPosition = Vector3.zero;
-                    _Text2.transform.rotation = Quaternion.identity;
-                    _Text2.GetComponent<UnityEngine.UI.Text>().color = Color.black;
+                    GameObject _AddTextureText = new GameObject("TXT");
+                    _AddTextureText.AddComponent<UnityEngine.UI.Text>().text = "+";
+                    _AddTextureText.GetComponent<UnityEngine.UI.Text>().fontSize = 30;
+                    _AddTextureText.GetComponent<UnityEngine.UI.Text>().font = Resources.GetBuiltinResource(typeof(Font), "Arial.ttf") as Font;
+                    _AddTextureText.GetComponent<UnityEngine.UI.Text>().alignment = TextAnchor.MiddleCenter;
+                    _AddTextureText.GetComponent<UnityEngine.UI.Text>().resizeTextForBestFit = true;
+                    _AddTextureText.transform.parent = _AddTextureButton.transform;
+                    _AddTextureText.transform.localPosition = Vector3.zero;
+                    _AddTextureText.transform.rotation = Quaternion.identity;
+                    _AddTextureText.GetComponent<UnityEngine.UI.Text>().color = Color.black;
 
 
-                    GameObject _newinstance2 = Instantiate(_PAINT_ButtonInstance, _myContenet.transform) as GameObject;
-                    _newinstance2.GetComponent<UnityEngine.UI.Image>().type = UnityEngine.UI.Image.Type.Sliced;
+                    GameObject _OpenTexturesButton = Instantiate(_PAINT_ButtonInstance, _myContent.transform) as GameObject;
+                    _OpenTexturesButton.GetComponent<UnityEngine.UI.Image>().type = UnityEngine.UI.Image.Type.Sliced;
 
-                    _newinstance2.GetComponent<UnityEngine.UI.Button>().onClick.AddListener(
+                    _OpenTexturesButton.GetComponent<UnityEngine.UI.Button>().onClick.AddListener(
                                () =>
                                {
 
                                    Open_Texture();
                                });
 
-                    GameObject _Text3 = new GameObject("TXT");
-                    _Text3.AddComponent<UnityEngine.UI.Text>().text = "Open Textures";
-                    _Text3.GetComponent<UnityEngine.UI.Text>().fontSize = 15;
-                    _Text3.GetComponent<UnityEngine.UI.Text>().font = Resources.GetBuiltinResource(typeof(Font), "Arial.ttf") as Font;
-                    _Text3.GetComponent<UnityEngine.UI.Text>().alignment = TextAnchor.MiddleCenter;
-                    _Text3.transform.parent = _newinstance2.transform;
-                    _Text3.transform.localPosition = Vector3.zero;
-                    _Text3.transform.rotation = Quaternion.identity;
-                    _Text3.GetComponent<UnityEngine.UI.Text>().color = Color.black;
+                    GameObject _OpenTexturesText = new GameObject("TXT");
+                    _OpenTexturesText.AddComponent<UnityEngine.UI.Text>().text = "Open Textures";
+                    _OpenTexturesText.GetComponent<UnityEngine.UI.Text>().fontSize = 15;
+                    _OpenTexturesText.GetComponent<UnityEngine.UI.Text>().font = Resources.GetBuiltinResource(typeof(Font), "Arial.ttf") as Font;
+                    _OpenTexturesText.GetComponent<UnityEngine.UI.Text>().alignment = TextAnchor.MiddleCenter;
+                    _OpenTexturesText.transform.parent = _OpenTexturesButton.transform;
+                    _OpenTexturesText.transform.localPosition = Vector3.zero;
+                    _OpenTexturesText.transform.rotation = Quaternion.identity;
+                    _OpenTexturesText.GetComponent<UnityEngine.UI.Text>().color = Color.black;
 
-                    _myContenet.transform.localScale = new Vector3(1, 1, 1);
-                    _myContenet.transform.rotation = Quaternion.identity;
-                    _myContenet.transform.localPosition = new Vector3(0, 0, 0);
+                    _myContent.transform.localScale = new Vector3(1, 1, 1);
+                    _myContent.transform.rotation = Quaternion.identity;
+                    _myContent.transform.localPosition = new Vector3(0, 0, 0);
                 }
         }
         catch (System.IO.IOException)

@@ -37,10 +37,10 @@ public class _EDITOR_Movement_Camera : MonoBehaviour
     public float _SpeedOfScroll = 20f;
     public float _Maximum_Scroll_Distance = 20f;
 
-    float ScrollFixer;
+    float Scroll_Distance;
     float rotX, rotY;
     Quaternion Original_THIS_Rotation;
-    Vector3 Original_THIS_Position;
+    Vector3 Camera_Movement;
     private int ViewMode;
 
     public GameObject myfixer;
@@ -80,7 +80,7 @@ public class _EDITOR_Movement_Camera : MonoBehaviour
             this.GetComponent<CharacterController>().radius = 0.3f;
         }
 
-        ScrollFixer = Vector3.Distance(transform.position, _CenterObject.transform.position);
+        Scroll_Distance = Vector3.Distance(transform.position, _CenterObject.transform.position);
         Original_THIS_Rotation = transform.rotation;
     }
 
@@ -97,62 +97,62 @@ public class _EDITOR_Movement_Camera : MonoBehaviour
                     {
                         rotX += Input.GetAxis("Mouse X") * _SpeedOfRotation_XYZW;
                         rotY += Input.GetAxis("Mouse Y") * _SpeedOfRotation_XYZW;
-                        Quaternion MainRotationOne = Quaternion.AngleAxis(rotX, Vector3.up);
-                        Quaternion MainRotationTwo = Quaternion.AngleAxis(rotY, -Vector3.right);
-                        transform.localRotation = Original_THIS_Rotation * MainRotationOne * MainRotationTwo;
+                        Quaternion Rotation_AroundY = Quaternion.AngleAxis(rotX, Vector3.up);
+                        Quaternion Rotation_AroundX = Quaternion.AngleAxis(rotY, -Vector3.right);
+                        transform.localRotation = Original_THIS_Rotation * Rotation_AroundY * Rotation_AroundX;
 
                     }
                     if (Input.GetAxis("Mouse ScrollWheel") < 0f)
                     {
-                        Original_THIS_Position += -transform.forward * _SpeedOfScroll;
-                        ScrollFixer = Vector3.Distance(transform.position, _CenterObject.transform.position);
+                        Camera_Movement += -transform.forward * _SpeedOfScroll;
+                        Scroll_Distance = Vector3.Distance(transform.position, _CenterObject.transform.position);
                     }
                     else if (Input.GetAxis("Mouse ScrollWheel") > 0f)
                     {
-                        Original_THIS_Position += transform.forward * _SpeedOfScroll;
-                        ScrollFixer = Vector3.Distance(transform.position, _CenterObject.transform.position);
+                        Camera_Movement += transform.forward * _SpeedOfScroll;
+                        Scroll_Distance = Vector3.Distance(transform.position, _CenterObject.transform.position);
                     }
                     else if (Input.GetKey(_EditorCamera_Controls_XY))
                     {
-                        Original_THIS_Position = new Vector3(-Input.GetAxis("Mouse X") * _SpeedOfMovement_XY, -Input.GetAxis("Mouse Y") * _SpeedOfMovement_XY, 0);
-                        Original_THIS_Position = transform.TransformDirection(Original_THIS_Position);
-                        transform.position += Original_THIS_Position;
+                        Camera_Movement = new Vector3(-Input.GetAxis("Mouse X") * _SpeedOfMovement_XY, -Input.GetAxis("Mouse Y") * _SpeedOfMovement_XY, 0);
+                        Camera_Movement = transform.TransformDirection(Camera_Movement);
+                        transform.position += Camera_Movement;
 
                     }
-                    else Original_THIS_Position = Vector3.zero;
+                    else Camera_Movement = Vector3.zero;
                 }
                 else
                 {
                     if (Input.GetAxis("Mouse ScrollWheel") < 0f)
                     {
-                        Original_THIS_Position += -transform.forward * _SpeedOfScroll;
-                        ScrollFixer = Vector3.Distance(transform.position, _CenterObject.transform.position);
+                        Camera_Movement += -transform.forward * _SpeedOfScroll;
+                        Scroll_Distance = Vector3.Distance(transform.position, _CenterObject.transform.position);
                     }
                     else if (Input.GetAxis("Mouse ScrollWheel") > 0f)
                     {
-                        Original_THIS_Position += transform.forward * _SpeedOfScroll;
-                        ScrollFixer = Vector3.Distance(transform.position, _CenterObject.transform.position);
+                        Camera_Movement += transform.forward * _SpeedOfScroll;
+                        Scroll_Distance = Vector3.Distance(transform.position, _CenterObject.transform.position);
                     }
                     else if (Input.GetKey(_EditorCamera_Controls_XY))
                     {
-                        Original_THIS_Position = new Vector3(-Input.GetAxis("Mouse X") * _SpeedOfMovement_XY, -Input.GetAxis("Mouse Y") * _SpeedOfMovement_XY, 0);
-                        Original_THIS_Position = transform.TransformDirection(Original_THIS_Position);
-                        transform.position += Original_THIS_Position;
+                        Camera_Movement = new Vector3(-Input.GetAxis("Mouse X") * _SpeedOfMovement_XY, -Input.GetAxis("Mouse Y") * _SpeedOfMovement_XY, 0);
+                        Camera_Movement = transform.TransformDirection(Camera_Movement);
+                        transform.position += Camera_Movement;
 
-                        if (Vector3.Distance(transform.position, _CenterObject.transform.position) > ScrollFixer + 2f) transform.position = Vector3.Lerp(transform.position, _CenterObject.transform.position, 0.02f);
+                        if (Vector3.Distance(transform.position, _CenterObject.transform.position) > Scroll_Distance + 2f) transform.position = Vector3.Lerp(transform.position, _CenterObject.transform.position, 0.02f);
                     }
-                    else Original_THIS_Position = Vector3.zero;
+                    else Camera_Movement = Vector3.zero;
 
                     transform.LookAt(_CenterObject);
                 }
                 if (_CenterObject != null)
                 {
-                    float Current_CubeDistance = Vector3.Distance(transform.position, _CenterObject.transform.position);
-                    if (Current_CubeDistance > _Maximum_Scroll_Distance) transform.position = Vector3.Lerp(transform.position, _CenterObject.transform.position, 0.02f);
+                    float Current_CenterDistance = Vector3.Distance(transform.position, _CenterObject.transform.position);
+                    if (Current_CenterDistance > _Maximum_Scroll_Distance) transform.position = Vector3.Lerp(transform.position, _CenterObject.transform.position, 0.02f);
 
                 }
-                if (Vector3.Distance(transform.position, _CenterObject.transform.position) > ScrollFixer + 1f) transform.position = Vector3.Lerp(transform.position, _CenterObject.transform.position, 0.02f);
-                transform.GetComponent<CharacterController>().Move(Original_THIS_Position * Time.deltaTime);
+                if (Vector3.Distance(transform.position, _CenterObject.transform.position) > Scroll_Distance + 1f) transform.position = Vector3.Lerp(transform.position, _CenterObject.transform.position, 0.02f);
+                transform.GetComponent<CharacterController>().Move(Camera_Movement * Time.deltaTime);
 
             }
             else
@@ -165,51 +165,51 @@ public class _EDITOR_Movement_Camera : MonoBehaviour
                     {
                         rotX += Input.GetAxis("Mouse X") * _SpeedOfRotation_XYZW;
                         rotY += Input.GetAxis("Mouse Y") * _SpeedOfRotation_XYZW;
-                        Quaternion MainRotationOne = Quaternion.AngleAxis(rotX, Vector3.up);
-                        Quaternion MainRotationTwo = Quaternion.AngleAxis(rotY, -Vector3.right);
-                        SmoothHelpGameObject.transform.localRotation = Original_THIS_Rotation * MainRotationOne * MainRotationTwo;
+                        Quaternion Rotation_AroundY = Quaternion.AngleAxis(rotX, Vector3.up);
+                        Quaternion Rotation_AroundX = Quaternion.AngleAxis(rotY, -Vector3.right);
+                        SmoothHelpGameObject.transform.localRotation = Original_THIS_Rotation * Rotation_AroundY * Rotation_AroundX;
 
                     }
                     else if (Input.GetAxis("Mouse ScrollWheel") < 0f)
                     {
-                        Original_THIS_Position += -SmoothHelpGameObject.transform.forward * _SpeedOfScroll;
-                        ScrollFixer = Vector3.Distance(SmoothHelpGameObject.transform.position, _CenterObject.transform.position);
+                        Camera_Movement += -SmoothHelpGameObject.transform.forward * _SpeedOfScroll;
+                        Scroll_Distance = Vector3.Distance(SmoothHelpGameObject.transform.position, _CenterObject.transform.position);
                     }
                     else if (Input.GetAxis("Mouse ScrollWheel") > 0f)
                     {
-                        Original_THIS_Position += SmoothHelpGameObject.transform.forward * _SpeedOfScroll;
-                        ScrollFixer = Vector3.Distance(SmoothHelpGameObject.transform.position, _CenterObject.transform.position);
+                        Camera_Movement += SmoothHelpGameObject.transform.forward * _SpeedOfScroll;
+                        Scroll_Distance = Vector3.Distance(SmoothHelpGameObject.transform.position, _CenterObject.transform.position);
                     }
                     else if (Input.GetKey(_EditorCamera_Controls_XY))
                     {
-                        Original_THIS_Position = new Vector3(-Input.GetAxis("Mouse X") * _SpeedOfMovement_XY, -Input.GetAxis("Mouse Y") * _SpeedOfMovement_XY, 0);
-                        Original_THIS_Position = SmoothHelpGameObject.transform.TransformDirection(Original_THIS_Position);
-                        SmoothHelpGameObject.transform.position += Original_THIS_Position;
+                        Camera_Movement = new Vector3(-Input.GetAxis("Mouse X") * _SpeedOfMovement_XY, -Input.GetAxis("Mouse Y") * _SpeedOfMovement_XY, 0);
+                        Camera_Movement = SmoothHelpGameObject.transform.TransformDirection(Camera_Movement);
+                        SmoothHelpGameObject.transform.position += Camera_Movement;
 
-                        if (Vector3.Distance(SmoothHelpGameObject.transform.position, _CenterObject.transform.position) > ScrollFixer + 1f) SmoothHelpGameObject.transform.position = Vector3.Lerp(SmoothHelpGameObject.transform.position, _CenterObject.transform.position, 0.02f);
+                        if (Vector3.Distance(SmoothHelpGameObject.transform.position, _CenterObject.transform.position) > Scroll_Distance + 1f) SmoothHelpGameObject.transform.position = Vector3.Lerp(SmoothHelpGameObject.transform.position, _CenterObject.transform.position, 0.02f);
                     }
-                    else Original_THIS_Position = Vector3.zero;
+                    else Camera_Movement = Vector3.zero;
                 }
                 else
                 {
                     if (Input.GetAxis("Mouse ScrollWheel") < 0f && this.gameObject.GetComponent<_Toy_Editing_Controller>()._SELECTED_Object == null)
                     {
-                        Original_THIS_Position += -SmoothHelpGameObject.transform.forward * _SpeedOfScroll;
-                        ScrollFixer = Vector3.Distance(SmoothHelpGameObject.transform.position, _CenterObject.transform.position);
+                        Camera_Movement += -SmoothHelpGameObject.transform.forward * _SpeedOfScroll;
+                        Scroll_Distance = Vector3.Distance(SmoothHelpGameObject.transform.position, _CenterObject.transform.position);
                     }
                     else if (Input.GetAxis("Mouse ScrollWheel") > 0f && this.gameObject.GetComponent<_Toy_Editing_Controller>()._SELECTED_Object == null)
                     {
-                        Original_THIS_Position += SmoothHelpGameObject.transform.forward * _SpeedOfScroll;
-                        ScrollFixer = Vector3.Distance(SmoothHelpGameObject.transform.position, _CenterObject.transform.position);
+                        Camera_Movement += SmoothHelpGameObject.transform.forward * _SpeedOfScroll;
+                        Scroll_Distance = Vector3.Distance(SmoothHelpGameObject.transform.position, _CenterObject.transform.position);
                     }
                     else if (Input.GetKey(_EditorCamera_Controls_XY))
                     {
-                        Original_THIS_Position = new Vector3(-Input.GetAxis("Mouse X") * _SpeedOfMovement_XY, -Input.GetAxis("Mouse Y") * _SpeedOfMovement_XY, 0);
-                        Original_THIS_Position = transform.TransformDirection(Original_THIS_Position);
-                        SmoothHelpGameObject.transform.position += Original_THIS_Position;
+                        Camera_Movement = new Vector3(-Input.GetAxis("Mouse X") * _SpeedOfMovement_XY, -Input.GetAxis("Mouse Y") * _SpeedOfMovement_XY, 0);
+                        Camera_Movement = transform.TransformDirection(Camera_Movement);
+                        SmoothHelpGameObject.transform.position += Camera_Movement;
 
                     }
-                    else Original_THIS_Position = Vector3.zero;
+                    else Camera_Movement = Vector3.zero;
                     SmoothHelpGameObject.transform.LookAt(_CenterObject);
                 }
 
@@ -217,12 +217,12 @@ public class _EDITOR_Movement_Camera : MonoBehaviour
                 transform.rotation = Quaternion.Lerp(transform.rotation, SmoothHelpGameObject.transform.rotation, _SpeedOfSmooth);
                 if (_CenterObject != null)
                 {
-                    float Current_CubeDistance = Vector3.Distance(SmoothHelpGameObject.transform.position, _CenterObject.transform.position);
-                    if (Current_CubeDistance > _Maximum_Scroll_Distance) SmoothHelpGameObject.transform.position = Vector3.Lerp(SmoothHelpGameObject.transform.position, _CenterObject.transform.position, 0.1f);
+                    float Current_CenterDistance = Vector3.Distance(SmoothHelpGameObject.transform.position, _CenterObject.transform.position);
+                    if (Current_CenterDistance > _Maximum_Scroll_Distance) SmoothHelpGameObject.transform.position = Vector3.Lerp(SmoothHelpGameObject.transform.position, _CenterObject.transform.position, 0.1f);
 
                 }
-                if (Vector3.Distance(SmoothHelpGameObject.transform.position, _CenterObject.transform.position) > ScrollFixer + 1f) SmoothHelpGameObject.transform.position = Vector3.Lerp(SmoothHelpGameObject.transform.position, _CenterObject.transform.position, 0.02f);
-                SmoothHelpGameObject.transform.GetComponent<CharacterController>().Move(Original_THIS_Position * Time.deltaTime);
+                if (Vector3.Distance(SmoothHelpGameObject.transform.position, _CenterObject.transform.position) > Scroll_Distance + 1f) SmoothHelpGameObject.transform.position = Vector3.Lerp(SmoothHelpGameObject.transform.position, _CenterObject.transform.position, 0.02f);
+                SmoothHelpGameObject.transform.GetComponent<CharacterController>().Move(Camera_Movement * Time.deltaTime);
             }
         }
         else //<----------------------------------------------- View Top Settings
@@ -234,23 +234,23 @@ public class _EDITOR_Movement_Camera : MonoBehaviour
 
                 if (Input.GetKey(_EditorCamera_Controls_XY))
                 {
-                    Original_THIS_Position = new Vector3(-Input.GetAxis("Mouse X") * _SpeedOfMovement_XY, -Input.GetAxis("Mouse Y") * _SpeedOfMovement_XY, 0);
-                    Original_THIS_Position = transform.TransformDirection(Original_THIS_Position);
-                    transform.position += Original_THIS_Position;
+                    Camera_Movement = new Vector3(-Input.GetAxis("Mouse X") * _SpeedOfMovement_XY, -Input.GetAxis("Mouse Y") * _SpeedOfMovement_XY, 0);
+                    Camera_Movement = transform.TransformDirection(Camera_Movement);
+                    transform.position += Camera_Movement;
 
                 }
                 else if (Input.GetAxis("Mouse ScrollWheel") < 0f)
                 {
-                    Original_THIS_Position += -transform.forward * _SpeedOfScroll;
+                    Camera_Movement += -transform.forward * _SpeedOfScroll;
 
                 }
                 else if (Input.GetAxis("Mouse ScrollWheel") > 0f)
                 {
-                    Original_THIS_Position += transform.forward * _SpeedOfScroll;
+                    Camera_Movement += transform.forward * _SpeedOfScroll;
                 }
-                else Original_THIS_Position = Vector3.zero;
-                if (Vector3.Distance(transform.position, _CenterObject.transform.position) > ScrollFixer + 1f) transform.position = Vector3.Lerp(transform.position, _CenterObject.transform.position, 0.02f);
-                transform.GetComponent<CharacterController>().Move(Original_THIS_Position * Time.deltaTime);
+                else Camera_Movement = Vector3.zero;
+                if (Vector3.Distance(transform.position, _CenterObject.transform.position) > Scroll_Distance + 1f) transform.position = Vector3.Lerp(transform.position, _CenterObject.transform.position, 0.02f);
+                transform.GetComponent<CharacterController>().Move(Camera_Movement * Time.deltaTime);
             }
             else
             {
@@ -259,26 +259,26 @@ public class _EDITOR_Movement_Camera : MonoBehaviour
 
                 if (Input.GetKey(_EditorCamera_Controls_XY))
                 {
-                    Original_THIS_Position = new Vector3(-Input.GetAxis("Mouse X") * _SpeedOfMovement_XY, -Input.GetAxis("Mouse Y") * _SpeedOfMovement_XY, 0);
-                    Original_THIS_Position = transform.TransformDirection(Original_THIS_Position);
-                    SmoothHelpGameObject.transform.position += Original_THIS_Position;
+                    Camera_Movement = new Vector3(-Input.GetAxis("Mouse X") * _SpeedOfMovement_XY, -Input.GetAxis("Mouse Y") * _SpeedOfMovement_XY, 0);
+                    Camera_Movement = transform.TransformDirection(Camera_Movement);
+                    SmoothHelpGameObject.transform.position += Camera_Movement;
 
                 }
                 if (Input.GetAxis("Mouse ScrollWheel") < 0f)
                 {
-                    Original_THIS_Position += -SmoothHelpGameObject.transform.forward * _SpeedOfScroll;
+                    Camera_Movement += -SmoothHelpGameObject.transform.forward * _SpeedOfScroll;
 
                 }
                 else if (Input.GetAxis("Mouse ScrollWheel") > 0f)
                 {
-                    Original_THIS_Position += SmoothHelpGameObject.transform.forward * _SpeedOfScroll;
+                    Camera_Movement += SmoothHelpGameObject.transform.forward * _SpeedOfScroll;
                 }
-                else Original_THIS_Position = Vector3.zero;
+                else Camera_Movement = Vector3.zero;
 
                 transform.position = Vector3.Lerp(transform.position, SmoothHelpGameObject.transform.position, _SpeedOfSmooth);
                 transform.rotation = Quaternion.Lerp(transform.rotation, SmoothHelpGameObject.transform.rotation, _SpeedOfSmooth);
-                if (Vector3.Distance(SmoothHelpGameObject.transform.position, _CenterObject.transform.position) > ScrollFixer + 1f) SmoothHelpGameObject.transform.position = Vector3.Lerp(SmoothHelpGameObject.transform.position, _CenterObject.transform.position, 0.02f);
-                SmoothHelpGameObject.transform.GetComponent<CharacterController>().Move(Original_THIS_Position * Time.deltaTime);
+                if (Vector3.Distance(SmoothHelpGameObject.transform.position, _CenterObject.transform.position) > Scroll_Distance + 1f) SmoothHelpGameObject.transform.position = Vector3.Lerp(SmoothHelpGameObject.transform.position, _CenterObject.transform.position, 0.02f);
+                SmoothHelpGameObject.transform.GetComponent<CharacterController>().Move(Camera_Movement * Time.deltaTime);
 
             }
         }

@@ -83,7 +83,7 @@ public class Player_Controller : MonoBehaviour {
 	public bool ImGod;
 	GameObject MyFriend;
 
-	Vector3 credits_FirstPostion;
+	Vector3 credits_FirstPosition;
 	public LayerMask mask;
 
 	void Start(){
@@ -142,7 +142,7 @@ public class Player_Controller : MonoBehaviour {
 			_CREDITS_Enabled = false;
 			_CREDITS_Camera.SetActive (false);
 			_CREDITS.SetActive (false);
-			credits_FirstPostion = _CREDITS.transform.position;
+			credits_FirstPosition = _CREDITS.transform.position;
 		}
 		myGlove = transform.FindChild("Glove").gameObject;
 		myGlove.transform.parent = null;
@@ -496,7 +496,7 @@ public class Player_Controller : MonoBehaviour {
 	}
 		
 	public void _CREDITS_ENABLED(bool enableGUI){
-		_CREDITS.transform.position = credits_FirstPostion + Vector3.up * 1.5f;
+		_CREDITS.transform.position = credits_FirstPosition + Vector3.up * 1.5f;
 		_CREDITS_Enabled = true;
 		_CREDITS.SetActive (true);
 		_CREDITS_Camera.SetActive (true);
@@ -525,25 +525,25 @@ public class Player_Controller : MonoBehaviour {
 	}
 
 	public void _TASK_Completed_Void(int Level_Addon, string TASK_Type){
-		allTasks = 0;
+		completedTasks = 0;
 		int _GET_Level = PlayerPrefs.GetInt ("LEVEL");
 		_GET_Level += Level_Addon;
 		PlayerPrefs.SetInt ("LEVEL", _GET_Level);
 		PlayerPrefs.SetString (TASK_Type, "Completed");
 		_TASKS_Completed.GetComponent<Animation> ().Play ();
 		_TASKS_Completed.GetComponent<AudioSource> ().Play ();
-		foreach (bool _TASKS in My_TASKS) {
-			if (_TASKS == true) {
-				allTasks += 1;
+		foreach (bool _TaskDone in My_TASKS) {
+			if (_TaskDone == true) {
+				completedTasks += 1;
 			}
 		}
-		if(allTasks >= My_TASKS.Length-1 && PlayerPrefs.GetString ("CREDITS") != "OK"){
+		if(completedTasks >= My_TASKS.Length-1 && PlayerPrefs.GetString ("CREDITS") != "OK"){
 			_CREDITS_ENABLED (false);
 			PlayerPrefs.SetString ("CREDITS", "OK");
 		}
 	}
 
-	int allTasks;
+	int completedTasks;
 
 	void __TASKS_ENGINE(){
 		_TASKS_UI_Panel.transform.FindChild ("LEVEL").GetComponent<Text> ().text = "Level: "+ PlayerPrefs.GetInt ("LEVEL");
@@ -645,9 +645,9 @@ public class Player_Controller : MonoBehaviour {
 						transform.position = PhotonView.Find (int.Parse (_InputArgs.Substring (6, _InputArgs.Length - 6))).transform.position + Vector3.up * 2;
 					}
 				} else if (_InputArgs == "/P_ID") {
-					foreach (PhotonView _ALLP in FindObjectsOfType(typeof(PhotonView))) {						
-						if (_ALLP.GetComponent<Player_Controller> ()) {
-							GameObject.Find ("Canvas").transform.FindChild ("CHAT").transform.FindChild ("Content").transform.GetChild (0).GetComponent<Text> ().text += System.Environment.NewLine + "<size=10>--" + _ALLP.name + " = [ID]" + _ALLP.viewID + ", [OID] " + _ALLP.ownerId + "</size>";
+					foreach (PhotonView _View in FindObjectsOfType(typeof(PhotonView))) {						
+						if (_View.GetComponent<Player_Controller> ()) {
+							GameObject.Find ("Canvas").transform.FindChild ("CHAT").transform.FindChild ("Content").transform.GetChild (0).GetComponent<Text> ().text += System.Environment.NewLine + "<size=10>--" + _View.name + " = [ID]" + _View.viewID + ", [OID] " + _View.ownerId + "</size>";
 						}
 					}
 				} else if (_InputArgs == "/AddLevel") {
@@ -978,7 +978,7 @@ public class Player_Controller : MonoBehaviour {
 			if(Input.GetMouseButtonDown(1) && KeepingObject_Object.name != "Gun_EDDP_HAARPPP"){
 				Stance = _Stance.Throw;
 				throwing = true;
-				StartCoroutine(enumer());
+				StartCoroutine(EndThrow());
 				KeepingObject_Object.GetComponent<Rigidbody>().isKinematic = false;			
 				KeepingObject_Object.GetComponent<Rigidbody>().useGravity = true;
 				KeepingObject_Object.GetComponent<Collider>().enabled = true;
@@ -1005,7 +1005,7 @@ public class Player_Controller : MonoBehaviour {
 
 	}
 
-	IEnumerator enumer(){
+	IEnumerator EndThrow(){
 		yield return new WaitForSeconds(1);
 		Stance = _Stance.Idle;
 		throwing = false;

@@ -137,28 +137,28 @@ public class Save_Load_System : Photon.MonoBehaviour
                 File.Create(MainPath_ + _FOLDER_Creations + _Name + _FILE_Extension).Dispose();
             }
 
-            string _LoadPath = MainPath_ + _FOLDER_Creations + _Name + _FILE_Extension;
-            using FileStream _FileStream = new FileStream(_LoadPath, FileMode.Truncate);
-            using StreamWriter _StreamWritter = new StreamWriter(_FileStream);
+            string _SavePath = MainPath_ + _FOLDER_Creations + _Name + _FILE_Extension;
+            using FileStream _FileStream = new FileStream(_SavePath, FileMode.Truncate);
+            using StreamWriter _StreamWriter = new StreamWriter(_FileStream);
 
 
-            _StreamWritter.WriteLine(_Type);
+            _StreamWriter.WriteLine(_Type);
 
-            _StreamWritter.WriteLine(_Name);
+            _StreamWriter.WriteLine(_Name);
 
-            _StreamWritter.WriteLine(_Object.name);
+            _StreamWriter.WriteLine(_Object.name);
 
             if(_Object.GetComponent<_Functions_Engine>())
             {
-                _StreamWritter.WriteLine(_Object.GetComponent<_Functions_Engine>().FunctionType.ToString());
+                _StreamWriter.WriteLine(_Object.GetComponent<_Functions_Engine>().FunctionType.ToString());
 
-                _StreamWritter.WriteLine(_Object.GetComponent<_Functions_Engine>().Speed.ToString());
+                _StreamWriter.WriteLine(_Object.GetComponent<_Functions_Engine>().Speed.ToString());
             }
             else
             {
-                _StreamWritter.WriteLine("None");
+                _StreamWriter.WriteLine("None");
 
-                _StreamWritter.WriteLine("0");
+                _StreamWriter.WriteLine("0");
             }
 
 
@@ -167,26 +167,26 @@ public class Save_Load_System : Photon.MonoBehaviour
 
                 if(_Object.GetComponent<Renderer>().material.mainTexture != null)
                 {
-                    _StreamWritter.WriteLine(_Object.GetComponent<Renderer>().material.mainTexture.name);
+                    _StreamWriter.WriteLine(_Object.GetComponent<Renderer>().material.mainTexture.name);
                 }
 
                 else
                 {
-                   _StreamWritter.WriteLine("NoTexture");
+                   _StreamWriter.WriteLine("NoTexture");
                 }
 
-                _StreamWritter.WriteLine(_Object.GetComponent<Renderer>().material.color.r);
+                _StreamWriter.WriteLine(_Object.GetComponent<Renderer>().material.color.r);
 
-                _StreamWritter.WriteLine(_Object.GetComponent<Renderer>().material.color.g);
+                _StreamWriter.WriteLine(_Object.GetComponent<Renderer>().material.color.g);
 
-                _StreamWritter.WriteLine(_Object.GetComponent<Renderer>().material.color.b);
+                _StreamWriter.WriteLine(_Object.GetComponent<Renderer>().material.color.b);
             }
 
-            _StreamWritter.WriteLine(_Object.transform.localScale.x.ToString());
+            _StreamWriter.WriteLine(_Object.transform.localScale.x.ToString());
 
-            _StreamWritter.WriteLine(_Object.transform.localScale.y.ToString());
+            _StreamWriter.WriteLine(_Object.transform.localScale.y.ToString());
 
-            _StreamWritter.WriteLine(_Object.transform.localScale.z.ToString());
+            _StreamWriter.WriteLine(_Object.transform.localScale.z.ToString());
 
             _Object.transform.parent = null;
             _Object.transform.position = Vector3.zero;
@@ -202,48 +202,48 @@ public class Save_Load_System : Photon.MonoBehaviour
                     {
                             _Active.transform.parent = null;
 
-                            _StreamWritter.WriteLine(_Active.GetComponent<Object_Identity>().MyOriginalName);
+                            _StreamWriter.WriteLine(_Active.GetComponent<Object_Identity>().MyOriginalName);
 
-                            _StreamWritter.WriteLine(_Active.transform.position.x.ToString());
+                            _StreamWriter.WriteLine(_Active.transform.position.x.ToString());
 
-                            _StreamWritter.WriteLine(_Active.transform.position.y.ToString());
+                            _StreamWriter.WriteLine(_Active.transform.position.y.ToString());
 
-                            _StreamWritter.WriteLine(_Active.transform.position.z.ToString());
+                            _StreamWriter.WriteLine(_Active.transform.position.z.ToString());
 
 
 
-                            _StreamWritter.WriteLine(_Active.transform.rotation.x.ToString());
+                            _StreamWriter.WriteLine(_Active.transform.rotation.x.ToString());
 
-                            _StreamWritter.WriteLine(_Active.transform.rotation.y.ToString());
+                            _StreamWriter.WriteLine(_Active.transform.rotation.y.ToString());
 
-                            _StreamWritter.WriteLine(_Active.transform.rotation.z.ToString());
+                            _StreamWriter.WriteLine(_Active.transform.rotation.z.ToString());
 
-                            _StreamWritter.WriteLine(_Active.transform.rotation.w.ToString());
+                            _StreamWriter.WriteLine(_Active.transform.rotation.w.ToString());
 
-                            _StreamWritter.WriteLine(_Active.transform.localScale.x.ToString());
+                            _StreamWriter.WriteLine(_Active.transform.localScale.x.ToString());
 
-                            _StreamWritter.WriteLine(_Active.transform.localScale.y.ToString());
+                            _StreamWriter.WriteLine(_Active.transform.localScale.y.ToString());
 
-                            _StreamWritter.WriteLine(_Active.transform.localScale.z.ToString());
+                            _StreamWriter.WriteLine(_Active.transform.localScale.z.ToString());
 
 
                             if (_Active.transform.GetChild(0).transform.GetComponent<Renderer>())
                             {
                                 if (_Active.transform.GetChild(0).GetComponent<Renderer>().material.mainTexture != null)
                                 {
-                                    _StreamWritter.WriteLine(_Active.transform.GetChild(0).GetComponent<Renderer>().material.mainTexture.name);
+                                    _StreamWriter.WriteLine(_Active.transform.GetChild(0).GetComponent<Renderer>().material.mainTexture.name);
                                 }
 
                                 else
                                 {
-                                    _StreamWritter.WriteLine("NoTexture");
+                                    _StreamWriter.WriteLine("NoTexture");
                                 }
 
-                                _StreamWritter.WriteLine(_Active.transform.GetChild(0).GetComponent<Renderer>().material.color.r);
+                                _StreamWriter.WriteLine(_Active.transform.GetChild(0).GetComponent<Renderer>().material.color.r);
 
-                                _StreamWritter.WriteLine(_Active.transform.GetChild(0).GetComponent<Renderer>().material.color.g);
+                                _StreamWriter.WriteLine(_Active.transform.GetChild(0).GetComponent<Renderer>().material.color.g);
 
-                                _StreamWritter.WriteLine(_Active.transform.GetChild(0).GetComponent<Renderer>().material.color.b);
+                                _StreamWriter.WriteLine(_Active.transform.GetChild(0).GetComponent<Renderer>().material.color.b);
                             }
 
  
@@ -251,19 +251,19 @@ public class Save_Load_System : Photon.MonoBehaviour
                             {
                                 if (_Active.transform.GetChild(0).GetChild(0).GetComponent<Renderer>().material.mainTexture != null)
                                 {
-                                    _StreamWritter.WriteLine(_Active.transform.GetChild(0).GetChild(0).GetComponent<Renderer>().material.mainTexture.name);
+                                    _StreamWriter.WriteLine(_Active.transform.GetChild(0).GetChild(0).GetComponent<Renderer>().material.mainTexture.name);
                                 }
 
                                 else
                                 {
-                                    _StreamWritter.WriteLine("NoTexture");
+                                    _StreamWriter.WriteLine("NoTexture");
                                 }
 
-                                _StreamWritter.WriteLine(_Active.transform.GetChild(0).GetChild(0).GetComponent<Renderer>().material.color.r);
+                                _StreamWriter.WriteLine(_Active.transform.GetChild(0).GetChild(0).GetComponent<Renderer>().material.color.r);
 
-                                _StreamWritter.WriteLine(_Active.transform.GetChild(0).GetChild(0).GetComponent<Renderer>().material.color.g);
+                                _StreamWriter.WriteLine(_Active.transform.GetChild(0).GetChild(0).GetComponent<Renderer>().material.color.g);
 
-                                _StreamWritter.WriteLine(_Active.transform.GetChild(0).GetChild(0).GetComponent<Renderer>().material.color.b);
+                                _StreamWriter.WriteLine(_Active.transform.GetChild(0).GetChild(0).GetComponent<Renderer>().material.color.b);
                             }
 
                             Childs_Mine.Add(_Active);
@@ -275,7 +275,7 @@ public class Save_Load_System : Photon.MonoBehaviour
                 if (i >= FindObjectsOfType(typeof(GameObject)).Length - 1)
                 {
                     _DEBUG("Saving has been completed successfully...");
-                    _StreamWritter.Dispose();
+                    _StreamWriter.Dispose();
                     _FileStream.Close();
 
                     foreach (GameObject _Child in Childs_Mine)
@@ -423,12 +423,12 @@ public class Save_Load_System : Photon.MonoBehaviour
                             byte[] _Internal_CustomTexture = File.ReadAllBytes(MainPath_ + _FOLDER_Textures + File.ReadAllLines(_Path)[i + 5]);
                             Texture2D _Final_CustomTexture = new Texture2D(100, 100);
                             _Final_CustomTexture.LoadImage(_Internal_CustomTexture);
-                            Sprite _Final_FakeSprite = Sprite.Create(_Final_CustomTexture, new Rect(0, 0, _Final_CustomTexture.width, _Final_CustomTexture.height), Vector2.zero);
+                            Sprite _Final_Sprite = Sprite.Create(_Final_CustomTexture, new Rect(0, 0, _Final_CustomTexture.width, _Final_CustomTexture.height), Vector2.zero);
 
                             _Final_CustomTexture.name = File.ReadAllLines(_Path)[i + 5];
-                            _Final_FakeSprite.name = _Final_CustomTexture.name;
+                            _Final_Sprite.name = _Final_CustomTexture.name;
 
-                            newObject.GetComponent<Renderer>().material.mainTexture = _Final_FakeSprite.texture;
+                            newObject.GetComponent<Renderer>().material.mainTexture = _Final_Sprite.texture;
                         }
                     }
 
@@ -548,14 +548,14 @@ public class Save_Load_System : Photon.MonoBehaviour
                             byte[] _Internal_CustomTexture = File.ReadAllBytes(MainPath_ + _FOLDER_Textures + File.ReadAllLines(_Path)[i + 11]);
                             Texture2D _Final_CustomTexture = new Texture2D(100, 100);
                             _Final_CustomTexture.LoadImage(_Internal_CustomTexture);
-                            Sprite _Final_FakeSprite = Sprite.Create(_Final_CustomTexture, new Rect(0, 0, _Final_CustomTexture.width, _Final_CustomTexture.height), Vector2.zero);
+                            Sprite _Final_Sprite = Sprite.Create(_Final_CustomTexture, new Rect(0, 0, _Final_CustomTexture.width, _Final_CustomTexture.height), Vector2.zero);
 
                             _Final_CustomTexture.name = File.ReadAllLines(_Path)[i + 11];
-                            _Final_FakeSprite.name = _Final_CustomTexture.name;
+                            _Final_Sprite.name = _Final_CustomTexture.name;
                             
                             if (newChild.transform.GetChild(0).GetComponent<Renderer>())
                             {
-                                newChild.transform.GetChild(0).GetComponent<Renderer>().material.mainTexture = _Final_FakeSprite.texture;
+                                newChild.transform.GetChild(0).GetComponent<Renderer>().material.mainTexture = _Final_Sprite.texture;
 
                                 newChild.transform.GetChild(0).GetComponent<Renderer>().material.color = new Color(float.Parse(File.ReadAllLines(_Path)[i + 12]), float.Parse(File.ReadAllLines(_Path)[i + 13]), float.Parse(File.ReadAllLines(_Path)[i + 14]));
                             }
@@ -565,7 +565,7 @@ public class Save_Load_System : Photon.MonoBehaviour
                                 {
                                     if(_Loop.GetComponent<Renderer>())
                                     {
-                                        _Loop.GetComponent<Renderer>().material.mainTexture = _Final_FakeSprite.texture;
+                                        _Loop.GetComponent<Renderer>().material.mainTexture = _Final_Sprite.texture;
 
                                         _Loop.GetComponent<Renderer>().material.color = new Color(float.Parse(File.ReadAllLines(_Path)[i + 12]), float.Parse(File.ReadAllLines(_Path)[i + 13]), float.Parse(File.ReadAllLines(_Path)[i + 14]));
                                     }
@@ -689,10 +689,10 @@ public class Save_Load_System : Photon.MonoBehaviour
 
 
 
-        GameObject Locator = MainContent.transform.FindChild("Contentas").transform.FindChild("Viewport").transform.gameObject;
-        if(Locator.transform.childCount > 0)
+        GameObject Viewport = MainContent.transform.FindChild("Contentas").transform.FindChild("Viewport").transform.gameObject;
+        if(Viewport.transform.childCount > 0)
         {
-            Destroy(Locator.transform.GetChild(0).gameObject);
+            Destroy(Viewport.transform.GetChild(0).gameObject);
 
             GameObject newContentView = Instantiate(ContentPrefab, MainContent.transform.FindChild("Contentas").transform.FindChild("Viewport").transform) as GameObject;
             MainContent.transform.FindChild("Contentas").GetComponent<ScrollRect>().content = newContentView.GetComponent<RectTransform>();
@@ -722,12 +722,12 @@ public class Save_Load_System : Photon.MonoBehaviour
                             byte[] _Internal_CustomTexture = File.ReadAllBytes(MainPath_ + _FOLDER_Creations + Path.GetFileNameWithoutExtension(file) + "_Thumbnail.jpg");
                             Texture2D _Final_CustomTexture = new Texture2D(100, 100);
                             _Final_CustomTexture.LoadImage(_Internal_CustomTexture);
-                            Sprite _Final_FakeSprite = Sprite.Create(_Final_CustomTexture, new Rect(0, 0, _Final_CustomTexture.width, _Final_CustomTexture.height), Vector2.zero);
+                            Sprite _Final_Sprite = Sprite.Create(_Final_CustomTexture, new Rect(0, 0, _Final_CustomTexture.width, _Final_CustomTexture.height), Vector2.zero);
 
                             _Final_CustomTexture.name = Path.GetFileNameWithoutExtension(file) + "_Thumbnail.jpg";
-                            _Final_FakeSprite.name = _Final_CustomTexture.name;
+                            _Final_Sprite.name = _Final_CustomTexture.name;
 
-                            newButton.transform.FindChild("Img").GetComponent<Image>().sprite = _Final_FakeSprite;
+                            newButton.transform.FindChild("Img").GetComponent<Image>().sprite = _Final_Sprite;
                         }
 
 
@@ -786,12 +786,12 @@ public class Save_Load_System : Photon.MonoBehaviour
                             byte[] _Internal_CustomTexture = File.ReadAllBytes(MainPath_ + _FOLDER_Creations + Path.GetFileNameWithoutExtension(file) + "_Thumbnail.jpg");
                             Texture2D _Final_CustomTexture = new Texture2D(200, 100);
                             _Final_CustomTexture.LoadImage(_Internal_CustomTexture);
-                            Sprite _Final_FakeSprite = Sprite.Create(_Final_CustomTexture, new Rect(0, 0, _Final_CustomTexture.width, _Final_CustomTexture.height), Vector2.zero);
+                            Sprite _Final_Sprite = Sprite.Create(_Final_CustomTexture, new Rect(0, 0, _Final_CustomTexture.width, _Final_CustomTexture.height), Vector2.zero);
 
                             _Final_CustomTexture.name = Path.GetFileNameWithoutExtension(file) + "_Thumbnail.jpg";
-                            _Final_FakeSprite.name = _Final_CustomTexture.name;
+                            _Final_Sprite.name = _Final_CustomTexture.name;
 
-                            newButton.transform.FindChild("Img").GetComponent<Image>().sprite = _Final_FakeSprite;
+                            newButton.transform.FindChild("Img").GetComponent<Image>().sprite = _Final_Sprite;
                         }
 
 
@@ -841,13 +841,13 @@ public class Save_Load_System : Photon.MonoBehaviour
         }
     }
 
-    public void _F_DELETE_Creation(GameObject Button, string Dir, string Dir2)
+    public void _F_DELETE_Creation(GameObject Button, string FilePath, string ThumbnailPath)
     {
         try
         {
             File.Delete(Button.name);
-            File.Delete(Dir);
-            File.Delete(Dir2);
+            File.Delete(FilePath);
+            File.Delete(ThumbnailPath);
         }
 
         catch(IOException)

@@ -85,9 +85,9 @@ public class _FileDialogExplorer_ : MonoBehaviour
             IO_Loaded_LocationsAndPages_Count = 0;
             IO_LoadedLocations.Clear();
 
-            foreach (GameObject GO in IO_LoadedPages)
+            foreach (GameObject Page in IO_LoadedPages)
             {
-                Destroy(GO.gameObject);
+                Destroy(Page.gameObject);
 
             }
 
@@ -108,9 +108,9 @@ public class _FileDialogExplorer_ : MonoBehaviour
             IO_Loaded_LocationsAndPages_Count = 0;
             IO_LoadedLocations.Clear();
 
-            foreach (GameObject GO in IO_LoadedPages)
+            foreach (GameObject Page in IO_LoadedPages)
             {
-                Destroy(GO.gameObject);
+                Destroy(Page.gameObject);
 
             }
 
@@ -132,9 +132,9 @@ public class _FileDialogExplorer_ : MonoBehaviour
             IO_Loaded_LocationsAndPages_Count = 0;
             IO_LoadedLocations.Clear();
 
-            foreach (GameObject GO in IO_LoadedPages)
+            foreach (GameObject Page in IO_LoadedPages)
             {
-                Destroy(GO.gameObject);
+                Destroy(Page.gameObject);
 
             }
 
@@ -169,17 +169,17 @@ public class _FileDialogExplorer_ : MonoBehaviour
                 IO_DirectoriesFiles_In_Specific_Folder.Add(F);
             }
             IO_LoadedLocations.Add(MainCurrentLoadedPath);
-            GameObject GO_0 = Instantiate(PREFAB_Pages.gameObject);
-            GO_0.transform.SetParent(_FileDialogExplorer_ROOT_GM.transform.GetChild(0).transform.GetChild(0).transform);
+            GameObject New_Page = Instantiate(PREFAB_Pages.gameObject);
+            New_Page.transform.SetParent(_FileDialogExplorer_ROOT_GM.transform.GetChild(0).transform.GetChild(0).transform);
 
-            _FileDialogExplorer_ROOT_GM.transform.GetChild(0).GetComponent<ScrollRect>().content = GO_0.GetComponent<RectTransform>();
-            GO_0.transform.localScale = new Vector3(1, 1, 1);
-            GO_0.GetComponent<RectTransform>().sizeDelta = new Vector2(0, 0);
-            GO_0.GetComponent<RectTransform>().position = Vector3.zero;
-            GO_0.GetComponent<RectTransform>().localPosition = Vector3.zero;
-            GO_0.name = "Page: " + MainCurrentLoadedPath;
-            IO_LoadedPages.Add(GO_0.gameObject);
-            GO_0.SetActive(true);
+            _FileDialogExplorer_ROOT_GM.transform.GetChild(0).GetComponent<ScrollRect>().content = New_Page.GetComponent<RectTransform>();
+            New_Page.transform.localScale = new Vector3(1, 1, 1);
+            New_Page.GetComponent<RectTransform>().sizeDelta = new Vector2(0, 0);
+            New_Page.GetComponent<RectTransform>().position = Vector3.zero;
+            New_Page.GetComponent<RectTransform>().localPosition = Vector3.zero;
+            New_Page.name = "Page: " + MainCurrentLoadedPath;
+            IO_LoadedPages.Add(New_Page.gameObject);
+            New_Page.SetActive(true);
             IO_Loaded_LocationsAndPages_Count = IO_Loaded_LocationsAndPages_Count + 1;
             RefreshingFiles = true;
             CurrentPath.text = MainCurrentLoadedPath;
@@ -201,7 +201,7 @@ public class _FileDialogExplorer_ : MonoBehaviour
     GameObject MoveDialogTextInfo;
     Text Text_BackButtonInfo;
     Text Text_HoveredFileInfo;
-    Dropdown Drivers;
+    Dropdown Drives;
     GameObject Panel_ImageViewerPanel;
     InputField CurrentPath;
 
@@ -219,13 +219,13 @@ public class _FileDialogExplorer_ : MonoBehaviour
 
         if (_FileDialogExplorer_ROOT_GM.transform.FindChild("Drivers").gameObject != null)
         {
-            Drivers = _FileDialogExplorer_ROOT_GM.transform.FindChild("Drivers").GetComponent<Dropdown>();
+            Drives = _FileDialogExplorer_ROOT_GM.transform.FindChild("Drivers").GetComponent<Dropdown>();
 
-            GetDrivers();
+            GetDrives();
         }
         else
         {
-            Debug.LogError("File Dialog ERROR: Variable *Drivers* is null!");
+            Debug.LogError("File Dialog ERROR: Variable *Drives* is null!");
         }
         if (_FileDialogExplorer_ROOT_GM.transform.FindChild("Panel_LoadingPanel").gameObject != null)
         {
@@ -261,9 +261,9 @@ public class _FileDialogExplorer_ : MonoBehaviour
 
             if (CurrentPath.text == string.Empty)
             {
-                if (Drivers.options.Count > 0)
+                if (Drives.options.Count > 0)
                 {
-                    CurrentPath.text = Drivers.options[0].text;
+                    CurrentPath.text = Drives.options[0].text;
                 }
             }
         }
@@ -297,31 +297,31 @@ public class _FileDialogExplorer_ : MonoBehaviour
 
         STARTER_PATH(Starter_Path);
     }
-    void GetDrivers()
+    void GetDrives()
     {
 
-        Drivers.ClearOptions();
+        Drives.ClearOptions();
 
         foreach (string D in Directory.GetLogicalDrives())
         {
             if (Directory.Exists(D))
             {
-                Dropdown.OptionData OPD = new Dropdown.OptionData(D);
-                Drivers.options.Add(OPD);
+                Dropdown.OptionData Drive_Option = new Dropdown.OptionData(D);
+                Drives.options.Add(Drive_Option);
 
             }
         }
-        Dropdown.OptionData OPD_t = new Dropdown.OptionData(Application.dataPath + "/Data" + Camera.main.GetComponent<Save_Load_System>()._FOLDER_Textures);
-        Drivers.options.Add(OPD_t);
-        if (Drivers.options.Count > 0)
+        Dropdown.OptionData Textures_Option = new Dropdown.OptionData(Application.dataPath + "/Data" + Camera.main.GetComponent<Save_Load_System>()._FOLDER_Textures);
+        Drives.options.Add(Textures_Option);
+        if (Drives.options.Count > 0)
         {
-            Drivers.value = 0;
-            Drivers.captionText.text = Drivers.options[0].text;
+            Drives.value = 0;
+            Drives.captionText.text = Drives.options[0].text;
         }
     }
     public void OnDriverValueChanged()
     {
-        _Z_OPEN_DIALOG(true, Drivers.captionText.text);
+        _Z_OPEN_DIALOG(true, Drives.captionText.text);
     }
     public void _M_MovewWithDialog()
     {
@@ -372,49 +372,49 @@ public class _FileDialogExplorer_ : MonoBehaviour
         if (ImagesONLY == false)
         {
 
-            Button NewFolderButton = Instantiate(PREFAB_Buttons);
-            DirectoryInfo DI_A = new DirectoryInfo(IO_DirectoriesFiles_In_Specific_Folder[Index]);
-            NewFolderButton.name = DI_A.Name;
-            NewFolderButton.transform.FindChild("Path").GetComponent<Text>().text = DI_A.FullName;
-            NewFolderButton.transform.FindChild("Name").GetComponent<Text>().text = DI_A.Name;
-            NewFolderButton.transform.SetParent(IO_LoadedPages[IO_Loaded_LocationsAndPages_Count - 1].transform);
-            NewFolderButton.transform.localScale = new Vector3(1, 1, 1);
-            NewFolderButton.gameObject.SetActive(true);
+            Button New_EntryButton = Instantiate(PREFAB_Buttons);
+            DirectoryInfo Entry_Info = new DirectoryInfo(IO_DirectoriesFiles_In_Specific_Folder[Index]);
+            New_EntryButton.name = Entry_Info.Name;
+            New_EntryButton.transform.FindChild("Path").GetComponent<Text>().text = Entry_Info.FullName;
+            New_EntryButton.transform.FindChild("Name").GetComponent<Text>().text = Entry_Info.Name;
+            New_EntryButton.transform.SetParent(IO_LoadedPages[IO_Loaded_LocationsAndPages_Count - 1].transform);
+            New_EntryButton.transform.localScale = new Vector3(1, 1, 1);
+            New_EntryButton.gameObject.SetActive(true);
 
 
-            if (Directory.Exists(DI_A.FullName) == true)
+            if (Directory.Exists(Entry_Info.FullName) == true)
             {
-                NewFolderButton.GetComponent<Image>().color = _COLOR_Folders;
+                New_EntryButton.GetComponent<Image>().color = _COLOR_Folders;
             }
             else
             {
 
 
 
-                if (DI_A.Extension == ".jpg" || DI_A.Extension == ".png" || DI_A.Extension == ".bmp")
+                if (Entry_Info.Extension == ".jpg" || Entry_Info.Extension == ".png" || Entry_Info.Extension == ".bmp")
                 {
-                    NewFolderButton.GetComponent<Image>().color = _COLOR_Images;
+                    New_EntryButton.GetComponent<Image>().color = _COLOR_Images;
                 }
-                else if (DI_A.Extension == ".exe")
+                else if (Entry_Info.Extension == ".exe")
                 {
-                    NewFolderButton.GetComponent<Image>().color = _COLOR_ExecutableFiles;
+                    New_EntryButton.GetComponent<Image>().color = _COLOR_ExecutableFiles;
                 }
                 else
                 {
                     if (string.IsNullOrEmpty(_Extension_SpecialFile) == false)
                     {
-                        if (DI_A.Extension == _Extension_SpecialFile)
+                        if (Entry_Info.Extension == _Extension_SpecialFile)
                         {
-                            NewFolderButton.GetComponent<Image>().color = _COLOR_SpecialFiles;
+                            New_EntryButton.GetComponent<Image>().color = _COLOR_SpecialFiles;
                         }
                         else
                         {
-                            NewFolderButton.GetComponent<Image>().color = _COLOR_Files;
+                            New_EntryButton.GetComponent<Image>().color = _COLOR_Files;
                         }
                     }
                     else
                     {
-                        NewFolderButton.GetComponent<Image>().color = _COLOR_Files;
+                        New_EntryButton.GetComponent<Image>().color = _COLOR_Files;
                     }
 
 
@@ -426,40 +426,40 @@ public class _FileDialogExplorer_ : MonoBehaviour
         }
         else
         {
-            DirectoryInfo DI_A = new DirectoryInfo(IO_DirectoriesFiles_In_Specific_Folder[Index]);
+            DirectoryInfo Entry_Info = new DirectoryInfo(IO_DirectoriesFiles_In_Specific_Folder[Index]);
 
-            if (Path.GetExtension(DI_A.Name) == ".jpg" || Path.GetExtension(DI_A.Name) == ".png" || Path.GetExtension(DI_A.Name) == ".bmp" || Path.GetExtension(DI_A.Name) == ".tga")
+            if (Path.GetExtension(Entry_Info.Name) == ".jpg" || Path.GetExtension(Entry_Info.Name) == ".png" || Path.GetExtension(Entry_Info.Name) == ".bmp" || Path.GetExtension(Entry_Info.Name) == ".tga")
             {
 
 
-                Button NewFolderButton = Instantiate(PREFAB_Buttons);
+                Button New_EntryButton = Instantiate(PREFAB_Buttons);
 
-                NewFolderButton.name = DI_A.Name;
-                NewFolderButton.transform.FindChild("Path").GetComponent<Text>().text = DI_A.FullName;
-                NewFolderButton.transform.FindChild("Name").GetComponent<Text>().text = DI_A.Name;
-                NewFolderButton.transform.SetParent(IO_LoadedPages[IO_Loaded_LocationsAndPages_Count - 1].transform);
-                NewFolderButton.transform.localScale = new Vector3(1, 1, 1);
-                NewFolderButton.gameObject.SetActive(true);
+                New_EntryButton.name = Entry_Info.Name;
+                New_EntryButton.transform.FindChild("Path").GetComponent<Text>().text = Entry_Info.FullName;
+                New_EntryButton.transform.FindChild("Name").GetComponent<Text>().text = Entry_Info.Name;
+                New_EntryButton.transform.SetParent(IO_LoadedPages[IO_Loaded_LocationsAndPages_Count - 1].transform);
+                New_EntryButton.transform.localScale = new Vector3(1, 1, 1);
+                New_EntryButton.gameObject.SetActive(true);
 
-                    NewFolderButton.GetComponent<Image>().color = _COLOR_Images;
+                    New_EntryButton.GetComponent<Image>().color = _COLOR_Images;
 
             }
             else
-             if (Directory.Exists(DI_A.FullName) == true)
+             if (Directory.Exists(Entry_Info.FullName) == true)
             {
 
-                Button NewFolderButton = Instantiate(PREFAB_Buttons);
+                Button New_EntryButton = Instantiate(PREFAB_Buttons);
                
-                NewFolderButton.name = DI_A.Name;
-                NewFolderButton.transform.FindChild("Path").GetComponent<Text>().text = DI_A.FullName;
-                NewFolderButton.transform.FindChild("Name").GetComponent<Text>().text = DI_A.Name;
-                NewFolderButton.transform.SetParent(IO_LoadedPages[IO_Loaded_LocationsAndPages_Count - 1].transform);
-                NewFolderButton.transform.localScale = new Vector3(1, 1, 1);
-                NewFolderButton.gameObject.SetActive(true);
+                New_EntryButton.name = Entry_Info.Name;
+                New_EntryButton.transform.FindChild("Path").GetComponent<Text>().text = Entry_Info.FullName;
+                New_EntryButton.transform.FindChild("Name").GetComponent<Text>().text = Entry_Info.Name;
+                New_EntryButton.transform.SetParent(IO_LoadedPages[IO_Loaded_LocationsAndPages_Count - 1].transform);
+                New_EntryButton.transform.localScale = new Vector3(1, 1, 1);
+                New_EntryButton.gameObject.SetActive(true);
 
-                if (Directory.Exists(DI_A.FullName) == true)
+                if (Directory.Exists(Entry_Info.FullName) == true)
                 {
-                    NewFolderButton.GetComponent<Image>().color = _COLOR_Folders;
+                    New_EntryButton.GetComponent<Image>().color = _COLOR_Folders;
                 }
 
             }
@@ -499,17 +499,17 @@ public class _FileDialogExplorer_ : MonoBehaviour
                     IO_DirectoriesFiles_In_Specific_Folder.Add(F);
                 }
                 IO_LoadedLocations.Add(MainCurrentLoadedPath);
-                GameObject GO_0 = Instantiate(PREFAB_Pages.gameObject);
-                GO_0.transform.SetParent(_FileDialogExplorer_ROOT_GM.transform.GetChild(0).transform.GetChild(0).transform);
-                _FileDialogExplorer_ROOT_GM.transform.GetChild(0).GetComponent<ScrollRect>().content = GO_0.GetComponent<RectTransform>();
-                GO_0.transform.localScale = new Vector3(1, 1, 1);
-                GO_0.GetComponent<RectTransform>().sizeDelta = new Vector2(0, 0);
-                GO_0.GetComponent<RectTransform>().position = Vector3.zero;
-                GO_0.GetComponent<RectTransform>().localPosition = Vector3.zero;
-                GO_0.name = "Page: " + MainCurrentLoadedPath;
-                IO_LoadedPages.Add(GO_0.gameObject);
+                GameObject New_Page = Instantiate(PREFAB_Pages.gameObject);
+                New_Page.transform.SetParent(_FileDialogExplorer_ROOT_GM.transform.GetChild(0).transform.GetChild(0).transform);
+                _FileDialogExplorer_ROOT_GM.transform.GetChild(0).GetComponent<ScrollRect>().content = New_Page.GetComponent<RectTransform>();
+                New_Page.transform.localScale = new Vector3(1, 1, 1);
+                New_Page.GetComponent<RectTransform>().sizeDelta = new Vector2(0, 0);
+                New_Page.GetComponent<RectTransform>().position = Vector3.zero;
+                New_Page.GetComponent<RectTransform>().localPosition = Vector3.zero;
+                New_Page.name = "Page: " + MainCurrentLoadedPath;
+                IO_LoadedPages.Add(New_Page.gameObject);
                 SelfButton.transform.parent.gameObject.SetActive(false);
-                GO_0.SetActive(true);
+                New_Page.SetActive(true);
                 IO_Loaded_LocationsAndPages_Count = IO_Loaded_LocationsAndPages_Count + 1;
                 RefreshingFiles = true;
                 CurrentPath.text = MainCurrentLoadedPath;
@@ -589,17 +589,17 @@ public class _FileDialogExplorer_ : MonoBehaviour
                         IO_DirectoriesFiles_In_Specific_Folder.Add(F);
                     }
                     IO_LoadedLocations.Add(MainCurrentLoadedPath);
-                    GameObject GO_0 = Instantiate(PREFAB_Pages.gameObject);
-                    GO_0.transform.SetParent(_FileDialogExplorer_ROOT_GM.transform.GetChild(0).transform.GetChild(0).transform);
-                    _FileDialogExplorer_ROOT_GM.transform.GetChild(0).GetComponent<ScrollRect>().content = GO_0.GetComponent<RectTransform>();
-                    GO_0.transform.localScale = new Vector3(1, 1, 1);
-                    GO_0.GetComponent<RectTransform>().sizeDelta = new Vector2(0, 0);
-                    GO_0.GetComponent<RectTransform>().position = Vector3.zero;
-                    GO_0.GetComponent<RectTransform>().localPosition = Vector3.zero;
-                    GO_0.name = "Page: " + MainCurrentLoadedPath;
+                    GameObject New_Page = Instantiate(PREFAB_Pages.gameObject);
+                    New_Page.transform.SetParent(_FileDialogExplorer_ROOT_GM.transform.GetChild(0).transform.GetChild(0).transform);
+                    _FileDialogExplorer_ROOT_GM.transform.GetChild(0).GetComponent<ScrollRect>().content = New_Page.GetComponent<RectTransform>();
+                    New_Page.transform.localScale = new Vector3(1, 1, 1);
+                    New_Page.GetComponent<RectTransform>().sizeDelta = new Vector2(0, 0);
+                    New_Page.GetComponent<RectTransform>().position = Vector3.zero;
+                    New_Page.GetComponent<RectTransform>().localPosition = Vector3.zero;
+                    New_Page.name = "Page: " + MainCurrentLoadedPath;
                     IO_LoadedPages[IO_Loaded_LocationsAndPages_Count - 1].SetActive(false);
-                    IO_LoadedPages.Add(GO_0.gameObject);
-                    GO_0.SetActive(true);
+                    IO_LoadedPages.Add(New_Page.gameObject);
+                    New_Page.SetActive(true);
                     IO_Loaded_LocationsAndPages_Count = IO_Loaded_LocationsAndPages_Count + 1;
                     RefreshingFiles = true;
                     if (IO_Loaded_LocationsAndPages_Count > 1)
@@ -638,21 +638,21 @@ public class _FileDialogExplorer_ : MonoBehaviour
                         IO_DirectoriesFiles_In_Specific_Folder.Add(F);
                     }
                     IO_LoadedLocations.Add(MainCurrentLoadedPath);
-                    GameObject GO_0 = Instantiate(PREFAB_Pages.gameObject);
-                    GO_0.transform.SetParent(_FileDialogExplorer_ROOT_GM.transform.GetChild(0).transform.GetChild(0).transform);
-                    _FileDialogExplorer_ROOT_GM.transform.GetChild(0).GetComponent<ScrollRect>().content = GO_0.GetComponent<RectTransform>();
-                    GO_0.transform.localScale = new Vector3(1, 1, 1);
-                    GO_0.GetComponent<RectTransform>().sizeDelta = new Vector2(0, 0);
-                    GO_0.GetComponent<RectTransform>().position = Vector3.zero;
-                    GO_0.GetComponent<RectTransform>().localPosition = Vector3.zero;
-                    GO_0.name = "Page: " + MainCurrentLoadedPath;
+                    GameObject New_Page = Instantiate(PREFAB_Pages.gameObject);
+                    New_Page.transform.SetParent(_FileDialogExplorer_ROOT_GM.transform.GetChild(0).transform.GetChild(0).transform);
+                    _FileDialogExplorer_ROOT_GM.transform.GetChild(0).GetComponent<ScrollRect>().content = New_Page.GetComponent<RectTransform>();
+                    New_Page.transform.localScale = new Vector3(1, 1, 1);
+                    New_Page.GetComponent<RectTransform>().sizeDelta = new Vector2(0, 0);
+                    New_Page.GetComponent<RectTransform>().position = Vector3.zero;
+                    New_Page.GetComponent<RectTransform>().localPosition = Vector3.zero;
+                    New_Page.name = "Page: " + MainCurrentLoadedPath;
                     if (IO_Loaded_LocationsAndPages_Count > 0)
                     {
                         IO_LoadedPages[IO_Loaded_LocationsAndPages_Count - 1].SetActive(false);
                     }
-                    IO_LoadedPages.Add(GO_0.gameObject);
+                    IO_LoadedPages.Add(New_Page.gameObject);
 
-                    GO_0.SetActive(true);
+                    New_Page.SetActive(true);
                     IO_Loaded_LocationsAndPages_Count = IO_Loaded_LocationsAndPages_Count + 1;
 
                     RefreshingFiles = true;
@@ -706,8 +706,8 @@ public class _FileDialogExplorer_ : MonoBehaviour
                         Texture2D tex = new Texture2D(100, 100);
                         byte[] bytes = File.ReadAllBytes(FI.FullName);
                         tex.LoadImage(bytes);
-                        Sprite TEXTURES = Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), Vector2.zero);
-                        Panel_ImageViewerPanel.transform.FindChild("Image").GetComponent<Image>().sprite = TEXTURES;
+                        Sprite Preview_Sprite = Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), Vector2.zero);
+                        Panel_ImageViewerPanel.transform.FindChild("Image").GetComponent<Image>().sprite = Preview_Sprite;
                         Panel_ImageViewerPanel.transform.FindChild("ErrorInfo").gameObject.SetActive(false);
                     }
                     else
@@ -751,14 +751,14 @@ public class _FileDialogExplorer_ : MonoBehaviour
         if (Directory.Exists(SelfButton.transform.FindChild("Path").GetComponent<Text>().text) == true)
         {
             DirectoryInfo DI = new DirectoryInfo(SelfButton.transform.FindChild("Path").GetComponent<Text>().text);
-            int Directories_InsideNow = DI.GetFiles().Length + DI.GetDirectories().Length;
-            if (Directories_InsideNow <= 500)
+            int Entries_Inside = DI.GetFiles().Length + DI.GetDirectories().Length;
+            if (Entries_Inside <= 500)
             {
-                Text_HoveredFileInfo.text = "Type: Folder, Files & Folders Inside: " + Directories_InsideNow;
+                Text_HoveredFileInfo.text = "Type: Folder, Files & Folders Inside: " + Entries_Inside;
             }
             else
             {
-                Text_HoveredFileInfo.text = "Type: Folder, Files & Folders Inside: <color=red>" + Directories_InsideNow + "</color>";
+                Text_HoveredFileInfo.text = "Type: Folder, Files & Folders Inside: <color=red>" + Entries_Inside + "</color>";
             }
             Text_HoveredFileInfo.enabled = true;
         }
