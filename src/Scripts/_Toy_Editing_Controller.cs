@@ -132,7 +132,7 @@ public class _Toy_Editing_Controller : MonoBehaviour
         _Edit_Functions__Pos.gameObject.SetActive(false);
         _LastAsk_Surement.SetActive(false);
 
-        this.gameObject.GetComponent<_EDITOR_Movement_Camera>().myfixer.GetComponent<CharacterController>().enabled = false;
+        GetComponent<_EDITOR_Movement_Camera>().myfixer.GetComponent<CharacterController>().enabled = false;
     }
 
     public void _SET_Editor_Buttons(int Index)
@@ -225,11 +225,11 @@ public class _Toy_Editing_Controller : MonoBehaviour
             }
         }
             _MySelectedRoot = null;
-            GetComponent<_Toy_Editing_Controller>()._Choosing_Root = false;
+            _Choosing_Root = false;
 
         if (GameObject.Find("CONFECTS(Clone)") != null)
         {
-            Destroy(GameObject.Find("CONFECTS(Clone)").gameObject);
+            Destroy(GameObject.Find("CONFECTS(Clone)"));
         }
             
 
@@ -248,8 +248,8 @@ public class _Toy_Editing_Controller : MonoBehaviour
         _SELECTED_Object = null;
         _Edit_Functions__Pos.GetComponent<Animation>().Stop();
 
-        _Edit_Functions__Pos.transform.rotation = Quaternion.identity;
-        _Edit_Functions__Pos.transform.localScale = new Vector3(1, 1, 1);
+        _Edit_Functions__Pos.rotation = Quaternion.identity;
+        _Edit_Functions__Pos.localScale = new Vector3(1, 1, 1);
         _LastAsk_Surement.transform.FindChild("ToyName").GetComponent<UnityEngine.UI.InputField>().text = string.Empty;
     }
 
@@ -291,8 +291,8 @@ public class _Toy_Editing_Controller : MonoBehaviour
 
             _Cache.tag = "Untagged";
             Destroy(_Cache.transform.GetComponent<MeshCollider>());
-            _Cache.gameObject.AddComponent<BoxCollider>();
-            _Cache.gameObject.AddComponent<Rigidbody>();
+            _Cache.AddComponent<BoxCollider>();
+            _Cache.AddComponent<Rigidbody>();
             _Cache.name = "Recycled Toy :(";
             _Cache.transform.parent = null;
           
@@ -318,7 +318,7 @@ public class _Toy_Editing_Controller : MonoBehaviour
 
             _MySelectedRoot = null;
             _Cache.transform.position += -_Cache.transform.right * 1.3f;
-            GetComponent<_Toy_Editing_Controller>()._Choosing_Root = true;
+            _Choosing_Root = true;
 
             Canceling = false;
             Currently_Editing = false;
@@ -354,8 +354,8 @@ public class _Toy_Editing_Controller : MonoBehaviour
 
             _Cache.tag = "Untagged";
             Destroy(_Cache.transform.GetComponent<MeshCollider>());
-            _Cache.gameObject.AddComponent<BoxCollider>();
-            _Cache.gameObject.AddComponent<Rigidbody>();
+            _Cache.AddComponent<BoxCollider>();
+            _Cache.AddComponent<Rigidbody>();
             _Cache.name = "Recycled Toy :(";
             _Cache.transform.parent = null;
             _MySelectedRoot.transform.parent = _Cache.transform;
@@ -380,7 +380,7 @@ public class _Toy_Editing_Controller : MonoBehaviour
 
             _MySelectedRoot = null;
             _Cache.transform.position += -_Cache.transform.right * 1.3f;
-            GetComponent<_Toy_Editing_Controller>()._Choosing_Root = true;
+            _Choosing_Root = true;
 
             Canceling = false;
             _PaintPackPalette.SetActive(false);
@@ -396,7 +396,7 @@ public class _Toy_Editing_Controller : MonoBehaviour
     IEnumerator Ending()
     {
         yield return new WaitForSeconds(3);
-        Instantiate(Confetes, _Edit_Functions__Pos.transform.position, Quaternion.identity);
+        Instantiate(Confetes, _Edit_Functions__Pos.position, Quaternion.identity);
         yield return new WaitForSeconds(1);
 
         _LastAsk_Surement.SetActive(true);
@@ -438,7 +438,7 @@ public class _Toy_Editing_Controller : MonoBehaviour
             _Continue__3.SetActive(false);
             _Cancel__3.SetActive(false);
             _Cancel_3_Surement.SetActive(false);
-            GetComponent<_EDITOR_Movement_Camera>()._CenterObject = _Edit_Functions__Pos.transform;
+            GetComponent<_EDITOR_Movement_Camera>()._CenterObject = _Edit_Functions__Pos;
             StartCoroutine(Ending());
             _PaintPackPalette.SetActive(false);
             Canceling = false;
@@ -480,28 +480,19 @@ public class _Toy_Editing_Controller : MonoBehaviour
             MyPlayer.SetActive(true);
             MyPlayer.GetComponent<Player_Controller>().myGlove.SetActive(true);
             MyPlayer.GetComponent<Player_Controller>().ResetReq();
-            _MySelectedRoot.transform.parent = _Edit_Functions__Pos.transform;
-
-            GameObject _Cache = _MySelectedRoot.gameObject;
-
-            _Cache.transform.parent = _Edit_Functions__Pos.transform;
+            _MySelectedRoot.transform.parent = _Edit_Functions__Pos;
 
             _MySelectedRoot.transform.position = Vector3.zero;
-            _Cache.transform.position = Vector3.zero;
 
             _MySelectedRoot.transform.localPosition = Vector3.zero;
-            _Cache.transform.localPosition =  Vector3.zero;
 
             _MySelectedRoot.transform.rotation = Quaternion.identity;
-            _Cache.transform.rotation = Quaternion.identity;
 
             _MySelectedRoot.transform.localRotation = Quaternion.identity;
-            _Cache.transform.localRotation = Quaternion.identity;
 
-            _Cache.transform.Rotate(-90,0,0);
+            _MySelectedRoot.transform.Rotate(-90,0,0);
 
-            _MySelectedRoot = _Cache.gameObject;
-            GetComponent<_Toy_Editing_Controller>()._Choosing_Root = true;
+            _Choosing_Root = true;
             _PaintPackPalette.SetActive(false);
             Canceling = false;
             Currently_Editing = true;
@@ -538,35 +529,35 @@ public class _Toy_Editing_Controller : MonoBehaviour
             MyPlayer.SetActive(true);
             MyPlayer.GetComponent<Player_Controller>().myGlove.SetActive(true);
             MyPlayer.GetComponent<Player_Controller>().ResetReq();
-            _MySelectedRoot.transform.parent = _Edit_Paint__Pos.transform;
+            _MySelectedRoot.transform.parent = _Edit_Paint__Pos;
 
             GameObject _Cache = _MySelectedRoot.transform.GetChild(0).gameObject;
 
-            _Cache.transform.parent = _Edit_Paint__Pos.transform;
+            _Cache.transform.parent = _Edit_Paint__Pos;
 
             foreach (Transform part in _MySelectedRoot.transform.Cast<Transform>().ToArray())
             {
-                part.transform.parent = _Cache.transform;
+                part.parent = _Cache.transform;
             }
             foreach (Transform part in _MySelectedRoot.transform)
             {
-                part.transform.parent = _Cache.transform;
+                part.parent = _Cache.transform;
             }
             foreach (Transform part in _MySelectedRoot.transform)
             {
-                part.transform.parent = _Cache.transform;
+                part.parent = _Cache.transform;
             }
             foreach (Transform part in _MySelectedRoot.transform)
             {
-                part.transform.parent = _Cache.transform;
+                part.parent = _Cache.transform;
             }
             foreach (Transform part in _MySelectedRoot.transform)
             {
-                part.transform.parent = _Cache.transform;
+                part.parent = _Cache.transform;
             }
             foreach (Transform part in _MySelectedRoot.transform)
             {
-                part.transform.parent = _Cache.transform;
+                part.parent = _Cache.transform;
             }
 
             Destroy(_MySelectedRoot);
@@ -578,8 +569,8 @@ public class _Toy_Editing_Controller : MonoBehaviour
             _Cache.transform.localRotation = Quaternion.identity;
             _Cache.transform.Rotate(-90, 0, 0);
 
-            _MySelectedRoot = _Cache.gameObject;
-            GetComponent<_Toy_Editing_Controller>()._Choosing_Root = true;
+            _MySelectedRoot = _Cache;
+            _Choosing_Root = true;
 
             Canceling = false;
             Currently_Editing = true;
@@ -599,7 +590,6 @@ public class _Toy_Editing_Controller : MonoBehaviour
 
             Ray _MyRay = Camera.main.ScreenPointToRay(Input.mousePosition);
             RaycastHit _hit;
-            _hit = new RaycastHit();
            
             if (Physics.Raycast(_MyRay, out _hit, 150) && !UnityEngine.EventSystems.EventSystem.current.IsPointerOverGameObject())
             {
@@ -616,11 +606,11 @@ public class _Toy_Editing_Controller : MonoBehaviour
                             //TOYs
                             if (_Type == _type._Air && _MySelectedRoot == null)
                             {
-                                GameObject gm = Instantiate(Resources.Load("PLANE/" + hitGm.transform.parent.transform.name, typeof(GameObject)), _Edit_Construct__Pos.position, _Edit_Construct__Pos.rotation) as GameObject;
+                                GameObject gm = Instantiate(Resources.Load("PLANE/" + hitGm.transform.parent.name, typeof(GameObject)), _Edit_Construct__Pos.position, _Edit_Construct__Pos.rotation) as GameObject;
 
                                 gm.transform.localScale = new Vector3(0.2f, 0.2f, 0.2f);
-                                gm.name = hitGm.transform.parent.transform.name;
-                                gm.transform.parent = _Edit_Construct__Pos.transform;
+                                gm.name = hitGm.transform.parent.name;
+                                gm.transform.parent = _Edit_Construct__Pos;
 
                                 _Cancel__1.SetActive(true);
                                 _Cancel__1.GetComponent<Animation>().Play("OK_In");
@@ -633,12 +623,12 @@ public class _Toy_Editing_Controller : MonoBehaviour
                             
                             if (_Type == _type._Land && _MySelectedRoot == null)
                             {
-                                GameObject gm = Instantiate(Resources.Load("VEHICLE/" + hitGm.transform.parent.transform.name, typeof(GameObject)), _Edit_Construct__Pos.position, _Edit_Construct__Pos.rotation) as GameObject;
+                                GameObject gm = Instantiate(Resources.Load("VEHICLE/" + hitGm.transform.parent.name, typeof(GameObject)), _Edit_Construct__Pos.position, _Edit_Construct__Pos.rotation) as GameObject;
 
 
                                 gm.transform.localScale = new Vector3(0.2f, 0.2f, 0.2f);
-                                gm.name = hitGm.transform.parent.transform.name;
-                                gm.transform.parent = _Edit_Construct__Pos.transform;
+                                gm.name = hitGm.transform.parent.name;
+                                gm.transform.parent = _Edit_Construct__Pos;
 
                                 _Cancel__1.SetActive(true);
                                 _Cancel__1.GetComponent<Animation>().Play("OK_In");
@@ -651,11 +641,11 @@ public class _Toy_Editing_Controller : MonoBehaviour
                         
                             if (_Type == _type._Sea && _MySelectedRoot == null)
                             {
-                                GameObject gm = Instantiate(Resources.Load("SHIP/" + hitGm.transform.parent.transform.name, typeof(GameObject)), _Edit_Construct__Pos.position, _Edit_Construct__Pos.rotation) as GameObject;
+                                GameObject gm = Instantiate(Resources.Load("SHIP/" + hitGm.transform.parent.name, typeof(GameObject)), _Edit_Construct__Pos.position, _Edit_Construct__Pos.rotation) as GameObject;
 
                                 gm.transform.localScale = new Vector3(0.2f, 0.2f, 0.2f);
-                                gm.name = hitGm.transform.parent.transform.name;
-                                gm.transform.parent = _Edit_Construct__Pos.transform;
+                                gm.name = hitGm.transform.parent.name;
+                                gm.transform.parent = _Edit_Construct__Pos;
 
                                 _Cancel__1.SetActive(true);
                                 _Cancel__1.GetComponent<Animation>().Play("OK_In");
@@ -758,8 +748,8 @@ public class _Toy_Editing_Controller : MonoBehaviour
                                 if (Symmetry_OnOff)
                                 {
                                     Symmetry_Object.gameObject.SetActive(true);
-                                    Symmetry_Object.transform.position = _Edit_Construct__Pos.transform.position;
-                                    Symmetry_Object.transform.rotation = Quaternion.identity;
+                                    Symmetry_Object.position = _Edit_Construct__Pos.position;
+                                    Symmetry_Object.rotation = Quaternion.identity;
                                 }
                                 else
                                 {
@@ -949,7 +939,7 @@ public class _Toy_Editing_Controller : MonoBehaviour
                                                     _SELECTED_Object = gm;
 
 
-                                                    GameObject gm2 = Instantiate(_SELECTED_Object.gameObject, _SELECTED_Object.transform.position, Quaternion.identity) as GameObject;
+                                                    GameObject gm2 = Instantiate(_SELECTED_Object, _SELECTED_Object.transform.position, Quaternion.identity) as GameObject;
                                                     gm2.name = _SELECTED_Object.transform.name;
                                                     gm2.transform.localScale = new Vector3(0.2f, 0.2f, 0.2f);
 
@@ -1222,8 +1212,6 @@ public class _Toy_Editing_Controller : MonoBehaviour
                                     if (_hit.collider.tag == "Root" && _hit.collider.gameObject.transform.root.name != _AirPackPalette_Parts.name && _hit.collider.gameObject.transform.root.name != _LandPackPalette_Parts.name && _hit.collider.gameObject.transform.root.name != _SeaPackPalette_Parts.name)
                                     {
                                         _EDITOR_GUI__SelectedObjINFO.text = "Part Selected";
-                                        Ray _pos = Camera.main.ScreenPointToRay(Input.mousePosition);
-                                        RaycastHit _hitpos = new RaycastHit();
 
                                         if (Input.GetKey(KeyCode.LeftControl))
                                         {
@@ -1237,7 +1225,7 @@ public class _Toy_Editing_Controller : MonoBehaviour
 
                                         if (_SELECTED_Object.transform.GetChild(0).childCount > 0)
                                         {
-                                            foreach (Transform tr in _SELECTED_Object.transform.GetChild(0).transform)
+                                            foreach (Transform tr in _SELECTED_Object.transform.GetChild(0))
                                             {
                                                 if (tr.GetComponent<Renderer>())
                                                 {
@@ -1259,7 +1247,7 @@ public class _Toy_Editing_Controller : MonoBehaviour
                                             Process_CLICK_Audio(_Button_DROP);
                                             if (Symmetry_OnOff && mySymmetryObject != null)
                                             {
-                                                GameObject gm = Instantiate(_SELECTED_Object.gameObject, _hit.point, _SELECTED_Object.transform.rotation) as GameObject;
+                                                GameObject gm = Instantiate(_SELECTED_Object, _hit.point, _SELECTED_Object.transform.rotation) as GameObject;
 
                                                 if (gm.transform.GetChild(0).GetComponent<Renderer>())
                                                 {
@@ -1267,7 +1255,7 @@ public class _Toy_Editing_Controller : MonoBehaviour
                                                 }
                                                 else
                                                 {
-                                                    foreach (Transform tr in gm.transform.GetChild(0).transform)
+                                                    foreach (Transform tr in gm.transform.GetChild(0))
                                                     {
                                                         if (tr.GetComponent<Renderer>())
                                                         {
@@ -1277,15 +1265,15 @@ public class _Toy_Editing_Controller : MonoBehaviour
                                                 }
 
                                                 //Symmetry Object
-                                                GameObject gm2 = Instantiate(gm.gameObject, mySymmetryObject.transform.position, mySymmetryObject.transform.rotation) as GameObject;
+                                                GameObject gm2 = Instantiate(gm, mySymmetryObject.transform.position, mySymmetryObject.transform.rotation) as GameObject;
                                                 if (!mySymmetryObject.GetComponent<Object_Identity>().ImSail)
                                                 {
-                                                    gm2.transform.localScale = new Vector3(gm.gameObject.transform.localScale.x * -1, gm.gameObject.transform.localScale.y, gm.gameObject.transform.localScale.z);
+                                                    gm2.transform.localScale = new Vector3(gm.transform.localScale.x * -1, gm.transform.localScale.y, gm.transform.localScale.z);
                                                 }
                                                 else if (mySymmetryObject.GetComponent<Object_Identity>().ImSail)
                                                 {
-                                                    gm2.transform.GetChild(0).localScale = new Vector3(gm2.gameObject.transform.GetChild(0).localScale.x, gm2.gameObject.transform.GetChild(0).localScale.y, gm2.gameObject.transform.GetChild(0).localScale.z);
-                                                    gm2.transform.localScale = new Vector3(gm.gameObject.transform.localScale.x, gm.gameObject.transform.localScale.y, gm.gameObject.transform.localScale.z);
+                                                    gm2.transform.GetChild(0).localScale = new Vector3(gm2.transform.GetChild(0).localScale.x, gm2.transform.GetChild(0).localScale.y, gm2.transform.GetChild(0).localScale.z);
+                                                    gm2.transform.localScale = new Vector3(gm.transform.localScale.x, gm.transform.localScale.y, gm.transform.localScale.z);
                                                 }
 
 
@@ -1295,15 +1283,15 @@ public class _Toy_Editing_Controller : MonoBehaviour
                                                 gm.GetComponent<Object_Identity>().My_Symmetry_Object = gm2;
                                                 gm2.GetComponent<Object_Identity>().My_Symmetry_Object = gm;
 
-                                                gm.name = _SELECTED_Object.gameObject.name;
-                                                gm2.name = _SELECTED_Object.gameObject.name + "_Symmetry";
+                                                gm.name = _SELECTED_Object.name;
+                                                gm2.name = _SELECTED_Object.name + "_Symmetry";
 
-                                                gm.transform.parent = _hit.transform.gameObject.transform.parent.transform;
+                                                gm.transform.parent = _hit.transform.gameObject.transform.parent;
                                                 gm2.transform.parent = gm.transform.parent;
                                             }
                                             else
                                             {
-                                                GameObject gm = Instantiate(_SELECTED_Object.gameObject, _hit.point, _SELECTED_Object.transform.rotation) as GameObject;
+                                                GameObject gm = Instantiate(_SELECTED_Object, _hit.point, _SELECTED_Object.transform.rotation) as GameObject;
 
                                                 if (Input.GetKey(KeyCode.LeftControl))
                                                 {
@@ -1312,8 +1300,8 @@ public class _Toy_Editing_Controller : MonoBehaviour
                                                 gm.transform.GetChild(0).GetComponent<Collider>().enabled = true;
 
 
-                                                gm.name = _SELECTED_Object.gameObject.name;
-                                                gm.transform.parent = _hit.transform.parent.transform;
+                                                gm.name = _SELECTED_Object.name;
+                                                gm.transform.parent = _hit.transform.parent;
                                             }
                                         }
                                         else if (Input.GetMouseButtonDown(0))
@@ -1321,25 +1309,25 @@ public class _Toy_Editing_Controller : MonoBehaviour
                                             Process_CLICK_Audio(_Button_DROP);
                                             _EDITOR_GUI__SelectedObjINFO.text = "...";
                                             _SELECTED_Object.transform.GetChild(0).GetComponent<Collider>().enabled = true;
-                                            _SELECTED_Object.transform.parent = _hit.transform.parent.transform;
+                                            _SELECTED_Object.transform.parent = _hit.transform.parent;
 
                                             if (mySymmetryObject != null)
                                             {
-                                                if (_hit.transform.parent.transform.GetComponent<Object_Identity>())
+                                                if (_hit.transform.parent.GetComponent<Object_Identity>())
                                                 {
-                                                    if (_hit.transform.parent.transform.GetComponent<Object_Identity>().My_Symmetry_Object != null)
+                                                    if (_hit.transform.parent.GetComponent<Object_Identity>().My_Symmetry_Object != null)
                                                     {
-                                                        mySymmetryObject.transform.parent = _hit.transform.parent.transform.GetComponent<Object_Identity>().My_Symmetry_Object.transform;
+                                                        mySymmetryObject.transform.parent = _hit.transform.parent.GetComponent<Object_Identity>().My_Symmetry_Object.transform;
                                                     }
                                                     else
                                                     {
-                                                        mySymmetryObject.transform.parent = _hit.transform.parent.transform;
+                                                        mySymmetryObject.transform.parent = _hit.transform.parent;
                                                     }
 
                                                 }
                                                 else
                                                 {
-                                                    mySymmetryObject.transform.parent = _hit.transform.parent.transform;
+                                                    mySymmetryObject.transform.parent = _hit.transform.parent;
                                                 }
 
                                                 mySymmetryObject.transform.GetChild(0).GetComponent<Collider>().enabled = true;
@@ -1474,17 +1462,17 @@ public class _Toy_Editing_Controller : MonoBehaviour
                                         if (Symmetry_OnOff)
                                         {
                                             Symmetry_Object.gameObject.SetActive(true);
-                                            Symmetry_Object.transform.position = _Edit_Construct__Pos.transform.position;
-                                            Symmetry_Object.transform.rotation = Quaternion.identity;
+                                            Symmetry_Object.position = _Edit_Construct__Pos.position;
+                                            Symmetry_Object.rotation = Quaternion.identity;
 
-                                            float _symmX = _Edit_Construct__Pos.transform.position.x - _SELECTED_Object.transform.position.x + (_Edit_Construct__Pos.transform.position.x - Vector3.zero.x);
+                                            float _symmX = _Edit_Construct__Pos.position.x - _SELECTED_Object.transform.position.x + (_Edit_Construct__Pos.position.x - Vector3.zero.x);
 
                                             if (mySymmetryObject == null)
                                             {
                                                 if (_SELECTED_Object.GetComponent<Object_Identity>().My_Symmetry_Object != null)
                                                 {
                                                     mySymmetryObject = _SELECTED_Object.GetComponent<Object_Identity>().My_Symmetry_Object;
-                                                    _SELECTED_Object.GetComponent<Object_Identity>().My_Symmetry_Object.GetComponent<Object_Identity>().My_Symmetry_Object = _SELECTED_Object.gameObject;
+                                                    _SELECTED_Object.GetComponent<Object_Identity>().My_Symmetry_Object.GetComponent<Object_Identity>().My_Symmetry_Object = _SELECTED_Object;
                                                 }
                                                 else if (mySymmetryObject == null)
                                                 {
@@ -1496,7 +1484,7 @@ public class _Toy_Editing_Controller : MonoBehaviour
                                                         gm.transform.GetChild(0).localScale = new Vector3(gm.transform.GetChild(0).localScale.x * -1, gm.transform.GetChild(0).localScale.y, gm.transform.GetChild(0).localScale.z);
                                                     }
                                                     _SELECTED_Object.GetComponent<Object_Identity>().My_Symmetry_Object = mySymmetryObject;
-                                                    _SELECTED_Object.GetComponent<Object_Identity>().My_Symmetry_Object.GetComponent<Object_Identity>().My_Symmetry_Object = _SELECTED_Object.gameObject;
+                                                    _SELECTED_Object.GetComponent<Object_Identity>().My_Symmetry_Object.GetComponent<Object_Identity>().My_Symmetry_Object = _SELECTED_Object;
                                                 }
                                                 else
                                                 {
@@ -1508,7 +1496,7 @@ public class _Toy_Editing_Controller : MonoBehaviour
                                                         gm.transform.GetChild(0).localScale = new Vector3(gm.transform.GetChild(0).localScale.x * -1, gm.transform.GetChild(0).localScale.y, gm.transform.GetChild(0).localScale.z);
                                                     }
                                                     _SELECTED_Object.GetComponent<Object_Identity>().My_Symmetry_Object = mySymmetryObject;
-                                                    _SELECTED_Object.GetComponent<Object_Identity>().My_Symmetry_Object.GetComponent<Object_Identity>().My_Symmetry_Object = _SELECTED_Object.gameObject;
+                                                    _SELECTED_Object.GetComponent<Object_Identity>().My_Symmetry_Object.GetComponent<Object_Identity>().My_Symmetry_Object = _SELECTED_Object;
                                                 }
                                             }
                                             else
@@ -1548,7 +1536,7 @@ public class _Toy_Editing_Controller : MonoBehaviour
 
                                         if (_SELECTED_Object.transform.GetChild(0).childCount > 0)
                                         {
-                                            foreach (Transform tr in _SELECTED_Object.transform.GetChild(0).transform)
+                                            foreach (Transform tr in _SELECTED_Object.transform.GetChild(0))
                                             {
                                                 if (tr.GetComponent<Renderer>())
                                                 {
@@ -1567,10 +1555,10 @@ public class _Toy_Editing_Controller : MonoBehaviour
                                         _SELECTED_Object.transform.position += d_mlook;
                                         if (Symmetry_OnOff)
                                         {
-                                            Symmetry_Object.transform.position = _Edit_Construct__Pos.transform.position;
-                                            Symmetry_Object.transform.rotation = Quaternion.identity;
+                                            Symmetry_Object.position = _Edit_Construct__Pos.position;
+                                            Symmetry_Object.rotation = Quaternion.identity;
 
-                                            float _symmX = _Edit_Construct__Pos.transform.position.x - _SELECTED_Object.transform.position.x + (_Edit_Construct__Pos.transform.position.x - Vector3.zero.x);
+                                            float _symmX = _Edit_Construct__Pos.position.x - _SELECTED_Object.transform.position.x + (_Edit_Construct__Pos.position.x - Vector3.zero.x);
 
                                             if (mySymmetryObject != null)
                                             {
@@ -1893,15 +1881,15 @@ public class _Toy_Editing_Controller : MonoBehaviour
                                     }
 
                                     _FunctionsPackPalette.transform.FindChild("FUNCTION").gameObject.SetActive(true);
-                                    _FunctionsPackPalette.transform.FindChild("FUNCTION").transform.GetChild(0).transform.GetChild(1).GetComponent<UnityEngine.UI.InputField>().text = "12";
-                                    GameObject gm = Instantiate(Resources.Load("FUNCTIONS/ControllerAir", typeof(GameObject)), _FunctionsPackPalette.transform.FindChild("Place").transform) as GameObject;
+                                    _FunctionsPackPalette.transform.FindChild("FUNCTION").GetChild(0).GetChild(1).GetComponent<UnityEngine.UI.InputField>().text = "12";
+                                    GameObject gm = Instantiate(Resources.Load("FUNCTIONS/ControllerAir", typeof(GameObject)), _FunctionsPackPalette.transform.FindChild("Place")) as GameObject;
                                     gm.transform.localPosition = Vector3.zero;
                                     gm.transform.localRotation = Quaternion.identity;
                                     //... name it.
                                     gm.name = _hit.transform.gameObject.name;
                                     //create the engine controller
                                     _MySelectedRoot.AddComponent<_Functions_Engine>().FunctionType = _Functions_Engine._Type_.AirplaneController;
-                                    _SELECTED_Object = gm.gameObject;
+                                    _SELECTED_Object = gm;
                                 }
                                 if (_hit.collider.name == "ControllerSea")
                                 {
@@ -1917,15 +1905,15 @@ public class _Toy_Editing_Controller : MonoBehaviour
                                     }
 
                                     _FunctionsPackPalette.transform.FindChild("FUNCTION").gameObject.SetActive(true);
-                                    _FunctionsPackPalette.transform.FindChild("FUNCTION").transform.GetChild(0).transform.GetChild(1).GetComponent<UnityEngine.UI.InputField>().text = "12";
-                                    GameObject gm = Instantiate(Resources.Load("FUNCTIONS/ControllerSea", typeof(GameObject)), _FunctionsPackPalette.transform.FindChild("Place").transform) as GameObject;
+                                    _FunctionsPackPalette.transform.FindChild("FUNCTION").GetChild(0).GetChild(1).GetComponent<UnityEngine.UI.InputField>().text = "12";
+                                    GameObject gm = Instantiate(Resources.Load("FUNCTIONS/ControllerSea", typeof(GameObject)), _FunctionsPackPalette.transform.FindChild("Place")) as GameObject;
                                     gm.transform.localPosition = Vector3.zero;
                                     gm.transform.localRotation = Quaternion.identity;
                                     //... name it.
                                     gm.name = _hit.transform.gameObject.name;
                                     //create the engine controller
                                     _MySelectedRoot.AddComponent<_Functions_Engine>().FunctionType = _Functions_Engine._Type_.SeaController;
-                                    _SELECTED_Object = gm.gameObject;
+                                    _SELECTED_Object = gm;
                                 }
                                 if (_hit.collider.name == "ControllerLand")
                                 {
@@ -1941,15 +1929,15 @@ public class _Toy_Editing_Controller : MonoBehaviour
                                     }
 
                                     _FunctionsPackPalette.transform.FindChild("FUNCTION").gameObject.SetActive(true);
-                                    _FunctionsPackPalette.transform.FindChild("FUNCTION").transform.GetChild(0).transform.GetChild(1).GetComponent<UnityEngine.UI.InputField>().text = "12";
-                                    GameObject gm = Instantiate(Resources.Load("FUNCTIONS/ControllerLand", typeof(GameObject)), _FunctionsPackPalette.transform.FindChild("Place").transform) as GameObject;
+                                    _FunctionsPackPalette.transform.FindChild("FUNCTION").GetChild(0).GetChild(1).GetComponent<UnityEngine.UI.InputField>().text = "12";
+                                    GameObject gm = Instantiate(Resources.Load("FUNCTIONS/ControllerLand", typeof(GameObject)), _FunctionsPackPalette.transform.FindChild("Place")) as GameObject;
                                     gm.transform.localPosition = Vector3.zero;
                                     gm.transform.localRotation = Quaternion.identity;
                                     //... name it.
                                     gm.name = _hit.transform.gameObject.name;
                                     //create the engine controller
                                     _MySelectedRoot.AddComponent<_Functions_Engine>().FunctionType = _Functions_Engine._Type_.LandController;
-                                    _SELECTED_Object = gm.gameObject;
+                                    _SELECTED_Object = gm;
                                 }
                                 if (_hit.collider.name == "ControllerHelicopter")
                                 {
@@ -1965,15 +1953,15 @@ public class _Toy_Editing_Controller : MonoBehaviour
                                     }
 
                                     _FunctionsPackPalette.transform.FindChild("FUNCTION").gameObject.SetActive(true);
-                                    _FunctionsPackPalette.transform.FindChild("FUNCTION").transform.GetChild(0).transform.GetChild(1).GetComponent<UnityEngine.UI.InputField>().text = "12";
-                                    GameObject gm = Instantiate(Resources.Load("FUNCTIONS/ControllerHelicopter", typeof(GameObject)), _FunctionsPackPalette.transform.FindChild("Place").transform) as GameObject;
+                                    _FunctionsPackPalette.transform.FindChild("FUNCTION").GetChild(0).GetChild(1).GetComponent<UnityEngine.UI.InputField>().text = "12";
+                                    GameObject gm = Instantiate(Resources.Load("FUNCTIONS/ControllerHelicopter", typeof(GameObject)), _FunctionsPackPalette.transform.FindChild("Place")) as GameObject;
                                     gm.transform.localPosition = Vector3.zero;
                                     gm.transform.localRotation = Quaternion.identity;
                                     //... name it.
                                     gm.name = _hit.transform.gameObject.name;
                                     //create the engine controller
                                     _MySelectedRoot.AddComponent<_Functions_Engine>().FunctionType = _Functions_Engine._Type_.HelicopterController;
-                                    _SELECTED_Object = gm.gameObject;
+                                    _SELECTED_Object = gm;
                                 }
                             }
 
@@ -2073,23 +2061,23 @@ public class _Toy_Editing_Controller : MonoBehaviour
                         if (_SELECTED_Object.name.Substring(0, 10) == "Controller")
                         {
                             //Get the speed...
-                            float.TryParse(_FunctionsPackPalette.transform.FindChild("FUNCTION").transform.GetChild(0).transform.GetChild(1).GetComponent<UnityEngine.UI.InputField>().text, out _MySelectedRoot.GetComponent<_Functions_Engine>().Speed);
+                            float.TryParse(_FunctionsPackPalette.transform.FindChild("FUNCTION").GetChild(0).GetChild(1).GetComponent<UnityEngine.UI.InputField>().text, out _MySelectedRoot.GetComponent<_Functions_Engine>().Speed);
                             if (_hit.collider.gameObject.name == _SELECTED_Object.name && _hit.transform.gameObject.transform.parent != null && _hit.transform.gameObject.transform.parent.name == "Place")
                             {
                                 //Select The Controller & look for "Cancel" up...
                                 if (_MySelectedRoot.GetComponent<_Functions_Engine>() != null)
                                 {
                                    
-                                    _FunctionsPackPalette.transform.FindChild("FUNCTION").transform.GetChild(1).gameObject.SetActive(true);
+                                    _FunctionsPackPalette.transform.FindChild("FUNCTION").GetChild(1).gameObject.SetActive(true);
                                 }
                                 else
                                 {
-                                    _FunctionsPackPalette.transform.FindChild("FUNCTION").transform.GetChild(1).gameObject.SetActive(false);
+                                    _FunctionsPackPalette.transform.FindChild("FUNCTION").GetChild(1).gameObject.SetActive(false);
                                 }
                             }
                             else
                             {
-                                _FunctionsPackPalette.transform.FindChild("FUNCTION").transform.GetChild(1).gameObject.SetActive(false);
+                                _FunctionsPackPalette.transform.FindChild("FUNCTION").GetChild(1).gameObject.SetActive(false);
                             }
 
                             if (Input.GetMouseButtonDown(1) || Input.GetMouseButtonDown(0))
@@ -2105,8 +2093,8 @@ public class _Toy_Editing_Controller : MonoBehaviour
                                         Destroy(_MySelectedRoot.GetComponent<_Functions_Engine>());
                                         Destroy(_SELECTED_Object);
                                         _FunctionsPackPalette.transform.FindChild("FUNCTION").gameObject.SetActive(false);
-                                        _FunctionsPackPalette.transform.FindChild("FUNCTION").transform.GetChild(0).transform.GetChild(1).GetComponent<UnityEngine.UI.InputField>().text = "12";
-                                        _FunctionsPackPalette.transform.FindChild("FUNCTION").transform.GetChild(1).gameObject.SetActive(false);
+                                        _FunctionsPackPalette.transform.FindChild("FUNCTION").GetChild(0).GetChild(1).GetComponent<UnityEngine.UI.InputField>().text = "12";
+                                        _FunctionsPackPalette.transform.FindChild("FUNCTION").GetChild(1).gameObject.SetActive(false);
                                         _SELECTED_Object = null;
                                     }
                                 }
@@ -2146,12 +2134,12 @@ public class _Toy_Editing_Controller : MonoBehaviour
                         }
                         else
                         {
-                            _FunctionsPackPalette.transform.FindChild("FUNCTION").transform.GetChild(1).gameObject.SetActive(false);
+                            _FunctionsPackPalette.transform.FindChild("FUNCTION").GetChild(1).gameObject.SetActive(false);
                         }
                     }
                     else
                     {
-                        _FunctionsPackPalette.transform.FindChild("FUNCTION").transform.GetChild(1).gameObject.SetActive(false);
+                        _FunctionsPackPalette.transform.FindChild("FUNCTION").GetChild(1).gameObject.SetActive(false);
                     }
                 }
             }
@@ -2181,12 +2169,12 @@ public class _Toy_Editing_Controller : MonoBehaviour
             sprite.name = texture.name;
 
             _PAINT_ImgViewer.sprite = sprite;
-            _SELECTED_Object = GameObject.Find("CBucket").gameObject;
+            _SELECTED_Object = GameObject.Find("CBucket");
         }
         else
         {
             _PAINT_ImgViewer.sprite = null;
-            _SELECTED_Object = GameObject.Find("CBucket").gameObject;
+            _SELECTED_Object = GameObject.Find("CBucket");
         }
     }
 

@@ -56,8 +56,8 @@ public class _EDITOR_Movement_Camera : MonoBehaviour
         }
              //---------------------------------------------------------> Main Perspective
 
-        if (_EditorType == EditorMode_View.View_Perspective) transform.position = _CenterObject.transform.position + Vector3.back * 25;
-        else transform.position = _CenterObject.transform.position + Vector3.up * 25;
+        if (_EditorType == EditorMode_View.View_Perspective) transform.position = _CenterObject.position + Vector3.back * 25;
+        else transform.position = _CenterObject.position + Vector3.up * 25;
 
         //-------------------------------------> Main Movement
 
@@ -75,12 +75,12 @@ public class _EDITOR_Movement_Camera : MonoBehaviour
         }
         else
         {
-            this.gameObject.AddComponent<CharacterController>();
-            this.GetComponent<CharacterController>().height = 0;
-            this.GetComponent<CharacterController>().radius = 0.3f;
+            gameObject.AddComponent<CharacterController>();
+            GetComponent<CharacterController>().height = 0;
+            GetComponent<CharacterController>().radius = 0.3f;
         }
 
-        Scroll_Distance = Vector3.Distance(transform.position, _CenterObject.transform.position);
+        Scroll_Distance = Vector3.Distance(transform.position, _CenterObject.position);
         Original_THIS_Rotation = transform.rotation;
     }
 
@@ -88,7 +88,6 @@ public class _EDITOR_Movement_Camera : MonoBehaviour
     {
         if (_EditorType == EditorMode_View.View_Perspective)
         {
-            GameObject[] npc_objects_without_gameobject = (GameObject[])FindObjectsOfType(typeof(GameObject));
             if (!_SmoothMovement)
             {
                 if (_CameraType == EditorMode.Free_Camera)
@@ -105,12 +104,12 @@ public class _EDITOR_Movement_Camera : MonoBehaviour
                     if (Input.GetAxis("Mouse ScrollWheel") < 0f)
                     {
                         Camera_Movement += -transform.forward * _SpeedOfScroll;
-                        Scroll_Distance = Vector3.Distance(transform.position, _CenterObject.transform.position);
+                        Scroll_Distance = Vector3.Distance(transform.position, _CenterObject.position);
                     }
                     else if (Input.GetAxis("Mouse ScrollWheel") > 0f)
                     {
                         Camera_Movement += transform.forward * _SpeedOfScroll;
-                        Scroll_Distance = Vector3.Distance(transform.position, _CenterObject.transform.position);
+                        Scroll_Distance = Vector3.Distance(transform.position, _CenterObject.position);
                     }
                     else if (Input.GetKey(_EditorCamera_Controls_XY))
                     {
@@ -126,12 +125,12 @@ public class _EDITOR_Movement_Camera : MonoBehaviour
                     if (Input.GetAxis("Mouse ScrollWheel") < 0f)
                     {
                         Camera_Movement += -transform.forward * _SpeedOfScroll;
-                        Scroll_Distance = Vector3.Distance(transform.position, _CenterObject.transform.position);
+                        Scroll_Distance = Vector3.Distance(transform.position, _CenterObject.position);
                     }
                     else if (Input.GetAxis("Mouse ScrollWheel") > 0f)
                     {
                         Camera_Movement += transform.forward * _SpeedOfScroll;
-                        Scroll_Distance = Vector3.Distance(transform.position, _CenterObject.transform.position);
+                        Scroll_Distance = Vector3.Distance(transform.position, _CenterObject.position);
                     }
                     else if (Input.GetKey(_EditorCamera_Controls_XY))
                     {
@@ -139,7 +138,7 @@ public class _EDITOR_Movement_Camera : MonoBehaviour
                         Camera_Movement = transform.TransformDirection(Camera_Movement);
                         transform.position += Camera_Movement;
 
-                        if (Vector3.Distance(transform.position, _CenterObject.transform.position) > Scroll_Distance + 2f) transform.position = Vector3.Lerp(transform.position, _CenterObject.transform.position, 0.02f);
+                        if (Vector3.Distance(transform.position, _CenterObject.position) > Scroll_Distance + 2f) transform.position = Vector3.Lerp(transform.position, _CenterObject.position, 0.02f);
                     }
                     else Camera_Movement = Vector3.zero;
 
@@ -147,17 +146,17 @@ public class _EDITOR_Movement_Camera : MonoBehaviour
                 }
                 if (_CenterObject != null)
                 {
-                    float Current_CenterDistance = Vector3.Distance(transform.position, _CenterObject.transform.position);
-                    if (Current_CenterDistance > _Maximum_Scroll_Distance) transform.position = Vector3.Lerp(transform.position, _CenterObject.transform.position, 0.02f);
+                    float Current_CenterDistance = Vector3.Distance(transform.position, _CenterObject.position);
+                    if (Current_CenterDistance > _Maximum_Scroll_Distance) transform.position = Vector3.Lerp(transform.position, _CenterObject.position, 0.02f);
 
                 }
-                if (Vector3.Distance(transform.position, _CenterObject.transform.position) > Scroll_Distance + 1f) transform.position = Vector3.Lerp(transform.position, _CenterObject.transform.position, 0.02f);
+                if (Vector3.Distance(transform.position, _CenterObject.position) > Scroll_Distance + 1f) transform.position = Vector3.Lerp(transform.position, _CenterObject.position, 0.02f);
                 transform.GetComponent<CharacterController>().Move(Camera_Movement * Time.deltaTime);
 
             }
             else
             {
-                GameObject SmoothHelpGameObject = GameObject.Find("SmoothHelpGameObject").gameObject;
+                GameObject SmoothHelpGameObject = GameObject.Find("SmoothHelpGameObject");
 
                 if (_CameraType == EditorMode.Free_Camera)
                 {
@@ -173,12 +172,12 @@ public class _EDITOR_Movement_Camera : MonoBehaviour
                     else if (Input.GetAxis("Mouse ScrollWheel") < 0f)
                     {
                         Camera_Movement += -SmoothHelpGameObject.transform.forward * _SpeedOfScroll;
-                        Scroll_Distance = Vector3.Distance(SmoothHelpGameObject.transform.position, _CenterObject.transform.position);
+                        Scroll_Distance = Vector3.Distance(SmoothHelpGameObject.transform.position, _CenterObject.position);
                     }
                     else if (Input.GetAxis("Mouse ScrollWheel") > 0f)
                     {
                         Camera_Movement += SmoothHelpGameObject.transform.forward * _SpeedOfScroll;
-                        Scroll_Distance = Vector3.Distance(SmoothHelpGameObject.transform.position, _CenterObject.transform.position);
+                        Scroll_Distance = Vector3.Distance(SmoothHelpGameObject.transform.position, _CenterObject.position);
                     }
                     else if (Input.GetKey(_EditorCamera_Controls_XY))
                     {
@@ -186,21 +185,21 @@ public class _EDITOR_Movement_Camera : MonoBehaviour
                         Camera_Movement = SmoothHelpGameObject.transform.TransformDirection(Camera_Movement);
                         SmoothHelpGameObject.transform.position += Camera_Movement;
 
-                        if (Vector3.Distance(SmoothHelpGameObject.transform.position, _CenterObject.transform.position) > Scroll_Distance + 1f) SmoothHelpGameObject.transform.position = Vector3.Lerp(SmoothHelpGameObject.transform.position, _CenterObject.transform.position, 0.02f);
+                        if (Vector3.Distance(SmoothHelpGameObject.transform.position, _CenterObject.position) > Scroll_Distance + 1f) SmoothHelpGameObject.transform.position = Vector3.Lerp(SmoothHelpGameObject.transform.position, _CenterObject.position, 0.02f);
                     }
                     else Camera_Movement = Vector3.zero;
                 }
                 else
                 {
-                    if (Input.GetAxis("Mouse ScrollWheel") < 0f && this.gameObject.GetComponent<_Toy_Editing_Controller>()._SELECTED_Object == null)
+                    if (Input.GetAxis("Mouse ScrollWheel") < 0f && GetComponent<_Toy_Editing_Controller>()._SELECTED_Object == null)
                     {
                         Camera_Movement += -SmoothHelpGameObject.transform.forward * _SpeedOfScroll;
-                        Scroll_Distance = Vector3.Distance(SmoothHelpGameObject.transform.position, _CenterObject.transform.position);
+                        Scroll_Distance = Vector3.Distance(SmoothHelpGameObject.transform.position, _CenterObject.position);
                     }
-                    else if (Input.GetAxis("Mouse ScrollWheel") > 0f && this.gameObject.GetComponent<_Toy_Editing_Controller>()._SELECTED_Object == null)
+                    else if (Input.GetAxis("Mouse ScrollWheel") > 0f && GetComponent<_Toy_Editing_Controller>()._SELECTED_Object == null)
                     {
                         Camera_Movement += SmoothHelpGameObject.transform.forward * _SpeedOfScroll;
-                        Scroll_Distance = Vector3.Distance(SmoothHelpGameObject.transform.position, _CenterObject.transform.position);
+                        Scroll_Distance = Vector3.Distance(SmoothHelpGameObject.transform.position, _CenterObject.position);
                     }
                     else if (Input.GetKey(_EditorCamera_Controls_XY))
                     {
@@ -217,17 +216,16 @@ public class _EDITOR_Movement_Camera : MonoBehaviour
                 transform.rotation = Quaternion.Lerp(transform.rotation, SmoothHelpGameObject.transform.rotation, _SpeedOfSmooth);
                 if (_CenterObject != null)
                 {
-                    float Current_CenterDistance = Vector3.Distance(SmoothHelpGameObject.transform.position, _CenterObject.transform.position);
-                    if (Current_CenterDistance > _Maximum_Scroll_Distance) SmoothHelpGameObject.transform.position = Vector3.Lerp(SmoothHelpGameObject.transform.position, _CenterObject.transform.position, 0.1f);
+                    float Current_CenterDistance = Vector3.Distance(SmoothHelpGameObject.transform.position, _CenterObject.position);
+                    if (Current_CenterDistance > _Maximum_Scroll_Distance) SmoothHelpGameObject.transform.position = Vector3.Lerp(SmoothHelpGameObject.transform.position, _CenterObject.position, 0.1f);
 
                 }
-                if (Vector3.Distance(SmoothHelpGameObject.transform.position, _CenterObject.transform.position) > Scroll_Distance + 1f) SmoothHelpGameObject.transform.position = Vector3.Lerp(SmoothHelpGameObject.transform.position, _CenterObject.transform.position, 0.02f);
+                if (Vector3.Distance(SmoothHelpGameObject.transform.position, _CenterObject.position) > Scroll_Distance + 1f) SmoothHelpGameObject.transform.position = Vector3.Lerp(SmoothHelpGameObject.transform.position, _CenterObject.position, 0.02f);
                 SmoothHelpGameObject.transform.GetComponent<CharacterController>().Move(Camera_Movement * Time.deltaTime);
             }
         }
         else //<----------------------------------------------- View Top Settings
         {
-            GameObject[] npc_objects_without_gameobject = (GameObject[])FindObjectsOfType(typeof(GameObject));
             if (!_SmoothMovement)
             {
                 transform.rotation = Quaternion.LookRotation(Vector3.down);
@@ -249,12 +247,12 @@ public class _EDITOR_Movement_Camera : MonoBehaviour
                     Camera_Movement += transform.forward * _SpeedOfScroll;
                 }
                 else Camera_Movement = Vector3.zero;
-                if (Vector3.Distance(transform.position, _CenterObject.transform.position) > Scroll_Distance + 1f) transform.position = Vector3.Lerp(transform.position, _CenterObject.transform.position, 0.02f);
+                if (Vector3.Distance(transform.position, _CenterObject.position) > Scroll_Distance + 1f) transform.position = Vector3.Lerp(transform.position, _CenterObject.position, 0.02f);
                 transform.GetComponent<CharacterController>().Move(Camera_Movement * Time.deltaTime);
             }
             else
             {
-                GameObject SmoothHelpGameObject = GameObject.Find("SmoothHelpGameObject").gameObject;
+                GameObject SmoothHelpGameObject = GameObject.Find("SmoothHelpGameObject");
                 SmoothHelpGameObject.transform.rotation = Quaternion.LookRotation(Vector3.down);
 
                 if (Input.GetKey(_EditorCamera_Controls_XY))
@@ -277,7 +275,7 @@ public class _EDITOR_Movement_Camera : MonoBehaviour
 
                 transform.position = Vector3.Lerp(transform.position, SmoothHelpGameObject.transform.position, _SpeedOfSmooth);
                 transform.rotation = Quaternion.Lerp(transform.rotation, SmoothHelpGameObject.transform.rotation, _SpeedOfSmooth);
-                if (Vector3.Distance(SmoothHelpGameObject.transform.position, _CenterObject.transform.position) > Scroll_Distance + 1f) SmoothHelpGameObject.transform.position = Vector3.Lerp(SmoothHelpGameObject.transform.position, _CenterObject.transform.position, 0.02f);
+                if (Vector3.Distance(SmoothHelpGameObject.transform.position, _CenterObject.position) > Scroll_Distance + 1f) SmoothHelpGameObject.transform.position = Vector3.Lerp(SmoothHelpGameObject.transform.position, _CenterObject.position, 0.02f);
                 SmoothHelpGameObject.transform.GetComponent<CharacterController>().Move(Camera_Movement * Time.deltaTime);
 
             }

@@ -92,7 +92,7 @@ public class Player_Controller : MonoBehaviour {
 		if(GetComponent<CharacterController>()){
 			controller = GetComponent<CharacterController>();
 		}else{
-			controller = gameObject.AddComponent<CharacterController>().GetComponent<CharacterController>();
+			controller = gameObject.AddComponent<CharacterController>();
 		}
 		// Find Camera
 		if(!PhotonNetwork.connected){
@@ -116,27 +116,27 @@ public class Player_Controller : MonoBehaviour {
 			myGlovePosition = myCam.transform.GetChild(0).gameObject;
 			UI_ObjectInfo = GameObject.Find("Canvas").transform.FindChild("InfoObject").GetComponent<Text>();
 			UI_MENU = GameObject.Find("Canvas").transform.FindChild("P_MENU").gameObject;
-			UI_MENU.transform.GetChild(0).transform.FindChild("Resume").GetComponent<Button>().onClick.AddListener(()=> {_MENU_Resume(); } );
-			UI_MENU.transform.GetChild(0).transform.FindChild("Disconnect").GetComponent<Button>().onClick.AddListener(()=> {_MENU_BackToMenu(); } );
-			UI_MENU.transform.GetChild(0).transform.FindChild("QuitToDeskop").GetComponent<Button>().onClick.AddListener(()=> {_MENU_Quit(); } );
-			GameObject.Find("Canvas").transform.FindChild("_CREATIONS").transform.FindChild("Close").GetComponent<Button>().onClick.AddListener(()=> {DISABLE_CREATIONS(); } );
+			UI_MENU.transform.GetChild(0).FindChild("Resume").GetComponent<Button>().onClick.AddListener(()=> {_MENU_Resume(); } );
+			UI_MENU.transform.GetChild(0).FindChild("Disconnect").GetComponent<Button>().onClick.AddListener(()=> {_MENU_BackToMenu(); } );
+			UI_MENU.transform.GetChild(0).FindChild("QuitToDeskop").GetComponent<Button>().onClick.AddListener(()=> {_MENU_Quit(); } );
+			GameObject.Find("Canvas").transform.FindChild("_CREATIONS").FindChild("Close").GetComponent<Button>().onClick.AddListener(()=> {DISABLE_CREATIONS(); } );
 			_MyCreations = GameObject.Find("Canvas").transform.FindChild("_CREATIONS").gameObject;
 			_Cheats_InputField = GameObject.Find("Canvas").transform.FindChild("Cheats").gameObject;
 			GameObject.Find("Canvas").transform.FindChild("CHAT").GetComponent<PhotonView>().RPC ("GetServerMessage", PhotonTargets.All, "Player <color=cyan>"+PhotonNetwork.playerName + "</color> has been connected!");
 			_TASKS_UI_Panel = GameObject.Find("Canvas").transform.FindChild("TASKS").gameObject;
-			_TASKS_UI_Items = _TASKS_UI_Panel.transform.FindChild("Scroll View").transform.FindChild("Viewport").transform.FindChild("Content").gameObject;
+			_TASKS_UI_Items = _TASKS_UI_Panel.transform.FindChild("Scroll View").FindChild("Viewport").FindChild("Content").gameObject;
 			_TASKS_Completed = GameObject.Find("Canvas").transform.FindChild("TASK_Completed").gameObject;
 			_UTILITIES_UI_Panel = GameObject.Find("Canvas").transform.FindChild("UTILITIES").gameObject;
-			_UTILITIES_UI_Panel.transform.FindChild("Scroll View").transform.FindChild("Viewport").transform.FindChild("Content").transform.FindChild("ITEM_1").transform.FindChild("ITEM").GetComponent<Button>().onClick.AddListener(()=> {_ITEM_CLICKED("Radio"); } );
-			_UTILITIES_UI_Panel.transform.FindChild("Scroll View").transform.FindChild("Viewport").transform.FindChild("Content").transform.FindChild("ITEM_2").transform.FindChild("ITEM").GetComponent<Button>().onClick.AddListener(()=> {_ITEM_CLICKED("Hammer"); } );
-			_UTILITIES_UI_Panel.transform.FindChild("Scroll View").transform.FindChild("Viewport").transform.FindChild("Content").transform.FindChild("ITEM_3").transform.FindChild("ITEM").GetComponent<Button>().onClick.AddListener(()=> {_ITEM_CLICKED("Gun"); } );
-			_UTILITIES_UI_Panel.transform.FindChild("Scroll View").transform.FindChild("Viewport").transform.FindChild("Content").transform.FindChild("ITEM_4").transform.FindChild("ITEM").GetComponent<Button>().onClick.AddListener(()=> {_ITEM_CLICKED("Ship"); } );
-			_UTILITIES_UI_Panel.transform.FindChild("Scroll View").transform.FindChild("Viewport").transform.FindChild("Content").transform.FindChild("ITEM_5").transform.FindChild("ITEM").GetComponent<Button>().onClick.AddListener(()=> {_ITEM_CLICKED("MyFriend"); } );
-			_UTILITIES_UI_Item1 = _UTILITIES_UI_Panel.transform.FindChild("Scroll View").transform.FindChild("Viewport").transform.FindChild("Content").transform.FindChild("ITEM_1").gameObject;
-			_UTILITIES_UI_Item2 = _UTILITIES_UI_Panel.transform.FindChild("Scroll View").transform.FindChild("Viewport").transform.FindChild("Content").transform.FindChild("ITEM_2").gameObject;
-			_UTILITIES_UI_Item3 = _UTILITIES_UI_Panel.transform.FindChild("Scroll View").transform.FindChild("Viewport").transform.FindChild("Content").transform.FindChild("ITEM_3").gameObject;
-			_UTILITIES_UI_Item4 = _UTILITIES_UI_Panel.transform.FindChild("Scroll View").transform.FindChild("Viewport").transform.FindChild("Content").transform.FindChild("ITEM_4").gameObject;
-			_UTILITIES_UI_Item5 = _UTILITIES_UI_Panel.transform.FindChild("Scroll View").transform.FindChild("Viewport").transform.FindChild("Content").transform.FindChild("ITEM_5").gameObject;
+			_UTILITIES_UI_Panel.transform.FindChild("Scroll View").FindChild("Viewport").FindChild("Content").FindChild("ITEM_1").FindChild("ITEM").GetComponent<Button>().onClick.AddListener(()=> {_ITEM_CLICKED("Radio"); } );
+			_UTILITIES_UI_Panel.transform.FindChild("Scroll View").FindChild("Viewport").FindChild("Content").FindChild("ITEM_2").FindChild("ITEM").GetComponent<Button>().onClick.AddListener(()=> {_ITEM_CLICKED("Hammer"); } );
+			_UTILITIES_UI_Panel.transform.FindChild("Scroll View").FindChild("Viewport").FindChild("Content").FindChild("ITEM_3").FindChild("ITEM").GetComponent<Button>().onClick.AddListener(()=> {_ITEM_CLICKED("Gun"); } );
+			_UTILITIES_UI_Panel.transform.FindChild("Scroll View").FindChild("Viewport").FindChild("Content").FindChild("ITEM_4").FindChild("ITEM").GetComponent<Button>().onClick.AddListener(()=> {_ITEM_CLICKED("Ship"); } );
+			_UTILITIES_UI_Panel.transform.FindChild("Scroll View").FindChild("Viewport").FindChild("Content").FindChild("ITEM_5").FindChild("ITEM").GetComponent<Button>().onClick.AddListener(()=> {_ITEM_CLICKED("MyFriend"); } );
+			_UTILITIES_UI_Item1 = _UTILITIES_UI_Panel.transform.FindChild("Scroll View").FindChild("Viewport").FindChild("Content").FindChild("ITEM_1").gameObject;
+			_UTILITIES_UI_Item2 = _UTILITIES_UI_Panel.transform.FindChild("Scroll View").FindChild("Viewport").FindChild("Content").FindChild("ITEM_2").gameObject;
+			_UTILITIES_UI_Item3 = _UTILITIES_UI_Panel.transform.FindChild("Scroll View").FindChild("Viewport").FindChild("Content").FindChild("ITEM_3").gameObject;
+			_UTILITIES_UI_Item4 = _UTILITIES_UI_Panel.transform.FindChild("Scroll View").FindChild("Viewport").FindChild("Content").FindChild("ITEM_4").gameObject;
+			_UTILITIES_UI_Item5 = _UTILITIES_UI_Panel.transform.FindChild("Scroll View").FindChild("Viewport").FindChild("Content").FindChild("ITEM_5").gameObject;
 			_TASKS_UI_Panel.SetActive (false);
 			_CREDITS = GameObject.Find("Canvas").transform.FindChild("Credits").gameObject;
 			_CREDITS_Enabled = false;
@@ -164,7 +164,7 @@ public class Player_Controller : MonoBehaviour {
 				_ITEM_DROP.tag = "_Ship";
 				transform.position = GameObject.FindWithTag ("_Ship").transform.position;
 			} else {
-				PhotonNetwork.Destroy (GameObject.FindWithTag ("_Ship").gameObject);
+				PhotonNetwork.Destroy (GameObject.FindWithTag ("_Ship"));
 				GameObject _ITEM_DROP = PhotonNetwork.Instantiate (ItemName, GameObject.Find ("ENVIRO_SPAWN_Ship").transform.position + Vector3.up * 40, Quaternion.identity, 0);
 				_ITEM_DROP.tag = "_Ship";
 				transform.position = _ITEM_DROP.transform.position;
@@ -175,7 +175,7 @@ public class Player_Controller : MonoBehaviour {
 				GameObject _ITEM_DROP = PhotonNetwork.Instantiate (ItemName, transform.position + transform.forward * 2 + transform.up * 2, Quaternion.identity, 0);
 				MyFriend = _ITEM_DROP;
 			} else {
-				PhotonNetwork.Destroy (MyFriend.gameObject);
+				PhotonNetwork.Destroy (MyFriend);
 				GameObject _ITEM_DROP = PhotonNetwork.Instantiate (ItemName, transform.position + transform.forward * 2 + transform.up * 2, Quaternion.identity, 0);
 				MyFriend = _ITEM_DROP;
 			}
@@ -191,7 +191,7 @@ public class Player_Controller : MonoBehaviour {
 		if(GetComponent<CharacterController>()){
 			controller = GetComponent<CharacterController>();
 		}else{
-			controller = gameObject.AddComponent<CharacterController>().GetComponent<CharacterController>();
+			controller = gameObject.AddComponent<CharacterController>();
 		}
 		// Find Camera
 		if(!PhotonNetwork.connected){
@@ -254,11 +254,11 @@ public class Player_Controller : MonoBehaviour {
 
 	void FixedUpdate(){
 		if(PhotonNetwork.connected){
-			UI_MENU.transform.GetChild(0).transform.FindChild("Players").GetComponent<Text>().text = string.Empty;
+			UI_MENU.transform.GetChild(0).FindChild("Players").GetComponent<Text>().text = string.Empty;
 			if(PhotonNetwork.room.playerCount > 0){
-				UI_MENU.transform.GetChild(0).transform.FindChild("Players").GetComponent<Text>().text = "Connected Players ["+PhotonNetwork.room.playerCount+"] \n";
+				UI_MENU.transform.GetChild(0).FindChild("Players").GetComponent<Text>().text = "Connected Players ["+PhotonNetwork.room.playerCount+"] \n";
 				foreach(PhotonPlayer _Player in PhotonNetwork.playerList){
-					UI_MENU.transform.GetChild(0).transform.FindChild("Players").GetComponent<Text>().text += _Player.name + System.Environment.NewLine;
+					UI_MENU.transform.GetChild(0).FindChild("Players").GetComponent<Text>().text += _Player.name + System.Environment.NewLine;
 				}
 			}
 		}
@@ -266,7 +266,7 @@ public class Player_Controller : MonoBehaviour {
 
 	public void _DESTROY_MyShip(){
 		if (GameObject.FindWithTag ("_Ship") != null) {
-			PhotonNetwork.Destroy (GameObject.FindWithTag ("_Ship").gameObject);
+			PhotonNetwork.Destroy (GameObject.FindWithTag ("_Ship"));
 		}
 	}
 
@@ -339,7 +339,7 @@ public class Player_Controller : MonoBehaviour {
 				}
 				// Destroy Friendcommand
 				if(Input.GetKeyDown(KeyCode.Delete)){
-					PhotonNetwork.Destroy(MyFriend.gameObject);
+					PhotonNetwork.Destroy(MyFriend);
 					MyFriend = null;
 				}
 			}
@@ -357,7 +357,6 @@ public class Player_Controller : MonoBehaviour {
 				if(Input.GetMouseButtonDown(1)){
 					Ray _MyRay = new Ray(myCam.transform.position, myCam.transform.forward);
 					RaycastHit _Mysee;
-					_Mysee = new RaycastHit();
 					if(Physics.Raycast(_MyRay, out _Mysee, Mathf.Infinity)){
 						if(_Mysee.transform.root.tag == "Finish"){
 							PhotonNetwork.Destroy(_Mysee.transform.gameObject.transform.root.gameObject);
@@ -367,7 +366,6 @@ public class Player_Controller : MonoBehaviour {
 				if(Input.GetKey(KeyCode.R)){
 					Ray _MyRay = new Ray(myCam.transform.position, myCam.transform.forward);
 					RaycastHit _Mysee;
-					_Mysee = new RaycastHit();
 					if(Physics.Raycast(_MyRay, out _Mysee, Mathf.Infinity)){
 						if(_Mysee.transform.root.tag == "Finish"){
 							_Mysee.transform.gameObject.transform.root.gameObject.transform.Rotate(0,2,0, Space.World);
@@ -422,7 +420,7 @@ public class Player_Controller : MonoBehaviour {
 		}
         if (Input.GetKeyDown(KeyCode.T) && EventSystem.current.currentSelectedGameObject == null)
         {
-            GameObject.Find("Canvas").transform.FindChild("CHAT").transform.FindChild("ChatEntry").GetComponent<InputField>().ActivateInputField();
+            GameObject.Find("Canvas").transform.FindChild("CHAT").FindChild("ChatEntry").GetComponent<InputField>().ActivateInputField();
         }
 
 		if(Input.GetKeyDown(KeyCode.Escape)){
@@ -433,7 +431,7 @@ public class Player_Controller : MonoBehaviour {
 			if (EventSystem.current.currentSelectedGameObject == null) {
 				Creations_Enabled = true;
 				enabled = false;
-				myCam.GetComponent<Save_Load_System> ()._GET_CREATIONS (_MyCreations.gameObject, _MyCreations_ContentPrefab.gameObject, _MyCreations_ButtonPrefab.gameObject);
+				myCam.GetComponent<Save_Load_System> ()._GET_CREATIONS (_MyCreations, _MyCreations_ContentPrefab.gameObject, _MyCreations_ButtonPrefab);
 			}
 		}
 
@@ -516,7 +514,6 @@ public class Player_Controller : MonoBehaviour {
 		if (ImGod && PhotonNetwork.connected) {
 			Ray _MyRay = new Ray(myCam.transform.position, myCam.transform.forward);
 			RaycastHit _Mysee;
-			_Mysee = new RaycastHit();
 			if(Physics.Raycast(_MyRay, out _Mysee, Mathf.Infinity, mask) && _Mysee.collider){
 				GameObject _SPAWN =  PhotonNetwork.Instantiate (_ItemTypeName, _Mysee.point, Quaternion.identity, 0);
 				_SPAWN.tag = "Finish";
@@ -582,17 +579,17 @@ public class Player_Controller : MonoBehaviour {
 		if (Input.GetKeyDown (KeyCode.P) && EventSystem.current.currentSelectedGameObject == null) {
 			EnableDisable_Tasks = !EnableDisable_Tasks;
 			if (EnableDisable_Tasks) {
-				_TASKS_UI_Panel.gameObject.SetActive (true);
+				_TASKS_UI_Panel.SetActive (true);
 			} else {
-				_TASKS_UI_Panel.gameObject.SetActive (false);
+				_TASKS_UI_Panel.SetActive (false);
 			}
 		}
 		if (Input.GetKeyDown (KeyCode.L) && EventSystem.current.currentSelectedGameObject == null) {
 			EnableDisable_Utilities = !EnableDisable_Utilities;
 			if (EnableDisable_Utilities) {
-				_UTILITIES_UI_Panel.gameObject.SetActive (true);
+				_UTILITIES_UI_Panel.SetActive (true);
 			} else {
-				_UTILITIES_UI_Panel.gameObject.SetActive (false);
+				_UTILITIES_UI_Panel.SetActive (false);
 			}
 		}
 
@@ -600,9 +597,9 @@ public class Player_Controller : MonoBehaviour {
 		if (Input.GetKey (KeyCode.LeftControl) && Input.GetKeyDown (KeyCode.M) && EventSystem.current.currentSelectedGameObject == null) {
 			EnableDisable_Cheats = !EnableDisable_Cheats;
 			if (EnableDisable_Cheats) {
-				_Cheats_InputField.gameObject.SetActive (true);
+				_Cheats_InputField.SetActive (true);
 			} else {
-				_Cheats_InputField.gameObject.SetActive (false);
+				_Cheats_InputField.SetActive (false);
 			}
 		}
 		// EXE
@@ -647,7 +644,7 @@ public class Player_Controller : MonoBehaviour {
 				} else if (_InputArgs == "/P_ID") {
 					foreach (PhotonView _View in FindObjectsOfType(typeof(PhotonView))) {						
 						if (_View.GetComponent<Player_Controller> ()) {
-							GameObject.Find ("Canvas").transform.FindChild ("CHAT").transform.FindChild ("Content").transform.GetChild (0).GetComponent<Text> ().text += System.Environment.NewLine + "<size=10>--" + _View.name + " = [ID]" + _View.viewID + ", [OID] " + _View.ownerId + "</size>";
+							GameObject.Find ("Canvas").transform.FindChild ("CHAT").FindChild ("Content").GetChild (0).GetComponent<Text> ().text += System.Environment.NewLine + "<size=10>--" + _View.name + " = [ID]" + _View.viewID + ", [OID] " + _View.ownerId + "</size>";
 						}
 					}
 				} else if (_InputArgs == "/AddLevel") {
@@ -657,11 +654,11 @@ public class Player_Controller : MonoBehaviour {
 				} else if (_InputArgs.Length > 6 && _InputArgs.Substring (0, 6) == "/Destp") {
 					PhotonNetwork.CloseConnection(PhotonPlayer.Find(int.Parse (_InputArgs.Substring (6, _InputArgs.Length - 6))));
 				} else if (_InputArgs == "/Clear_Chat") {
-					GameObject.Find ("Canvas").transform.FindChild ("CHAT").transform.FindChild ("Content").transform.GetChild (0).GetComponent<Text> ().text = string.Empty;
+					GameObject.Find ("Canvas").transform.FindChild ("CHAT").FindChild ("Content").GetChild (0).GetComponent<Text> ().text = string.Empty;
 				} else if (_InputArgs == "/Greeting") {
-					GameObject.Find ("Canvas").transform.FindChild ("CHAT").transform.FindChild ("Content").transform.GetChild (0).GetComponent<Text> ().text += System.Environment.NewLine + "<size=10>Hohoho! Welcome player, this is Sam, creator of the game. Thank you for playing. I hope you enjoyed the game and I wish you happy merry christmas 2016 and happy new year 2017!Don't forget to check my latest news and share Silent Santa 3. Thanks!!! Cheers.</size>";
+					GameObject.Find ("Canvas").transform.FindChild ("CHAT").FindChild ("Content").GetChild (0).GetComponent<Text> ().text += System.Environment.NewLine + "<size=10>Hohoho! Welcome player, this is Sam, creator of the game. Thank you for playing. I hope you enjoyed the game and I wish you happy merry christmas 2016 and happy new year 2017!Don't forget to check my latest news and share Silent Santa 3. Thanks!!! Cheers.</size>";
 				} else if (_InputArgs == "/Time") {
-					GameObject.Find ("Canvas").transform.FindChild ("CHAT").transform.FindChild ("Content").transform.GetChild (0).GetComponent<Text> ().text += System.Environment.NewLine + "<size=10>" + System.DateTime.Now.ToString () + "</size>";
+					GameObject.Find ("Canvas").transform.FindChild ("CHAT").FindChild ("Content").GetChild (0).GetComponent<Text> ().text += System.Environment.NewLine + "<size=10>" + System.DateTime.Now.ToString () + "</size>";
 				} else if (_InputArgs == "/Credits") {
 					_CREDITS_ENABLED (false);
 				} else if (_InputArgs == "/CreditsNOGUI") {
@@ -729,94 +726,94 @@ public class Player_Controller : MonoBehaviour {
 					}
 				}
 				EnableDisable_Cheats = false;
-				_Cheats_InputField.gameObject.SetActive (false);
+				_Cheats_InputField.SetActive (false);
 			}
 			_Cheats_InputField.GetComponent<InputField> ().text = string.Empty;
 		}
 
 		if (PlayerPrefs.GetString ("TASK_1") == "Completed") {
 			My_TASKS [0] = true;
-			_TASKS_UI_Items.transform.FindChild ("TASK_1").transform.FindChild ("img").GetComponent<Image> ().enabled = true;
+			_TASKS_UI_Items.transform.FindChild ("TASK_1").FindChild ("img").GetComponent<Image> ().enabled = true;
 		} else {
 			My_TASKS[0] = false;
-			_TASKS_UI_Items.transform.FindChild ("TASK_1").transform.FindChild ("img").GetComponent<Image> ().enabled = false;
+			_TASKS_UI_Items.transform.FindChild ("TASK_1").FindChild ("img").GetComponent<Image> ().enabled = false;
 		}
 		if (PlayerPrefs.GetString ("TASK_2") == "Completed") {
 			My_TASKS [1] = true;
-			_TASKS_UI_Items.transform.FindChild ("TASK_2").transform.FindChild ("img").GetComponent<Image> ().enabled = true;
+			_TASKS_UI_Items.transform.FindChild ("TASK_2").FindChild ("img").GetComponent<Image> ().enabled = true;
 		} else {
 			My_TASKS[1] = false;
-			_TASKS_UI_Items.transform.FindChild ("TASK_2").transform.FindChild ("img").GetComponent<Image> ().enabled = false;
+			_TASKS_UI_Items.transform.FindChild ("TASK_2").FindChild ("img").GetComponent<Image> ().enabled = false;
 		}
 		if (PlayerPrefs.GetString ("TASK_3") == "Completed") {
 			My_TASKS [2] = true;
-			_TASKS_UI_Items.transform.FindChild ("TASK_3").transform.FindChild ("img").GetComponent<Image> ().enabled = true;
+			_TASKS_UI_Items.transform.FindChild ("TASK_3").FindChild ("img").GetComponent<Image> ().enabled = true;
 		} else {
 			My_TASKS[2] = false;
-			_TASKS_UI_Items.transform.FindChild ("TASK_3").transform.FindChild ("img").GetComponent<Image> ().enabled = false;
+			_TASKS_UI_Items.transform.FindChild ("TASK_3").FindChild ("img").GetComponent<Image> ().enabled = false;
 		}
 		if (PlayerPrefs.GetString ("TASK_4") == "Completed") {
 			My_TASKS [3] = true;
-			_TASKS_UI_Items.transform.FindChild ("TASK_4").transform.FindChild ("img").GetComponent<Image> ().enabled = true;
+			_TASKS_UI_Items.transform.FindChild ("TASK_4").FindChild ("img").GetComponent<Image> ().enabled = true;
 		} else {
 			My_TASKS[3] = false;
-			_TASKS_UI_Items.transform.FindChild ("TASK_4").transform.FindChild ("img").GetComponent<Image> ().enabled = false;
+			_TASKS_UI_Items.transform.FindChild ("TASK_4").FindChild ("img").GetComponent<Image> ().enabled = false;
 		}
 		if (PlayerPrefs.GetString ("TASK_5") == "Completed") {
 			My_TASKS [4] = true;
-			_TASKS_UI_Items.transform.FindChild ("TASK_5").transform.FindChild ("img").GetComponent<Image> ().enabled = true;
+			_TASKS_UI_Items.transform.FindChild ("TASK_5").FindChild ("img").GetComponent<Image> ().enabled = true;
 		} else {
 			My_TASKS[4] = false;
-			_TASKS_UI_Items.transform.FindChild ("TASK_5").transform.FindChild ("img").GetComponent<Image> ().enabled = false;
+			_TASKS_UI_Items.transform.FindChild ("TASK_5").FindChild ("img").GetComponent<Image> ().enabled = false;
 		}
 		if (PlayerPrefs.GetString ("TASK_6") == "Completed") {
 			My_TASKS [5] = true;
-			_TASKS_UI_Items.transform.FindChild ("TASK_6").transform.FindChild ("img").GetComponent<Image> ().enabled = true;
+			_TASKS_UI_Items.transform.FindChild ("TASK_6").FindChild ("img").GetComponent<Image> ().enabled = true;
 		} else {
 			My_TASKS[5] = false;
-			_TASKS_UI_Items.transform.FindChild ("TASK_6").transform.FindChild ("img").GetComponent<Image> ().enabled = false;
+			_TASKS_UI_Items.transform.FindChild ("TASK_6").FindChild ("img").GetComponent<Image> ().enabled = false;
 		}
 		if (PlayerPrefs.GetString ("TASK_7") == "Completed") {
 			My_TASKS [6] = true;
-			_TASKS_UI_Items.transform.FindChild ("TASK_7").transform.FindChild ("img").GetComponent<Image> ().enabled = true;
+			_TASKS_UI_Items.transform.FindChild ("TASK_7").FindChild ("img").GetComponent<Image> ().enabled = true;
 		} else {
 			My_TASKS[6] = false;
-			_TASKS_UI_Items.transform.FindChild ("TASK_7").transform.FindChild ("img").GetComponent<Image> ().enabled = false;
+			_TASKS_UI_Items.transform.FindChild ("TASK_7").FindChild ("img").GetComponent<Image> ().enabled = false;
 		}
 		if (PlayerPrefs.GetString ("TASK_8") == "Completed") {
 			My_TASKS [7] = true;
-			_TASKS_UI_Items.transform.FindChild ("TASK_8").transform.FindChild ("img").GetComponent<Image> ().enabled = true;
+			_TASKS_UI_Items.transform.FindChild ("TASK_8").FindChild ("img").GetComponent<Image> ().enabled = true;
 		} else {
 			My_TASKS[7] = false;
-			_TASKS_UI_Items.transform.FindChild ("TASK_8").transform.FindChild ("img").GetComponent<Image> ().enabled = false;
+			_TASKS_UI_Items.transform.FindChild ("TASK_8").FindChild ("img").GetComponent<Image> ().enabled = false;
 		}
 		if (PlayerPrefs.GetString ("TASK_9") == "Completed") {
 			My_TASKS [8] = true;
-			_TASKS_UI_Items.transform.FindChild ("TASK_9").transform.FindChild ("img").GetComponent<Image> ().enabled = true;
+			_TASKS_UI_Items.transform.FindChild ("TASK_9").FindChild ("img").GetComponent<Image> ().enabled = true;
 		} else {
 			My_TASKS[8] = false;
-			_TASKS_UI_Items.transform.FindChild ("TASK_9").transform.FindChild ("img").GetComponent<Image> ().enabled = false;
+			_TASKS_UI_Items.transform.FindChild ("TASK_9").FindChild ("img").GetComponent<Image> ().enabled = false;
 		}
 		if (PlayerPrefs.GetString ("TASK_10") == "Completed") {
 			My_TASKS [9] = true;
-			_TASKS_UI_Items.transform.FindChild ("TASK_10").transform.FindChild ("img").GetComponent<Image> ().enabled = true;
+			_TASKS_UI_Items.transform.FindChild ("TASK_10").FindChild ("img").GetComponent<Image> ().enabled = true;
 		} else {
 			My_TASKS[9] = false;
-			_TASKS_UI_Items.transform.FindChild ("TASK_10").transform.FindChild ("img").GetComponent<Image> ().enabled = false;
+			_TASKS_UI_Items.transform.FindChild ("TASK_10").FindChild ("img").GetComponent<Image> ().enabled = false;
 		}
 		if (PlayerPrefs.GetString ("TASK_11") == "Completed") {
 			My_TASKS [10] = true;
-			_TASKS_UI_Items.transform.FindChild ("TASK_11").transform.FindChild ("img").GetComponent<Image> ().enabled = true;
+			_TASKS_UI_Items.transform.FindChild ("TASK_11").FindChild ("img").GetComponent<Image> ().enabled = true;
 		} else {
 			My_TASKS[10] = false;
-			_TASKS_UI_Items.transform.FindChild ("TASK_11").transform.FindChild ("img").GetComponent<Image> ().enabled = false;
+			_TASKS_UI_Items.transform.FindChild ("TASK_11").FindChild ("img").GetComponent<Image> ().enabled = false;
 		}
 		if (PlayerPrefs.GetString ("TASK_12") == "Completed") {
 			My_TASKS [11] = true;
-			_TASKS_UI_Items.transform.FindChild ("TASK_12").transform.FindChild ("img").GetComponent<Image> ().enabled = true;
+			_TASKS_UI_Items.transform.FindChild ("TASK_12").FindChild ("img").GetComponent<Image> ().enabled = true;
 		} else {
 			My_TASKS[11] = false;
-			_TASKS_UI_Items.transform.FindChild ("TASK_12").transform.FindChild ("img").GetComponent<Image> ().enabled = false;
+			_TASKS_UI_Items.transform.FindChild ("TASK_12").FindChild ("img").GetComponent<Image> ().enabled = false;
 		}
 	}
 
@@ -839,7 +836,6 @@ public class Player_Controller : MonoBehaviour {
 		// Raycast Information
 		Ray _MyRay = new Ray(myCam.transform.position, myCam.transform.forward);
 		RaycastHit _Mysee;
-		_Mysee = new RaycastHit();
 		// Interactive
 		if(Physics.Raycast(_MyRay, out _Mysee, 4) && !KeepingObject && !_Controlling_TOY){
 			if(_Mysee.collider.GetComponent<Rigidbody>() && _Mysee.collider.GetComponent<Rigidbody>().mass < 20){
@@ -987,7 +983,7 @@ public class Player_Controller : MonoBehaviour {
 				KeepingObject_Object = null;
 				KeepingObject = false;
 			}else if(Input.GetMouseButtonDown(1) && KeepingObject_Object.name == "Gun_EDDP_HAARPPP"){
-				PhotonNetwork.Instantiate("Bullet", KeepingObject_Object.transform.FindChild("P").transform.position, Quaternion.LookRotation(myCam.transform.forward), 0);
+				PhotonNetwork.Instantiate("Bullet", KeepingObject_Object.transform.FindChild("P").position, Quaternion.LookRotation(myCam.transform.forward), 0);
 			}
 		}else if(_Controlling_TOY){
 			if(Input.GetMouseButtonDown(2)){
@@ -996,7 +992,7 @@ public class Player_Controller : MonoBehaviour {
 				if(Toy_.transform.FindChild("CAM") != null){
 					Destroy(Toy_.transform.FindChild("CAM").gameObject);
 				}
-				Destroy(Controller_.gameObject);
+				Destroy(Controller_);
 				Toy_ = null;
 			}
 		}else{

@@ -227,7 +227,7 @@ public class Save_Load_System : Photon.MonoBehaviour
                             _StreamWriter.WriteLine(_Active.transform.localScale.z.ToString());
 
 
-                            if (_Active.transform.GetChild(0).transform.GetComponent<Renderer>())
+                            if (_Active.transform.GetChild(0).GetComponent<Renderer>())
                             {
                                 if (_Active.transform.GetChild(0).GetComponent<Renderer>().material.mainTexture != null)
                                 {
@@ -283,7 +283,7 @@ public class Save_Load_System : Photon.MonoBehaviour
                         _Child.transform.parent = _Object.transform;
                     }
 
-                    _Object.transform.position = GetComponent<_Toy_Editing_Controller>()._Edit_Functions__Pos.transform.position;
+                    _Object.transform.position = GetComponent<_Toy_Editing_Controller>()._Edit_Functions__Pos.position;
 
                     _Object.transform.Rotate(-90, 0, 0);
 
@@ -423,12 +423,10 @@ public class Save_Load_System : Photon.MonoBehaviour
                             byte[] _Internal_CustomTexture = File.ReadAllBytes(MainPath_ + _FOLDER_Textures + File.ReadAllLines(_Path)[i + 5]);
                             Texture2D _Final_CustomTexture = new Texture2D(100, 100);
                             _Final_CustomTexture.LoadImage(_Internal_CustomTexture);
-                            Sprite _Final_Sprite = Sprite.Create(_Final_CustomTexture, new Rect(0, 0, _Final_CustomTexture.width, _Final_CustomTexture.height), Vector2.zero);
 
                             _Final_CustomTexture.name = File.ReadAllLines(_Path)[i + 5];
-                            _Final_Sprite.name = _Final_CustomTexture.name;
 
-                            newObject.GetComponent<Renderer>().material.mainTexture = _Final_Sprite.texture;
+                            newObject.GetComponent<Renderer>().material.mainTexture = _Final_CustomTexture;
                         }
                     }
 
@@ -548,24 +546,22 @@ public class Save_Load_System : Photon.MonoBehaviour
                             byte[] _Internal_CustomTexture = File.ReadAllBytes(MainPath_ + _FOLDER_Textures + File.ReadAllLines(_Path)[i + 11]);
                             Texture2D _Final_CustomTexture = new Texture2D(100, 100);
                             _Final_CustomTexture.LoadImage(_Internal_CustomTexture);
-                            Sprite _Final_Sprite = Sprite.Create(_Final_CustomTexture, new Rect(0, 0, _Final_CustomTexture.width, _Final_CustomTexture.height), Vector2.zero);
 
                             _Final_CustomTexture.name = File.ReadAllLines(_Path)[i + 11];
-                            _Final_Sprite.name = _Final_CustomTexture.name;
                             
                             if (newChild.transform.GetChild(0).GetComponent<Renderer>())
                             {
-                                newChild.transform.GetChild(0).GetComponent<Renderer>().material.mainTexture = _Final_Sprite.texture;
+                                newChild.transform.GetChild(0).GetComponent<Renderer>().material.mainTexture = _Final_CustomTexture;
 
                                 newChild.transform.GetChild(0).GetComponent<Renderer>().material.color = new Color(float.Parse(File.ReadAllLines(_Path)[i + 12]), float.Parse(File.ReadAllLines(_Path)[i + 13]), float.Parse(File.ReadAllLines(_Path)[i + 14]));
                             }
                             else
                             {
-                                foreach(Transform _Loop in newChild.transform.GetChild(0).transform)
+                                foreach(Transform _Loop in newChild.transform.GetChild(0))
                                 {
                                     if(_Loop.GetComponent<Renderer>())
                                     {
-                                        _Loop.GetComponent<Renderer>().material.mainTexture = _Final_Sprite.texture;
+                                        _Loop.GetComponent<Renderer>().material.mainTexture = _Final_CustomTexture;
 
                                         _Loop.GetComponent<Renderer>().material.color = new Color(float.Parse(File.ReadAllLines(_Path)[i + 12]), float.Parse(File.ReadAllLines(_Path)[i + 13]), float.Parse(File.ReadAllLines(_Path)[i + 14]));
                                     }
@@ -582,7 +578,7 @@ public class Save_Load_System : Photon.MonoBehaviour
 
                             else
                             {
-                                foreach (Transform _Loop in newChild.transform.GetChild(0).transform)
+                                foreach (Transform _Loop in newChild.transform.GetChild(0))
                                 {
                                     if (_Loop.GetComponent<Renderer>())
                                     {
@@ -602,7 +598,7 @@ public class Save_Load_System : Photon.MonoBehaviour
 
                         else
                         {
-                            foreach (Transform _Loop in newChild.transform.GetChild(0).transform)
+                            foreach (Transform _Loop in newChild.transform.GetChild(0))
                             {
                                 if (_Loop.GetComponent<Renderer>())
                                 {
@@ -689,18 +685,18 @@ public class Save_Load_System : Photon.MonoBehaviour
 
 
 
-        GameObject Viewport = MainContent.transform.FindChild("Contentas").transform.FindChild("Viewport").transform.gameObject;
+        GameObject Viewport = MainContent.transform.FindChild("Contentas").FindChild("Viewport").gameObject;
         if(Viewport.transform.childCount > 0)
         {
             Destroy(Viewport.transform.GetChild(0).gameObject);
 
-            GameObject newContentView = Instantiate(ContentPrefab, MainContent.transform.FindChild("Contentas").transform.FindChild("Viewport").transform) as GameObject;
+            GameObject newContentView = Instantiate(ContentPrefab, MainContent.transform.FindChild("Contentas").FindChild("Viewport")) as GameObject;
             MainContent.transform.FindChild("Contentas").GetComponent<ScrollRect>().content = newContentView.GetComponent<RectTransform>();
             newContentView.transform.localScale = new Vector3(1, 1, 1);
-            newContentView.transform.transform.position = Vector3.zero;
-            newContentView.transform.transform.rotation = Quaternion.identity;
-            newContentView.transform.transform.localPosition = Vector3.zero;
-            newContentView.transform.transform.localRotation = Quaternion.identity;
+            newContentView.transform.position = Vector3.zero;
+            newContentView.transform.rotation = Quaternion.identity;
+            newContentView.transform.localPosition = Vector3.zero;
+            newContentView.transform.localRotation = Quaternion.identity;
 
             if (Directory.GetFiles(MainPath_ + _FOLDER_Creations).Length > 0)
             {
@@ -711,8 +707,8 @@ public class Save_Load_System : Photon.MonoBehaviour
                         counter++;
                         var newButton = Instantiate(ButtonPrefab, newContentView.transform) as GameObject;
                         newButton.transform.localScale = new Vector3(1, 1, 1);
-                        newButton.transform.transform.position = Vector3.zero;
-                        newButton.transform.transform.rotation = Quaternion.identity;
+                        newButton.transform.position = Vector3.zero;
+                        newButton.transform.rotation = Quaternion.identity;
                         newButton.name = file;
 
                         newButton.transform.FindChild("Name").GetComponent<Text>().text = Path.GetFileNameWithoutExtension(file);
@@ -758,13 +754,13 @@ public class Save_Load_System : Photon.MonoBehaviour
         }
         else
         {
-            GameObject newContentView = Instantiate(ContentPrefab, MainContent.transform.FindChild("Contentas").transform.FindChild("Viewport").transform) as GameObject;
+            GameObject newContentView = Instantiate(ContentPrefab, MainContent.transform.FindChild("Contentas").FindChild("Viewport")) as GameObject;
             MainContent.transform.FindChild("Contentas").GetComponent<ScrollRect>().content = newContentView.GetComponent<RectTransform>();
             newContentView.transform.localScale = new Vector3(1, 1, 1);
-            newContentView.transform.transform.position = Vector3.zero;
-            newContentView.transform.transform.rotation = Quaternion.identity;
-            newContentView.transform.transform.localPosition = Vector3.zero;
-            newContentView.transform.transform.localRotation = Quaternion.identity;
+            newContentView.transform.position = Vector3.zero;
+            newContentView.transform.rotation = Quaternion.identity;
+            newContentView.transform.localPosition = Vector3.zero;
+            newContentView.transform.localRotation = Quaternion.identity;
 
             if (Directory.GetFiles(MainPath_ + _FOLDER_Creations).Length > 0)
             {
@@ -775,8 +771,8 @@ public class Save_Load_System : Photon.MonoBehaviour
                         counter++;
                         var newButton = Instantiate(ButtonPrefab, newContentView.transform) as GameObject;
                         newButton.transform.localScale = new Vector3(1, 1, 1);
-                        newButton.transform.transform.position = Vector3.zero;
-                        newButton.transform.transform.rotation = Quaternion.identity;
+                        newButton.transform.position = Vector3.zero;
+                        newButton.transform.rotation = Quaternion.identity;
                         newButton.name = file;
 
                         newButton.transform.FindChild("Name").GetComponent<Text>().text = Path.GetFileNameWithoutExtension(file);

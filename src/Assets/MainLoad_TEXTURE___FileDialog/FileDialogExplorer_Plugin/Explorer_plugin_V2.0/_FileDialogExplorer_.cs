@@ -87,7 +87,7 @@ public class _FileDialogExplorer_ : MonoBehaviour
 
             foreach (GameObject Page in IO_LoadedPages)
             {
-                Destroy(Page.gameObject);
+                Destroy(Page);
 
             }
 
@@ -110,7 +110,7 @@ public class _FileDialogExplorer_ : MonoBehaviour
 
             foreach (GameObject Page in IO_LoadedPages)
             {
-                Destroy(Page.gameObject);
+                Destroy(Page);
 
             }
 
@@ -134,7 +134,7 @@ public class _FileDialogExplorer_ : MonoBehaviour
 
             foreach (GameObject Page in IO_LoadedPages)
             {
-                Destroy(Page.gameObject);
+                Destroy(Page);
 
             }
 
@@ -169,8 +169,8 @@ public class _FileDialogExplorer_ : MonoBehaviour
                 IO_DirectoriesFiles_In_Specific_Folder.Add(F);
             }
             IO_LoadedLocations.Add(MainCurrentLoadedPath);
-            GameObject New_Page = Instantiate(PREFAB_Pages.gameObject);
-            New_Page.transform.SetParent(_FileDialogExplorer_ROOT_GM.transform.GetChild(0).transform.GetChild(0).transform);
+            GameObject New_Page = Instantiate(PREFAB_Pages);
+            New_Page.transform.SetParent(_FileDialogExplorer_ROOT_GM.transform.GetChild(0).GetChild(0));
 
             _FileDialogExplorer_ROOT_GM.transform.GetChild(0).GetComponent<ScrollRect>().content = New_Page.GetComponent<RectTransform>();
             New_Page.transform.localScale = new Vector3(1, 1, 1);
@@ -178,7 +178,7 @@ public class _FileDialogExplorer_ : MonoBehaviour
             New_Page.GetComponent<RectTransform>().position = Vector3.zero;
             New_Page.GetComponent<RectTransform>().localPosition = Vector3.zero;
             New_Page.name = "Page: " + MainCurrentLoadedPath;
-            IO_LoadedPages.Add(New_Page.gameObject);
+            IO_LoadedPages.Add(New_Page);
             New_Page.SetActive(true);
             IO_Loaded_LocationsAndPages_Count = IO_Loaded_LocationsAndPages_Count + 1;
             RefreshingFiles = true;
@@ -237,9 +237,9 @@ public class _FileDialogExplorer_ : MonoBehaviour
         {
             Debug.LogError("File Dialog ERROR: Variable *LoadingPanel* is null!");
         }
-        if (_FileDialogExplorer_ROOT_GM.transform.FindChild("Button_Back").transform.FindChild("BackInfo").transform.FindChild("State").gameObject != null)
+        if (_FileDialogExplorer_ROOT_GM.transform.FindChild("Button_Back").FindChild("BackInfo").FindChild("State").gameObject != null)
         {
-            Text_BackButtonInfo = _FileDialogExplorer_ROOT_GM.transform.FindChild("Button_Back").transform.FindChild("BackInfo").transform.FindChild("State").GetComponent<Text>();
+            Text_BackButtonInfo = _FileDialogExplorer_ROOT_GM.transform.FindChild("Button_Back").FindChild("BackInfo").FindChild("State").GetComponent<Text>();
         }
         else
         {
@@ -499,15 +499,15 @@ public class _FileDialogExplorer_ : MonoBehaviour
                     IO_DirectoriesFiles_In_Specific_Folder.Add(F);
                 }
                 IO_LoadedLocations.Add(MainCurrentLoadedPath);
-                GameObject New_Page = Instantiate(PREFAB_Pages.gameObject);
-                New_Page.transform.SetParent(_FileDialogExplorer_ROOT_GM.transform.GetChild(0).transform.GetChild(0).transform);
+                GameObject New_Page = Instantiate(PREFAB_Pages);
+                New_Page.transform.SetParent(_FileDialogExplorer_ROOT_GM.transform.GetChild(0).GetChild(0));
                 _FileDialogExplorer_ROOT_GM.transform.GetChild(0).GetComponent<ScrollRect>().content = New_Page.GetComponent<RectTransform>();
                 New_Page.transform.localScale = new Vector3(1, 1, 1);
                 New_Page.GetComponent<RectTransform>().sizeDelta = new Vector2(0, 0);
                 New_Page.GetComponent<RectTransform>().position = Vector3.zero;
                 New_Page.GetComponent<RectTransform>().localPosition = Vector3.zero;
                 New_Page.name = "Page: " + MainCurrentLoadedPath;
-                IO_LoadedPages.Add(New_Page.gameObject);
+                IO_LoadedPages.Add(New_Page);
                 SelfButton.transform.parent.gameObject.SetActive(false);
                 New_Page.SetActive(true);
                 IO_Loaded_LocationsAndPages_Count = IO_Loaded_LocationsAndPages_Count + 1;
@@ -526,7 +526,7 @@ public class _FileDialogExplorer_ : MonoBehaviour
              if (File.Exists(SelfButton.transform.FindChild("Path").GetComponent<Text>().text) == true)
             {
                 FileInfo FI_File = new FileInfo(SelfButton.transform.FindChild("Path").GetComponent<Text>().text);
-                _OPENED_FILE_Action(SelfButton.transform.FindChild("Path").GetComponent<Text>().text, FI_File.Extension.ToString());
+                _OPENED_FILE_Action(SelfButton.transform.FindChild("Path").GetComponent<Text>().text, FI_File.Extension);
 
             }
         }
@@ -542,7 +542,7 @@ public class _FileDialogExplorer_ : MonoBehaviour
 
             IO_Loaded_LocationsAndPages_Count = IO_Loaded_LocationsAndPages_Count - 1;
             IO_DirectoriesFiles_In_Specific_Folder.Clear();
-            Destroy(IO_LoadedPages[IO_Loaded_LocationsAndPages_Count].gameObject);
+            Destroy(IO_LoadedPages[IO_Loaded_LocationsAndPages_Count]);
             IO_LoadedPages.RemoveAt(IO_Loaded_LocationsAndPages_Count);
             IO_LoadedLocations.RemoveAt(IO_Loaded_LocationsAndPages_Count);
 
@@ -589,8 +589,8 @@ public class _FileDialogExplorer_ : MonoBehaviour
                         IO_DirectoriesFiles_In_Specific_Folder.Add(F);
                     }
                     IO_LoadedLocations.Add(MainCurrentLoadedPath);
-                    GameObject New_Page = Instantiate(PREFAB_Pages.gameObject);
-                    New_Page.transform.SetParent(_FileDialogExplorer_ROOT_GM.transform.GetChild(0).transform.GetChild(0).transform);
+                    GameObject New_Page = Instantiate(PREFAB_Pages);
+                    New_Page.transform.SetParent(_FileDialogExplorer_ROOT_GM.transform.GetChild(0).GetChild(0));
                     _FileDialogExplorer_ROOT_GM.transform.GetChild(0).GetComponent<ScrollRect>().content = New_Page.GetComponent<RectTransform>();
                     New_Page.transform.localScale = new Vector3(1, 1, 1);
                     New_Page.GetComponent<RectTransform>().sizeDelta = new Vector2(0, 0);
@@ -598,7 +598,7 @@ public class _FileDialogExplorer_ : MonoBehaviour
                     New_Page.GetComponent<RectTransform>().localPosition = Vector3.zero;
                     New_Page.name = "Page: " + MainCurrentLoadedPath;
                     IO_LoadedPages[IO_Loaded_LocationsAndPages_Count - 1].SetActive(false);
-                    IO_LoadedPages.Add(New_Page.gameObject);
+                    IO_LoadedPages.Add(New_Page);
                     New_Page.SetActive(true);
                     IO_Loaded_LocationsAndPages_Count = IO_Loaded_LocationsAndPages_Count + 1;
                     RefreshingFiles = true;
@@ -638,8 +638,8 @@ public class _FileDialogExplorer_ : MonoBehaviour
                         IO_DirectoriesFiles_In_Specific_Folder.Add(F);
                     }
                     IO_LoadedLocations.Add(MainCurrentLoadedPath);
-                    GameObject New_Page = Instantiate(PREFAB_Pages.gameObject);
-                    New_Page.transform.SetParent(_FileDialogExplorer_ROOT_GM.transform.GetChild(0).transform.GetChild(0).transform);
+                    GameObject New_Page = Instantiate(PREFAB_Pages);
+                    New_Page.transform.SetParent(_FileDialogExplorer_ROOT_GM.transform.GetChild(0).GetChild(0));
                     _FileDialogExplorer_ROOT_GM.transform.GetChild(0).GetComponent<ScrollRect>().content = New_Page.GetComponent<RectTransform>();
                     New_Page.transform.localScale = new Vector3(1, 1, 1);
                     New_Page.GetComponent<RectTransform>().sizeDelta = new Vector2(0, 0);
@@ -650,7 +650,7 @@ public class _FileDialogExplorer_ : MonoBehaviour
                     {
                         IO_LoadedPages[IO_Loaded_LocationsAndPages_Count - 1].SetActive(false);
                     }
-                    IO_LoadedPages.Add(New_Page.gameObject);
+                    IO_LoadedPages.Add(New_Page);
 
                     New_Page.SetActive(true);
                     IO_Loaded_LocationsAndPages_Count = IO_Loaded_LocationsAndPages_Count + 1;
@@ -743,7 +743,7 @@ public class _FileDialogExplorer_ : MonoBehaviour
         {
             FileInfo FI = new FileInfo(SelfButton.transform.FindChild("Path").GetComponent<Text>().text);
             long FI_filesize = FI.Length / 1024;
-            Text_HoveredFileInfo.text = "Type: File, Size: " + FI_filesize + "Kb" + ", Extension: " + FI.Extension.ToString();
+            Text_HoveredFileInfo.text = "Type: File, Size: " + FI_filesize + "Kb" + ", Extension: " + FI.Extension;
             Text_HoveredFileInfo.enabled = true;
 
         }
