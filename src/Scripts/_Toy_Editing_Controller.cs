@@ -249,7 +249,7 @@ public class _Toy_Editing_Controller : MonoBehaviour
         _Edit_Functions__Pos.GetComponent<Animation>().Stop();
 
         _Edit_Functions__Pos.rotation = Quaternion.identity;
-        _Edit_Functions__Pos.localScale = new Vector3(1, 1, 1);
+        _Edit_Functions__Pos.localScale = Vector3.one;
         _LastAsk_Surement.transform.FindChild("ToyName").GetComponent<UnityEngine.UI.InputField>().text = string.Empty;
     }
 
@@ -2293,9 +2293,9 @@ public class _Toy_Editing_Controller : MonoBehaviour
                     _OpenTexturesText.transform.rotation = Quaternion.identity;
                     _OpenTexturesText.GetComponent<UnityEngine.UI.Text>().color = Color.black;
 
-                    _myContent.transform.localScale = new Vector3(1, 1, 1);
+                    _myContent.transform.localScale = Vector3.one;
                     _myContent.transform.rotation = Quaternion.identity;
-                    _myContent.transform.localPosition = new Vector3(0, 0, 0);
+                    _myContent.transform.localPosition = Vector3.zero;
                 }
         }
         catch (System.IO.IOException)

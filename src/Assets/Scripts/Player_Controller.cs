@@ -55,7 +55,7 @@ public class Player_Controller : MonoBehaviour {
 	[System.Serializable]
 	public class Camera_PosConfig{
 		public Vector3 CamPosition = new Vector3(0, 1, 1);
-		public Quaternion CamRotation = Quaternion.Euler(0, 0, 0);
+		public Quaternion CamRotation = Quaternion.identity;
 	}
 
 	[HideInInspector]

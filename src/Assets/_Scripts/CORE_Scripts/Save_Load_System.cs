@@ -692,7 +692,7 @@ public class Save_Load_System : Photon.MonoBehaviour
 
             GameObject newContentView = Instantiate(ContentPrefab, MainContent.transform.FindChild("Contentas").FindChild("Viewport")) as GameObject;
             MainContent.transform.FindChild("Contentas").GetComponent<ScrollRect>().content = newContentView.GetComponent<RectTransform>();
-            newContentView.transform.localScale = new Vector3(1, 1, 1);
+            newContentView.transform.localScale = Vector3.one;
             newContentView.transform.position = Vector3.zero;
             newContentView.transform.rotation = Quaternion.identity;
             newContentView.transform.localPosition = Vector3.zero;
@@ -706,7 +706,7 @@ public class Save_Load_System : Photon.MonoBehaviour
                     {
                         counter++;
                         var newButton = Instantiate(ButtonPrefab, newContentView.transform) as GameObject;
-                        newButton.transform.localScale = new Vector3(1, 1, 1);
+                        newButton.transform.localScale = Vector3.one;
                         newButton.transform.position = Vector3.zero;
                         newButton.transform.rotation = Quaternion.identity;
                         newButton.name = file;
@@ -756,7 +756,7 @@ public class Save_Load_System : Photon.MonoBehaviour
         {
             GameObject newContentView = Instantiate(ContentPrefab, MainContent.transform.FindChild("Contentas").FindChild("Viewport")) as GameObject;
             MainContent.transform.FindChild("Contentas").GetComponent<ScrollRect>().content = newContentView.GetComponent<RectTransform>();
-            newContentView.transform.localScale = new Vector3(1, 1, 1);
+            newContentView.transform.localScale = Vector3.one;
             newContentView.transform.position = Vector3.zero;
             newContentView.transform.rotation = Quaternion.identity;
             newContentView.transform.localPosition = Vector3.zero;
@@ -770,7 +770,7 @@ public class Save_Load_System : Photon.MonoBehaviour
                     {
                         counter++;
                         var newButton = Instantiate(ButtonPrefab, newContentView.transform) as GameObject;
-                        newButton.transform.localScale = new Vector3(1, 1, 1);
+                        newButton.transform.localScale = Vector3.one;
                         newButton.transform.position = Vector3.zero;
                         newButton.transform.rotation = Quaternion.identity;
                         newButton.name = file;

@@ -173,8 +173,8 @@ public class _FileDialogExplorer_ : MonoBehaviour
             New_Page.transform.SetParent(_FileDialogExplorer_ROOT_GM.transform.GetChild(0).GetChild(0));
 
             _FileDialogExplorer_ROOT_GM.transform.GetChild(0).GetComponent<ScrollRect>().content = New_Page.GetComponent<RectTransform>();
-            New_Page.transform.localScale = new Vector3(1, 1, 1);
-            New_Page.GetComponent<RectTransform>().sizeDelta = new Vector2(0, 0);
+            New_Page.transform.localScale = Vector3.one;
+            New_Page.GetComponent<RectTransform>().sizeDelta = Vector2.zero;
             New_Page.GetComponent<RectTransform>().position = Vector3.zero;
             New_Page.GetComponent<RectTransform>().localPosition = Vector3.zero;
             New_Page.name = "Page: " + MainCurrentLoadedPath;
@@ -378,7 +378,7 @@ public class _FileDialogExplorer_ : MonoBehaviour
             New_EntryButton.transform.FindChild("Path").GetComponent<Text>().text = Entry_Info.FullName;
             New_EntryButton.transform.FindChild("Name").GetComponent<Text>().text = Entry_Info.Name;
             New_EntryButton.transform.SetParent(IO_LoadedPages[IO_Loaded_LocationsAndPages_Count - 1].transform);
-            New_EntryButton.transform.localScale = new Vector3(1, 1, 1);
+            New_EntryButton.transform.localScale = Vector3.one;
             New_EntryButton.gameObject.SetActive(true);
 
 
@@ -438,7 +438,7 @@ public class _FileDialogExplorer_ : MonoBehaviour
                 New_EntryButton.transform.FindChild("Path").GetComponent<Text>().text = Entry_Info.FullName;
                 New_EntryButton.transform.FindChild("Name").GetComponent<Text>().text = Entry_Info.Name;
                 New_EntryButton.transform.SetParent(IO_LoadedPages[IO_Loaded_LocationsAndPages_Count - 1].transform);
-                New_EntryButton.transform.localScale = new Vector3(1, 1, 1);
+                New_EntryButton.transform.localScale = Vector3.one;
                 New_EntryButton.gameObject.SetActive(true);
 
                     New_EntryButton.GetComponent<Image>().color = _COLOR_Images;
@@ -454,7 +454,7 @@ public class _FileDialogExplorer_ : MonoBehaviour
                 New_EntryButton.transform.FindChild("Path").GetComponent<Text>().text = Entry_Info.FullName;
                 New_EntryButton.transform.FindChild("Name").GetComponent<Text>().text = Entry_Info.Name;
                 New_EntryButton.transform.SetParent(IO_LoadedPages[IO_Loaded_LocationsAndPages_Count - 1].transform);
-                New_EntryButton.transform.localScale = new Vector3(1, 1, 1);
+                New_EntryButton.transform.localScale = Vector3.one;
                 New_EntryButton.gameObject.SetActive(true);
 
                 if (Directory.Exists(Entry_Info.FullName) == true)
@@ -502,8 +502,8 @@ public class _FileDialogExplorer_ : MonoBehaviour
                 GameObject New_Page = Instantiate(PREFAB_Pages);
                 New_Page.transform.SetParent(_FileDialogExplorer_ROOT_GM.transform.GetChild(0).GetChild(0));
                 _FileDialogExplorer_ROOT_GM.transform.GetChild(0).GetComponent<ScrollRect>().content = New_Page.GetComponent<RectTransform>();
-                New_Page.transform.localScale = new Vector3(1, 1, 1);
-                New_Page.GetComponent<RectTransform>().sizeDelta = new Vector2(0, 0);
+                New_Page.transform.localScale = Vector3.one;
+                New_Page.GetComponent<RectTransform>().sizeDelta = Vector2.zero;
                 New_Page.GetComponent<RectTransform>().position = Vector3.zero;
                 New_Page.GetComponent<RectTransform>().localPosition = Vector3.zero;
                 New_Page.name = "Page: " + MainCurrentLoadedPath;
@@ -592,8 +592,8 @@ public class _FileDialogExplorer_ : MonoBehaviour
                     GameObject New_Page = Instantiate(PREFAB_Pages);
                     New_Page.transform.SetParent(_FileDialogExplorer_ROOT_GM.transform.GetChild(0).GetChild(0));
                     _FileDialogExplorer_ROOT_GM.transform.GetChild(0).GetComponent<ScrollRect>().content = New_Page.GetComponent<RectTransform>();
-                    New_Page.transform.localScale = new Vector3(1, 1, 1);
-                    New_Page.GetComponent<RectTransform>().sizeDelta = new Vector2(0, 0);
+                    New_Page.transform.localScale = Vector3.one;
+                    New_Page.GetComponent<RectTransform>().sizeDelta = Vector2.zero;
                     New_Page.GetComponent<RectTransform>().position = Vector3.zero;
                     New_Page.GetComponent<RectTransform>().localPosition = Vector3.zero;
                     New_Page.name = "Page: " + MainCurrentLoadedPath;
@@ -641,8 +641,8 @@ public class _FileDialogExplorer_ : MonoBehaviour
                     GameObject New_Page = Instantiate(PREFAB_Pages);
                     New_Page.transform.SetParent(_FileDialogExplorer_ROOT_GM.transform.GetChild(0).GetChild(0));
                     _FileDialogExplorer_ROOT_GM.transform.GetChild(0).GetComponent<ScrollRect>().content = New_Page.GetComponent<RectTransform>();
-                    New_Page.transform.localScale = new Vector3(1, 1, 1);
-                    New_Page.GetComponent<RectTransform>().sizeDelta = new Vector2(0, 0);
+                    New_Page.transform.localScale = Vector3.one;
+                    New_Page.GetComponent<RectTransform>().sizeDelta = Vector2.zero;
                     New_Page.GetComponent<RectTransform>().position = Vector3.zero;
                     New_Page.GetComponent<RectTransform>().localPosition = Vector3.zero;
                     New_Page.name = "Page: " + MainCurrentLoadedPath;
