@@ -287,20 +287,20 @@ public class _Toy_Editing_Controller : MonoBehaviour
             MyPlayer.GetComponent<Player_Controller>().myGlove.SetActive(true);
             MyPlayer.GetComponent<Player_Controller>().ResetReq();
 
-            GameObject _Cache = _MySelectedRoot;
+            GameObject _RecycledToy = _MySelectedRoot;
 
-            _Cache.tag = "Untagged";
-            Destroy(_Cache.transform.GetComponent<MeshCollider>());
-            _Cache.AddComponent<BoxCollider>();
-            _Cache.AddComponent<Rigidbody>();
-            _Cache.name = "Recycled Toy :(";
-            _Cache.transform.parent = null;
+            _RecycledToy.tag = "Untagged";
+            Destroy(_RecycledToy.transform.GetComponent<MeshCollider>());
+            _RecycledToy.AddComponent<BoxCollider>();
+            _RecycledToy.AddComponent<Rigidbody>();
+            _RecycledToy.name = "Recycled Toy :(";
+            _RecycledToy.transform.parent = null;
           
             IN_EDITOR_ = false;
 
             foreach (GameObject gm in FindObjectsOfType(typeof(GameObject)) as GameObject[])
             {
-                if (gm.transform.root.name == _Cache.name && gm.name != _Cache.name)
+                if (gm.transform.root.name == _RecycledToy.name && gm.name != _RecycledToy.name)
                 {
                     gm.tag = "Untagged";
 
@@ -317,7 +317,7 @@ public class _Toy_Editing_Controller : MonoBehaviour
             }
 
             _MySelectedRoot = null;
-            _Cache.transform.position += -_Cache.transform.right * 1.3f;
+            _RecycledToy.transform.position += -_RecycledToy.transform.right * 1.3f;
             _Choosing_Root = true;
 
             Canceling = false;
@@ -350,20 +350,20 @@ public class _Toy_Editing_Controller : MonoBehaviour
             
             _MySelectedRoot.transform.parent = null;
 
-            GameObject _Cache = _MySelectedRoot.transform.GetChild(0).gameObject;
+            GameObject _RecycledToy = _MySelectedRoot.transform.GetChild(0).gameObject;
 
-            _Cache.tag = "Untagged";
-            Destroy(_Cache.transform.GetComponent<MeshCollider>());
-            _Cache.AddComponent<BoxCollider>();
-            _Cache.AddComponent<Rigidbody>();
-            _Cache.name = "Recycled Toy :(";
-            _Cache.transform.parent = null;
-            _MySelectedRoot.transform.parent = _Cache.transform;
+            _RecycledToy.tag = "Untagged";
+            Destroy(_RecycledToy.transform.GetComponent<MeshCollider>());
+            _RecycledToy.AddComponent<BoxCollider>();
+            _RecycledToy.AddComponent<Rigidbody>();
+            _RecycledToy.name = "Recycled Toy :(";
+            _RecycledToy.transform.parent = null;
+            _MySelectedRoot.transform.parent = _RecycledToy.transform;
             IN_EDITOR_ = false;
 
             foreach (GameObject gm in FindObjectsOfType(typeof(GameObject)) as GameObject[])
             {
-                if (gm.transform.root.name == _Cache.name && gm.name != _Cache.name)
+                if (gm.transform.root.name == _RecycledToy.name && gm.name != _RecycledToy.name)
                 {
                     gm.tag = "Untagged";
 
@@ -379,7 +379,7 @@ public class _Toy_Editing_Controller : MonoBehaviour
             }
 
             _MySelectedRoot = null;
-            _Cache.transform.position += -_Cache.transform.right * 1.3f;
+            _RecycledToy.transform.position += -_RecycledToy.transform.right * 1.3f;
             _Choosing_Root = true;
 
             Canceling = false;
@@ -531,45 +531,45 @@ public class _Toy_Editing_Controller : MonoBehaviour
             MyPlayer.GetComponent<Player_Controller>().ResetReq();
             _MySelectedRoot.transform.parent = _Edit_Paint__Pos;
 
-            GameObject _Cache = _MySelectedRoot.transform.GetChild(0).gameObject;
+            GameObject _NewRoot = _MySelectedRoot.transform.GetChild(0).gameObject;
 
-            _Cache.transform.parent = _Edit_Paint__Pos;
+            _NewRoot.transform.parent = _Edit_Paint__Pos;
 
             foreach (Transform part in _MySelectedRoot.transform.Cast<Transform>().ToArray())
             {
-                part.parent = _Cache.transform;
+                part.parent = _NewRoot.transform;
             }
             foreach (Transform part in _MySelectedRoot.transform)
             {
-                part.parent = _Cache.transform;
+                part.parent = _NewRoot.transform;
             }
             foreach (Transform part in _MySelectedRoot.transform)
             {
-                part.parent = _Cache.transform;
+                part.parent = _NewRoot.transform;
             }
             foreach (Transform part in _MySelectedRoot.transform)
             {
-                part.parent = _Cache.transform;
+                part.parent = _NewRoot.transform;
             }
             foreach (Transform part in _MySelectedRoot.transform)
             {
-                part.parent = _Cache.transform;
+                part.parent = _NewRoot.transform;
             }
             foreach (Transform part in _MySelectedRoot.transform)
             {
-                part.parent = _Cache.transform;
+                part.parent = _NewRoot.transform;
             }
 
             Destroy(_MySelectedRoot);
-            _Cache.name = _MySelectedRoot.name;
+            _NewRoot.name = _MySelectedRoot.name;
 
-            _Cache.transform.position = Vector3.zero;
-            _Cache.transform.localPosition = Vector3.zero;
-            _Cache.transform.rotation = Quaternion.identity;
-            _Cache.transform.localRotation = Quaternion.identity;
-            _Cache.transform.Rotate(-90, 0, 0);
+            _NewRoot.transform.position = Vector3.zero;
+            _NewRoot.transform.localPosition = Vector3.zero;
+            _NewRoot.transform.rotation = Quaternion.identity;
+            _NewRoot.transform.localRotation = Quaternion.identity;
+            _NewRoot.transform.Rotate(-90, 0, 0);
 
-            _MySelectedRoot = _Cache;
+            _MySelectedRoot = _NewRoot;
             _Choosing_Root = true;
 
             Canceling = false;
