@@ -759,7 +759,7 @@ public class _Toy_Editing_Controller : MonoBehaviour
                                 //Check if its a Root
                                 if (_hit.collider.tag == "Root" || _hit.collider.tag == "Obj")
                                 {
-                                    if (_hit.transform.gameObject.transform.parent.name != _MySelectedRoot.name)
+                                    if (_hit.transform.parent.name != _MySelectedRoot.name)
                                     {
 
                                         if (hitGm != null && hitGm.name != _hit.transform.gameObject.name)
@@ -799,10 +799,10 @@ public class _Toy_Editing_Controller : MonoBehaviour
                                         Process_CLICK_Audio(_Button_SELECT_ROOT);
                                         if (_Type == _type._Air)
                                         {
-                                            if (Resources.Load("PLANE/" + _hit.transform.gameObject.transform.parent.name) != null)
+                                            if (Resources.Load("PLANE/" + _hit.transform.parent.name) != null)
                                             {
-                                                GameObject gm = Instantiate(Resources.Load("PLANE/" + _hit.transform.gameObject.transform.parent.name, typeof(GameObject)), _hit.point, Quaternion.identity) as GameObject;
-                                                gm.name = _hit.transform.gameObject.transform.parent.name + FindObjectsOfType(typeof(GameObject)).Length; gm.transform.localScale = new Vector3(0.2f, 0.2f, 0.2f);
+                                                GameObject gm = Instantiate(Resources.Load("PLANE/" + _hit.transform.parent.name, typeof(GameObject)), _hit.point, Quaternion.identity) as GameObject;
+                                                gm.name = _hit.transform.parent.name + FindObjectsOfType(typeof(GameObject)).Length; gm.transform.localScale = new Vector3(0.2f, 0.2f, 0.2f);
                                                 _SELECTED_Object = gm;
 
                                             }
@@ -817,11 +817,11 @@ public class _Toy_Editing_Controller : MonoBehaviour
                                         }
                                         if (_Type == _type._Land)
                                         {
-                                            if (Resources.Load("VEHICLE/" + _hit.transform.gameObject.transform.parent.name) != null)
+                                            if (Resources.Load("VEHICLE/" + _hit.transform.parent.name) != null)
                                             {
-                                                GameObject gm = Instantiate(Resources.Load("VEHICLE/" + _hit.transform.gameObject.transform.parent.name, typeof(GameObject)), _hit.point, Quaternion.identity) as GameObject;
+                                                GameObject gm = Instantiate(Resources.Load("VEHICLE/" + _hit.transform.parent.name, typeof(GameObject)), _hit.point, Quaternion.identity) as GameObject;
 
-                                                gm.name = _hit.transform.gameObject.transform.parent.name + FindObjectsOfType(typeof(GameObject)).Length;
+                                                gm.name = _hit.transform.parent.name + FindObjectsOfType(typeof(GameObject)).Length;
                                                 gm.transform.localScale = new Vector3(0.2f, 0.2f, 0.2f);
                                                 _SELECTED_Object = gm;
                                             }
@@ -837,21 +837,21 @@ public class _Toy_Editing_Controller : MonoBehaviour
 
                                         if (_Type == _type._Sea)
                                         {
-                                            if (Resources.Load("SHIP/" + _hit.transform.gameObject.transform.parent.name) != null)
+                                            if (Resources.Load("SHIP/" + _hit.transform.parent.name) != null)
                                             {
 
-                                                if (!_hit.transform.gameObject.transform.parent.GetComponent<Object_Identity>().ImSail)
+                                                if (!_hit.transform.parent.GetComponent<Object_Identity>().ImSail)
                                                 {
-                                                    GameObject gm = Instantiate(Resources.Load("SHIP/" + _hit.transform.gameObject.transform.parent.name, typeof(GameObject)), _hit.point, Quaternion.identity) as GameObject;
-                                                    gm.name = _hit.transform.gameObject.transform.parent.name + FindObjectsOfType(typeof(GameObject)).Length;
+                                                    GameObject gm = Instantiate(Resources.Load("SHIP/" + _hit.transform.parent.name, typeof(GameObject)), _hit.point, Quaternion.identity) as GameObject;
+                                                    gm.name = _hit.transform.parent.name + FindObjectsOfType(typeof(GameObject)).Length;
                                                     gm.transform.localScale = new Vector3(0.2f, 0.2f, 0.2f);
                                                     _SELECTED_Object = gm;
                                                 }
                                                 else
                                                 {
-                                                    GameObject gm = Instantiate(_hit.transform.gameObject.transform.parent.gameObject, _hit.point, Quaternion.identity) as GameObject;
+                                                    GameObject gm = Instantiate(_hit.transform.parent.gameObject, _hit.point, Quaternion.identity) as GameObject;
 
-                                                    gm.name = _hit.transform.gameObject.transform.parent.name + FindObjectsOfType(typeof(GameObject)).Length;
+                                                    gm.name = _hit.transform.parent.name + FindObjectsOfType(typeof(GameObject)).Length;
 
                                                     gm.transform.localScale = new Vector3(0.2f, 0.2f, 0.2f);
                                                     _SELECTED_Object = gm;
@@ -877,13 +877,13 @@ public class _Toy_Editing_Controller : MonoBehaviour
                                         Process_CLICK_Audio(_Button_SELECT_ROOT);
                                         if (_Type == _type._Air)
                                         {
-                                            if (Resources.Load("PLANE/" + _hit.transform.gameObject.transform.parent.name) != null)
+                                            if (Resources.Load("PLANE/" + _hit.transform.parent.name) != null)
                                             {
 
-                                                GameObject gm = Instantiate(Resources.Load("PLANE/" + _hit.transform.gameObject.transform.parent.name, typeof(GameObject)), _hit.point, Quaternion.identity) as GameObject;
+                                                GameObject gm = Instantiate(Resources.Load("PLANE/" + _hit.transform.parent.name, typeof(GameObject)), _hit.point, Quaternion.identity) as GameObject;
 
 
-                                                gm.name = _hit.transform.gameObject.transform.parent.name + FindObjectsOfType(typeof(GameObject)).Length;
+                                                gm.name = _hit.transform.parent.name + FindObjectsOfType(typeof(GameObject)).Length;
 
                                                 gm.transform.localScale = new Vector3(0.2f, 0.2f, 0.2f);
                                                 _SELECTED_Object = gm;
@@ -898,13 +898,13 @@ public class _Toy_Editing_Controller : MonoBehaviour
                                         }
                                         if (_Type == _type._Land)
                                         {
-                                            if (Resources.Load("VEHICLE/" + _hit.transform.gameObject.transform.parent.name) != null)
+                                            if (Resources.Load("VEHICLE/" + _hit.transform.parent.name) != null)
                                             {
 
-                                                GameObject gm = Instantiate(Resources.Load("VEHICLE/" + _hit.transform.gameObject.transform.parent.name, typeof(GameObject)), _hit.point, Quaternion.identity) as GameObject;
+                                                GameObject gm = Instantiate(Resources.Load("VEHICLE/" + _hit.transform.parent.name, typeof(GameObject)), _hit.point, Quaternion.identity) as GameObject;
 
 
-                                                gm.name = _hit.transform.gameObject.transform.parent.name + FindObjectsOfType(typeof(GameObject)).Length;
+                                                gm.name = _hit.transform.parent.name + FindObjectsOfType(typeof(GameObject)).Length;
                                                 gm.transform.localScale = new Vector3(0.2f, 0.2f, 0.2f);
                                                 _SELECTED_Object = gm;
                                             }
@@ -918,22 +918,22 @@ public class _Toy_Editing_Controller : MonoBehaviour
                                         }
                                         if (_Type == _type._Sea)
                                         {
-                                            if (Resources.Load("SHIP/" + _hit.transform.gameObject.transform.parent.name) != null)
+                                            if (Resources.Load("SHIP/" + _hit.transform.parent.name) != null)
                                             {
 
-                                                if (!_hit.transform.gameObject.transform.parent.GetComponent<Object_Identity>().ImSail)
+                                                if (!_hit.transform.parent.GetComponent<Object_Identity>().ImSail)
                                                 {
-                                                    GameObject gm = Instantiate(Resources.Load("SHIP/" + _hit.transform.gameObject.transform.parent.name, typeof(GameObject)), _hit.point, Quaternion.identity) as GameObject;
-                                                    gm.name = _hit.transform.gameObject.transform.parent.name + FindObjectsOfType(typeof(GameObject)).Length;
+                                                    GameObject gm = Instantiate(Resources.Load("SHIP/" + _hit.transform.parent.name, typeof(GameObject)), _hit.point, Quaternion.identity) as GameObject;
+                                                    gm.name = _hit.transform.parent.name + FindObjectsOfType(typeof(GameObject)).Length;
                                                     gm.transform.localScale = new Vector3(0.2f, 0.2f, 0.2f);
                                                     _SELECTED_Object = gm;
                                                 }
                                                 else
                                                 {
                                                     //Possible Sail :D!
-                                                    GameObject gm = Instantiate(_hit.transform.gameObject.transform.parent.gameObject, _hit.point, Quaternion.identity) as GameObject;
+                                                    GameObject gm = Instantiate(_hit.transform.parent.gameObject, _hit.point, Quaternion.identity) as GameObject;
 
-                                                    gm.name = _hit.transform.gameObject.transform.parent.name + FindObjectsOfType(typeof(GameObject)).Length;
+                                                    gm.name = _hit.transform.parent.name + FindObjectsOfType(typeof(GameObject)).Length;
 
                                                     gm.transform.localScale = new Vector3(0.2f, 0.2f, 0.2f);
                                                     _SELECTED_Object = gm;
@@ -970,7 +970,7 @@ public class _Toy_Editing_Controller : MonoBehaviour
                                     if (Input.GetMouseButtonDown(0))
                                     {
                                         _hit.transform.gameObject.GetComponent<Collider>().enabled = false;
-                                        _SELECTED_Object = _hit.transform.gameObject.transform.parent.gameObject;
+                                        _SELECTED_Object = _hit.transform.parent.gameObject;
 
                                     }
                                 }
@@ -1209,7 +1209,7 @@ public class _Toy_Editing_Controller : MonoBehaviour
                                         return;
                                     }
 
-                                    if (_hit.collider.tag == "Root" && _hit.collider.gameObject.transform.root.name != _AirPackPalette_Parts.name && _hit.collider.gameObject.transform.root.name != _LandPackPalette_Parts.name && _hit.collider.gameObject.transform.root.name != _SeaPackPalette_Parts.name)
+                                    if (_hit.collider.tag == "Root" && _hit.collider.transform.root.name != _AirPackPalette_Parts.name && _hit.collider.transform.root.name != _LandPackPalette_Parts.name && _hit.collider.transform.root.name != _SeaPackPalette_Parts.name)
                                     {
                                         _EDITOR_GUI__SelectedObjINFO.text = "Part Selected";
 
@@ -1286,7 +1286,7 @@ public class _Toy_Editing_Controller : MonoBehaviour
                                                 gm.name = _SELECTED_Object.name;
                                                 gm2.name = _SELECTED_Object.name + "_Symmetry";
 
-                                                gm.transform.parent = _hit.transform.gameObject.transform.parent;
+                                                gm.transform.parent = _hit.transform.parent;
                                                 gm2.transform.parent = gm.transform.parent;
                                             }
                                             else
@@ -1620,7 +1620,7 @@ public class _Toy_Editing_Controller : MonoBehaviour
                             if (Input.GetMouseButtonDown(0))
                             {
                                 _hit.transform.gameObject.GetComponent<Collider>().enabled = false;
-                                _SELECTED_Object = _hit.transform.gameObject.transform.parent.gameObject;
+                                _SELECTED_Object = _hit.transform.parent.gameObject;
 
                             }
                         }
@@ -1721,9 +1721,9 @@ public class _Toy_Editing_Controller : MonoBehaviour
                         {
                             if (_hit.collider.tag == "Root" || _hit.collider.tag == "Obj")
                             {
-                                if (_hit.transform.gameObject.transform.childCount > 0)
+                                if (_hit.transform.childCount > 0)
                                 {
-                                    foreach (Transform tr in _hit.transform.gameObject.transform)
+                                    foreach (Transform tr in _hit.transform)
                                     {
                                         if (tr.GetComponent<Renderer>())
                                         {
@@ -1840,7 +1840,7 @@ public class _Toy_Editing_Controller : MonoBehaviour
                             if (Input.GetMouseButtonDown(0))
                             {
                                 _hit.transform.gameObject.GetComponent<Collider>().enabled = false;
-                                _SELECTED_Object = _hit.transform.gameObject.transform.parent.gameObject;
+                                _SELECTED_Object = _hit.transform.parent.gameObject;
                             }
                             if (SelectedController != null)
                             {
@@ -2062,7 +2062,7 @@ public class _Toy_Editing_Controller : MonoBehaviour
                         {
                             //Get the speed...
                             float.TryParse(_FunctionsPackPalette.transform.FindChild("FUNCTION").GetChild(0).GetChild(1).GetComponent<UnityEngine.UI.InputField>().text, out _MySelectedRoot.GetComponent<_Functions_Engine>().Speed);
-                            if (_hit.collider.gameObject.name == _SELECTED_Object.name && _hit.transform.gameObject.transform.parent != null && _hit.transform.gameObject.transform.parent.name == "Place")
+                            if (_hit.collider.gameObject.name == _SELECTED_Object.name && _hit.transform.parent != null && _hit.transform.parent.name == "Place")
                             {
                                 //Select The Controller & look for "Cancel" up...
                                 if (_MySelectedRoot.GetComponent<_Functions_Engine>() != null)
@@ -2082,7 +2082,7 @@ public class _Toy_Editing_Controller : MonoBehaviour
 
                             if (Input.GetMouseButtonDown(1) || Input.GetMouseButtonDown(0))
                             {
-                                if (_hit.collider.gameObject.name == _SELECTED_Object.name && _hit.transform.gameObject.transform.parent != null && _hit.transform.gameObject.transform.parent.name == "Place")
+                                if (_hit.collider.gameObject.name == _SELECTED_Object.name && _hit.transform.parent != null && _hit.transform.parent.name == "Place")
                                 {
                                     //if it already has a controller, remove the old one!
                                     if (_MySelectedRoot.GetComponent<_Functions_Engine>() != null)

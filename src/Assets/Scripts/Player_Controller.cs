@@ -359,7 +359,7 @@ public class Player_Controller : MonoBehaviour {
 					RaycastHit _Mysee;
 					if(Physics.Raycast(_MyRay, out _Mysee, Mathf.Infinity)){
 						if(_Mysee.transform.root.tag == "Finish"){
-							PhotonNetwork.Destroy(_Mysee.transform.gameObject.transform.root.gameObject);
+							PhotonNetwork.Destroy(_Mysee.transform.root.gameObject);
 						}
 					}
 				}
@@ -368,7 +368,7 @@ public class Player_Controller : MonoBehaviour {
 					RaycastHit _Mysee;
 					if(Physics.Raycast(_MyRay, out _Mysee, Mathf.Infinity)){
 						if(_Mysee.transform.root.tag == "Finish"){
-							_Mysee.transform.gameObject.transform.root.gameObject.transform.Rotate(0,2,0, Space.World);
+							_Mysee.transform.root.Rotate(0,2,0, Space.World);
 						}
 					}
 				}
@@ -956,7 +956,7 @@ public class Player_Controller : MonoBehaviour {
 					UI_ObjectInfo.text = "Ship Wheel, press <color=red>Middle Mouse</color> to release";
 				}
 				if(Input.GetMouseButtonDown(2) && transform.parent == null){
-					_MY_SHIPTOControl = _Mysee.transform.gameObject.transform.root.gameObject;
+					_MY_SHIPTOControl = _Mysee.transform.root.gameObject;
 				}
 			}else{
 				UI_ObjectInfo.enabled = false;

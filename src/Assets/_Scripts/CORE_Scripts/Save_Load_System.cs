@@ -68,8 +68,6 @@ public class Save_Load_System : Photon.MonoBehaviour
 
     public IEnumerator Capture(string  Path, GameObject _Object)
     {
-        Texture2D ScreenShot = new Texture2D(1024, 768);
-
         foreach(GameObject oneGM in ObjectsToHide)
         {
             oneGM.SetActive(false);
@@ -78,8 +76,7 @@ public class Save_Load_System : Photon.MonoBehaviour
 
         yield return new WaitForEndOfFrame();
 
-        Destroy(ScreenShot);
-        ScreenShot = new Texture2D(Screen.width, Screen.height, TextureFormat.RGB24, true);
+        Texture2D ScreenShot = new Texture2D(Screen.width, Screen.height, TextureFormat.RGB24, true);
         ScreenShot.ReadPixels(new Rect(0, 0, Screen.width, Screen.height), 0, 0);
         ScreenShot.Apply();
 
