@@ -153,7 +153,7 @@ public class Player_Controller : MonoBehaviour {
 		if (PlayerPrefs.GetString("TASK_9") != "Completed") {
 			_TASK_Completed_Void (40, "TASK_9");
 		}
-		UnityEngine.EventSystems.EventSystem.current.SetSelectedGameObject(null);
+		EventSystem.current.SetSelectedGameObject(null);
 		if (ItemName != "Ship" && ItemName != "MyFriend" && ItemName != "Gun") {
 			GameObject _ITEM_DROP = PhotonNetwork.Instantiate (ItemName, myCam.transform.position + myCam.transform.forward * 1.5f, Quaternion.identity, 0);
 			_ITEM_DROP.tag = "Untagged";
@@ -249,7 +249,7 @@ public class Player_Controller : MonoBehaviour {
 		enabled = true;
 		Creations_Enabled = false;
 		_MyCreations.SetActive (false);
-		UnityEngine.EventSystems.EventSystem.current.SetSelectedGameObject(null);
+		EventSystem.current.SetSelectedGameObject(null);
 	}
 
 	void FixedUpdate(){
